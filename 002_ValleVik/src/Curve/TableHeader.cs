@@ -1,0 +1,9 @@
+namespace ValleVik.Curve
+{
+    /// <summary>
+    /// Holds no members.
+    /// </summary>
+    public class TableHeader
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace ValleVik.Curve
+{
+    public class Cell
+    {
+    }
+}

@@ -1,0 +1,61 @@
+namespace ValleVik.Curve
+{
+	using System;
+	using System.IO;
+	using System.Runtime.InteropServices;
+
+	/// <summary>
+	/// Normal file format of JALTETOR-Labs program
+	/// </summary>
+	[ClassInterface(ClassInterfaceType.AutoDual)]
+	[ComSourceInterfaces(typeof(ValleVik.Curve.Ifile))]
+	public class IFCurveFile : CurveFile
+	{
+		/// <summary>
+		/// Read a file from disk and load it's contents.
+		/// </summary>
+		public override void ReadFile()
+		{
+			if (!checkFormat(filename))
+				throw new TPCIFFileException("Fileformat not recognized.");
+		}
+
+		/// <summary>
+		/// Checks if the file format suits this object
+		/// </summary>
+		/// <param name="filename">with full path</param>
+		/// <returns></returns>
+		public static bool checkFormat(string filename)
+		{
+			IFCurveFile curvefile;
+			// Built outside the try, so a null or empty name throws here instead of returning
+			// false.
+			FileInfo myfileinfo = new FileInfo(filename);
+			//check on extendion
+
+			if (string.Compare(myfileinfo.Extension, "if", true) == 0)
+			{
+				curvefile = new IFCurveFile();
+				curvefile.filename = filename;
+
+				//check on file contents
+				//passing the reading test is enough for a positive certification
+				try
+				{
+					// A separate instance is read so the caller's object is left untouched by the
+					// test.
+					curvefile.ReadFile();
+					return true;
+				}
+				catch (Exception)
+				{
+					// Any exception from reading, whatever its type, counts as an unrecognized
+					// format.
+					return false;
+				}
+			}
+			else
+				return false;
+		}        //checkformat
+	}
+}

@@ -1,0 +1,10 @@
+using System;
+
+
+namespace ValleVik.Curve
+{
+    public class XMLfile : CurveFile
+    {
+        private Int32 Plot;
+    }
+}

@@ -1,0 +1,6 @@
+namespace ValleVik.Model
+{
+    public class CorrelationCalculus
+    {
+    }
+}

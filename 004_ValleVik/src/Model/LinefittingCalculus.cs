@@ -1,0 +1,6 @@
+namespace ValleVik.Model
+{
+    class LinefittingCalculus
+    {
+    }
+}

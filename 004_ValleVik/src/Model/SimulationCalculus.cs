@@ -1,0 +1,8 @@
+using ValleVik.Curve;
+
+namespace ValleVik.Model
+{
+    public class SimulationCalculus
+    {
+    }
+}
