@@ -26,7 +26,7 @@ namespace ValleVik {
     /// named options given as -name or /name, with PARAM_CHAR, PARAM_NUMBER and PARAM_STRING taking
     /// "=value".
     /// </summary>
-    public enum CategoryType { STRING, NUMBER, PARAM_BOOL, PARAM_NUMBER, PARAM_CHAR, PARAM_STRING };
+    public enum CategoryType { STRING, NUMBER, PARAM_BOOL, PARAM_NUMBER, PARAM_CHAR, PARAM_STRING, BOOLEAN = PARAM_BOOL };
 
     /// <summary>
     /// Parameters of the program
@@ -355,11 +355,10 @@ namespace ValleVik {
 
         // try to parse the parameter as a number
         string arg = args[i]; // store args[i], because I do not want to do permanent changes to it
-        if (arg.Contains(".")) {
-          arg = arg.Replace('.', ',');
-        }
+        // ',' and '.' both stand for the decimal point, whatever the machine's culture
+        arg = arg.Replace(',', '.');
         // is the argument numerical ?
-        if (Double.TryParse(arg, out val)) {
+        if (Double.TryParse(arg, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out val)) {
           for (int j = 0; j < ConsoleProgram.parameters.Count && set == false; j++) {
             // More numerical values than fields in the parameters array 
             if (ConsoleProgram.num_param_set >= ConsoleProgram.numerical_parameters) {
@@ -418,10 +417,8 @@ namespace ValleVik {
                   set = true;
                 }
                 if ((p.category_type).Equals(CategoryType.PARAM_NUMBER)) {
-                  if (value.Contains(".")) {
-                    value = value.Replace('.', ',');
-                  }
-                  if (Double.TryParse(value, out val)) {
+                  value = value.Replace(',', '.');
+                  if (Double.TryParse(value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out val)) {
                     p.SetValue(val);
                   } else {
                     ConsoleProgram.PrintInfo();
