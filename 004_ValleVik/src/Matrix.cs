@@ -271,27 +271,27 @@ namespace ValleVik
             return a*(1/b);
         }
         /// <summary>
-        /// Converts a double[] array to a row matrix
+        /// Converts a double[] array to a column matrix
         /// </summary>
         /// <param name="v">A one dimensional double array</param>
-        /// <returns>A (1,n) matrix</returns>
+        /// <returns>A (n,1) matrix</returns>
         public static implicit operator Matrix(double[] v)
         {
-            Matrix a = new Matrix(1,v.Length);
+            Matrix a = new Matrix(v.Length,1);
             for (int i=0;i<v.Length;i++)
-                a[0,i] = v[i];
+                a[i,0] = v[i];
             return a;
         }
         /// <summary>
-        /// Converts a vector to a row matrix
+        /// Converts a vector to a column matrix
         /// </summary>
         /// <param name="v">Vector</param>
-        /// <returns>A (1,n) matrix</returns>
+        /// <returns>A (n,1) matrix</returns>
         public static implicit operator Matrix(Vector v)
         {
-            Matrix a = new Matrix(1,v.Dim);
+            Matrix a = new Matrix(v.Dim,1);
             for (int i=0;i<v.Dim;i++)
-                a[0,i] = v[i];
+                a[i,0] = v[i];
             return a;
         }
         /// <summary>

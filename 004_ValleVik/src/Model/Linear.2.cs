@@ -16,7 +16,7 @@ namespace ValleVik.Model
             Matrix atb = (Matrix)( atr * b );
             GaussJordan( ata, ata.Rows, atb, 1 );
 
-            return atb.Column( 0 );
+            return atb.GetColumn( 0 );
         }
 
         /* This function solves a system of linear equations.
@@ -176,7 +176,7 @@ namespace ValleVik.Model
             }
 
             for( int i = size - 1; i >= 0; i-- ) {
-                double sum = Vector.Dot( Vector.Range( a.Row( i ), i + 1, ( ( size - 1 ) - i ) ), Vector.Range( x, i + 1, ( ( size - 1 ) - i ) ) );
+                double sum = Vector.Dot( Vector.Range( a.GetRow( i ), i + 1, ( ( size - 1 ) - i ) ), Vector.Range( x, i + 1, ( ( size - 1 ) - i ) ) );
                 
                 // Only the part of row i right of the diagonal is used, with the x values already
                 // solved.
@@ -210,7 +210,7 @@ namespace ValleVik.Model
             for( int i = 0; i < size; i++ ) {
                 // Only the part of row i left of the diagonal is used, with the x values already
                 // solved.
-                double sum = Vector.Dot( Vector.Range( a.Row( i ), 0, i ), Vector.Range( x, 0, i ) );
+                double sum = Vector.Dot( Vector.Range( a.GetRow( i ), 0, i ), Vector.Range( x, 0, i ) );
 
                 x[i] = ( b[i] - sum )/a[i,i];
                 // A zero diagonal gives 0 for that unknown instead of Infinity or NaN.
@@ -343,7 +343,7 @@ namespace ValleVik.Model
 
             for( int k = 0; k < qrlen; k++ ) {
 
-                Vector x = a.Column( k );
+                Vector x = a.GetColumn( k );
                 // Takes the part of column k from the diagonal down, which the reflection reduces.
                 x = Vector.Range( x, k, x.Length - ( k ) );
                 double ns = Vector.Norm( x );

@@ -20,8 +20,8 @@ namespace ValleVik.Model
     public class NUnitTestbench_DWTWaveletTransform
     {
         /// <summary>
-        /// Wavelet names passed to the transform calls. Test_Filters replaces this array with the
-        /// enum names, so the transform tests iterate over whichever list is current when they run.
+        /// Wavelet names passed to the filter and transform calls, in the order of the reference
+        /// sets of Test_Filters.
         /// </summary>
         private string[] names = {
 "E-spline",
@@ -814,10 +814,9 @@ namespace ValleVik.Model
             #endregion
             #endregion
 
-            // The reference sets below are matched to wavelets by position only. Set i must belong
-            // to names[i], so reordering the enum or inserting a wavelet misaligns every later
+            // The reference sets above are matched to wavelets by position only. Set i must belong
+            // to names[i], so reordering the names or inserting a wavelet misaligns every later
             // set.
-            names = Enum.GetNames(typeof(WaveletTransform_Decimated));
             for (int i = 0; i < names.Length; i++) {
                 Console.WriteLine("Wavelet[" + names[i] + "]");
                 // curves holds four entries in the order g1, h1, g2, h2, matching the four lists
@@ -965,6 +964,53 @@ namespace ValleVik.Model
                 }
             }
         }
+        [Test]
+        public void Test_HaarAndSpline()
+        {
+            double r = 1 / Math.Sqrt(2);
+            List<double[]>[] f = WaveletTransform_Decimated.GetWaveletFilters(WaveletTransform_Decimated.WaveletName.haar);
+            List<double[]>[] f2 = DWTWaveletTransform.GetWaveletFilters("haar");
+            double[][] expected = { new[] { r, r }, new[] { -r, r }, new[] { r, r }, new[] { r, -r } };
+            for (int i = 0; i < 4; i++) {
+                AssertClose(expected[i], f[i][0]);
+                AssertClose(expected[i], f2[i][0]);
+            }
+
+            double[] x = WaveletTransform_Decimated.Wavelet1D("haar", 1, new double[] { 1, 2, 3, 4 });
+            double[] x2 = DWTWaveletTransform.Wavelet1D("haar", 1, new double[] { 1, 2, 3, 4 }, DWTWaveletTransform.BoundaryHandling.asym, 1);
+            AssertClose(new[] { 3 * r, 7 * r, -r, -r }, x);
+            AssertClose(x, x2);
+            AssertClose(new double[] { 1, 2, 3, 4 }, WaveletTransform_Decimated.Wavelet1D("haar", -1, x));
+
+            Matrix m = WaveletTransform_Decimated.Wavelet2D("haar", 1, new double[,] { { 1, 2 }, { 3, 4 } }, WaveletTransform_Decimated.BoundaryHandling.asym, 1);
+            Matrix m2 = DWTWaveletTransform.Wavelet2D("haar", 1, new double[,] { { 1, 2 }, { 3, 4 } }, DWTWaveletTransform.BoundaryHandling.asym, 1);
+            Assert.IsTrue(m.Equals(new double[,] { { 5, -1 }, { -2, 0 } }, 1e-12), m.ToString());
+            Assert.IsTrue(m2.Equals(m, 1e-12), m2.ToString());
+            Assert.IsTrue(WaveletTransform_Decimated.Wavelet2D("haar", -1, m, WaveletTransform_Decimated.BoundaryHandling.asym, 1).Equals(new double[,] { { 1, 2 }, { 3, 4 } }, 1e-12));
+
+            // A ramp is predicted exactly by the linear spline, so its details are zero.
+            double[] ramp = WaveletTransform_Decimated.Wavelet1D("spline2_2", 1, new double[] { 0, 1, 2, 3, 4, 5, 6, 7 });
+            double[] ramp2 = DWTWaveletTransform.Wavelet1D("S+P (2,2)", 1, new double[] { 0, 1, 2, 3, 4, 5, 6, 7 }, DWTWaveletTransform.BoundaryHandling.asym, 1);
+            for (int i = 4; i < 8; i++) {
+                Assert.AreEqual(0, ramp[i], 1e-12);
+                Assert.AreEqual(0, ramp2[i], 1e-12);
+            }
+        }
+
+        private static void AssertClose(double[] expected, double[] actual)
+        {
+            Assert.AreEqual(expected.Length, actual.Length);
+            for (int i = 0; i < expected.Length; i++)
+                Assert.AreEqual(expected[i], actual[i], 1e-12, "at " + i);
+        }
+
+        [Test]
+        [ExpectedException(typeof(WaveletTransformException))]
+        public void Test_UnknownWavelet()
+        {
+            WaveletTransform_Decimated.Wavelet1D("no such wavelet", 1, new double[] { 1, 2 });
+        }
+
         /// <summary>
         /// Opens a modal window with one plot per filter, in two columns. Each plot shows only
         /// entry 0 of a filter list, the coefficients. The call blocks until the window is closed.
@@ -1059,7 +1105,7 @@ namespace ValleVik.Model
             for (int i = 0; i < xs.Length; i++)
                 xs[i] = i;
 
-            Curve curve = new Curve(title, xs, ys, new LineStyle(false, true, false, 1f, Color.Blue));
+            Forms.Curve curve = new Forms.Curve(title, xs, ys, new LineStyle(false, true, false, 1f, Color.Blue));
           
             panel.AddCurve(curve);
            

@@ -128,9 +128,10 @@ namespace ValleVik.Model
             double[] t = new double[5] { 0, 1, 2, 3, 4 };
             double[] u2 = new double[5] { 0, 1, 2, 3, 4 };
 
-            // u and u2 are overwritten in place; t receives the frame midpoints, for example
-            // (0+1)/2 = 0.5.
-            tp.InterpolateToFrameEndTimes(x, xl, y, u, t, u2);
+            // t, u and u2 are overwritten in place with the values, first and second integrals
+            // at the frame ends; the values lie on the line through the frame centres, so the
+            // first is 0.5.
+            tp.InterpolateToFrameEndTimes(x, xl, y, t, u, u2);
             Print(x);
             Print(xl);
             Print(y);

@@ -554,16 +554,11 @@ namespace ValleVik.Model
         }
 
         /// <summary>
-        /// Enum.Parse here is case-sensitive and throws ArgumentException for names not in
-        /// WaveletName. It does not apply the bior/2d/space rewriting that GetWavelet(string) does.
+        /// Takes the names that GetWavelet(string) takes.
         /// </summary>
         public static List<double[]>[] GetWaveletFilters(string WaveletName)
         {
-            var WaveName = 
-                (WaveletTransform_Decimated.WaveletName) 
-                    Enum.Parse(typeof (WaveletTransform_Decimated.WaveletName), WaveletName);
-
-            return GetWaveletFilters(WaveName);
+            return GetWaveletFilters(ParseWaveletName(WaveletName));
         }
 
         /// <summary>
@@ -588,14 +583,28 @@ namespace ValleVik.Model
         /// <summary>
         /// Accepts aliases: "bior" becomes "spline" before lowercasing, so only lowercase "bior" is
         /// rewritten. Then "2d" and spaces are removed. For example, "cdf9per7 2D" resolves to
-        /// cdf9per7 and "bior2_2" to spline2_2. Unknown names throw from Enum.Parse.
+        /// cdf9per7 and "bior2_2" to spline2_2. Unknown names throw WaveletTransformException.
         /// </summary>
         public static Wavelet GetWavelet(string WaveletName)
         {
+            return GetWavelet(ParseWaveletName(WaveletName));
+        }
+
+        /// <summary>
+        /// The WaveletName of a name as GetWavelet(string) takes it, also in the written form of
+        /// DWTWaveletTransform: "S+P (2,2)" gives s_plus_p__2_2, "CDF 9/7" cdf9per7, "LC 9/7-M"
+        /// lc9per7_minus_m and "E-spline" e_spline. Unknown names give WaveletName.Unknown.
+        /// </summary>
+        private static WaveletName ParseWaveletName(string WaveletName)
+        {
             WaveletName = WaveletName.Replace("bior", "spline");
             WaveletName = WaveletName.ToLowerInvariant().Replace("2d", "").Replace(" ", "");
-            return GetWavelet((WaveletTransform_Decimated.WaveletName)
-                Enum.Parse(typeof(WaveletTransform_Decimated.WaveletName), WaveletName));
+            WaveletName = WaveletName.Replace("+", "_plus_").Replace("/", "per").Replace("(", "__")
+                .Replace(",", "_").Replace(")", "").Replace("-", "_minus_").Replace("e_minus_spline", "e_spline");
+            WaveletTransform_Decimated.WaveletName name;
+            if (!Enum.TryParse(WaveletName, out name))
+                name = WaveletTransform_Decimated.WaveletName.Unknown;
+            return name;
         }
 
         /// <summary>
