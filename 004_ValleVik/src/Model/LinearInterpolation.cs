@@ -47,8 +47,9 @@ namespace ValleVik.Model {
                             continue;
                         }
                         // Advances to the first data point at or after x, so the segment below
-                        // contains x.
-                        while(x[xint] > data_x[ymult] && ymult < data_x.Length) {
+                        // contains x; past the data it stops at the last point, so the last
+                        // segment is extended.
+                        while(ymult < data_x.Length - 1 && x[xint] > data_x[ymult]) {
                             ymult++;
                         }
                         result[xint] = line_coefs[ymult-1]* (x[xint]-data_x[ymult]) + data_y[ymult];
@@ -74,7 +75,7 @@ namespace ValleVik.Model {
                             xint++;
                             continue;
                         }
-                        while(x[xint] > data_x[ymult] && ymult < data_x.Length) {
+                        while(ymult < data_x.Length - 1 && x[xint] > data_x[ymult]) {
                             ymult++;
                         }
                         result[xint] = line_coefs[ymult-1]* (x[xint]-data_x[ymult]) + data_y[ymult];
@@ -107,7 +108,7 @@ namespace ValleVik.Model {
                             xint++;
                             continue;
                         }
-                        while(x[xint] > data_x[ymult] && ymult < data_x.Length) {
+                        while(ymult < data_x.Length - 1 && x[xint] > data_x[ymult]) {
                             ymult++;
                         }
                         result[xint] = line_coefs[ymult-1]* (x[xint]-data_x[ymult]) + data_y[ymult];

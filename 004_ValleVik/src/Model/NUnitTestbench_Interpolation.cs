@@ -149,6 +149,28 @@ namespace ValleVik.Model
 
 
         [Test]
+        public void Test2_5_Interpolate()
+        {
+            double[] x = { 0, 1, 2 };
+            double[] y = { 0, 2, 4 };
+            double[] yi, i1, i2;
+            LinearInterpolation.Interpolate(x, y, new double[] { 0.5, 1, 2, 3 }, out yi, out i1, out i2);
+            Assert.AreEqual(new double[] { 1, 2, 4, 4 }, yi);
+            Assert.AreEqual(new double[] { 0.25, 1, 4, 8 }, i1);
+            Assert.AreEqual(new double[] { 0.0625, 0.5, 3, 9 }, i2);
+
+            // The x values 3 and 4 lie past the data, 3 not in the last place.
+            LinearInterpolation tp = new LinearInterpolation();
+            Assert.AreEqual(new double[] { 1, 6, 8 }, tp.Interpolate(new double[] { 0.5, 3, 4 }, x, y, ExternalValueHandlingMethod.EXTRAPOLATION));
+            Assert.AreEqual(new double[] { 0, 1, 3, 0 }, tp.Interpolate(new double[] { -1, 0.5, 1.5, 3 }, x, y, ExternalValueHandlingMethod.ZERO_VALUES));
+
+            // The mean of y = x over the frame [2, 4].
+            double[] mean, f1, f2;
+            LinearInterpolation.InterpolateToPETFrames(new double[] { 0, 10 }, new double[] { 0, 10 }, new double[] { 2 }, new double[] { 4 }, out mean, out f1, out f2);
+            Assert.AreEqual(3, mean[0], 1e-12);
+        }
+
+        [Test]
         public void Test3_1()
         {
 

@@ -67,7 +67,7 @@ namespace ValleVik.Model
         /// </summary>
         public Vector GetMinimum()
         {
-            return (minimum != null) ? minimum : InitialParams;
+            return ((object)minimum != null) ? minimum : InitialParams;
         }
 
         /// <summary>

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 
 namespace ValleVik.Model
 {
@@ -87,8 +86,8 @@ namespace ValleVik.Model
         {
             for (int i = 0; i < p.Length; i++)
             {
-                if (rangeFloor != null && p[i] < rangeFloor[i]) return false;
-                if (rangeCeiling != null && p[i] > rangeCeiling[i]) return false;
+                if ((object)rangeFloor != null && p[i] < rangeFloor[i]) return false;
+                if ((object)rangeCeiling != null && p[i] > rangeCeiling[i]) return false;
             }
             return true;
         }
@@ -104,12 +103,12 @@ namespace ValleVik.Model
             for (int i = 0; i < p.Length; i++)
             {
                 if (d[i] == 0) continue;
-                if (rangeFloor != null)
+                if ((object)rangeFloor != null)
                 {
                     double t = (rangeFloor[i] - p[i]) / d[i];
                     if (d[i] < 0) hi = Math.Min(hi, t); else lo = Math.Max(lo, t);
                 }
-                if (rangeCeiling != null)
+                if ((object)rangeCeiling != null)
                 {
                     double t = (rangeCeiling[i] - p[i]) / d[i];
                     if (d[i] > 0) hi = Math.Min(hi, t); else lo = Math.Max(lo, t);
