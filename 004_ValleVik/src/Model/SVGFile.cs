@@ -323,6 +323,7 @@ namespace ValleVik.Model
             vp.y.tick = new double[vp.y.tick_nr + 1];
             AxisTickPositions(vp.y.min, vp.y.max, vp.y.tick, vp.y.tick_nr,
                                      out actual_nr, out vp.y.tickscale, out vp.y.tick_decimals);
+            vp.y.tick_nr = actual_nr;
         }
 
         /***************************************************
@@ -1170,42 +1171,42 @@ namespace ValleVik.Model
                             // size so it is centred on the point.
                             pix_x -= 0.5 * pix_w_b;
                             pix_y -= 0.5 * pix_w_b;
-                            fp.Write("xlink:href=\"#sym-rect\" x=\"" + pix_x.ToString("F3").Replace(',', '.') + "\" y=\"" + pix_y.ToString("F3").Replace(',', '.') + "\" width=\"" + pix_w_b.ToString("F3").Replace(',', '.') + "\" heigh=\"" + pix_w_b.ToString("F3").Replace(',', '.') + "\"");
+                            fp.Write("xlink:href=\"#sym-rect\" x=\"" + pix_x.ToString("F3").Replace(',', '.') + "\" y=\"" + pix_y.ToString("F3").Replace(',', '.') + "\" width=\"" + pix_w_b.ToString("F3").Replace(',', '.') + "\" height=\"" + pix_w_b.ToString("F3").Replace(',', '.') + "\"");
                             break;
                         case SvgSymbolType.UPTRIANGLE:
                             pix_w = pix_size_tri;
                             pix_h = pix_size_tri;
                             pix_x -= 0.5 * pix_w;
                             pix_y -= 0.5 * pix_h;
-                            fp.Write("xlink:href=\"#sym-uptr\" x=\"" + pix_x.ToString("F3").Replace(',', '.') + "\" y=\"" + pix_y.ToString("F3").Replace(',', '.') + "\" width=\"" + pix_w.ToString("F3").Replace(',', '.') + "\" heigh=\"" + pix_h.ToString("F3").Replace(',', '.') + "\"");
+                            fp.Write("xlink:href=\"#sym-uptr\" x=\"" + pix_x.ToString("F3").Replace(',', '.') + "\" y=\"" + pix_y.ToString("F3").Replace(',', '.') + "\" width=\"" + pix_w.ToString("F3").Replace(',', '.') + "\" height=\"" + pix_h.ToString("F3").Replace(',', '.') + "\"");
                             break;
                         case SvgSymbolType.DOWNTRIANGLE:
                             pix_w = pix_size_tri;
                             pix_h = pix_size_tri;
                             pix_x -= 0.5 * pix_w;
                             pix_y -= 0.5 * pix_h;
-                            fp.Write("xlink:href=\"#sym-dotr\" x=\"" + pix_x.ToString("F3").Replace(',', '.') + "\" y=\"" + pix_y.ToString("F3").Replace(',', '.') + "\" width=\"" + pix_w.ToString("F3").Replace(',', '.') + "\" heigh=\"" + pix_h.ToString("F3").Replace(',', '.') + "\"");
+                            fp.Write("xlink:href=\"#sym-dotr\" x=\"" + pix_x.ToString("F3").Replace(',', '.') + "\" y=\"" + pix_y.ToString("F3").Replace(',', '.') + "\" width=\"" + pix_w.ToString("F3").Replace(',', '.') + "\" height=\"" + pix_h.ToString("F3").Replace(',', '.') + "\"");
                             break;
                         case SvgSymbolType.DIAMOND:
                             pix_w = pix_size_tri;
                             pix_h = pix_size_tri;
                             pix_x -= 0.5 * pix_w;
                             pix_y -= 0.5 * pix_h;
-                            fp.Write("xlink:href=\"#sym-diam\" x=\"" + pix_x.ToString("F3").Replace(',', '.') + "\" y=\"" + pix_y.ToString("F3").Replace(',', '.') + "\" width=\"" + pix_w.ToString("F3").Replace(',', '.') + "\" heigh=\"" + pix_h.ToString("F3").Replace(',', '.') + "\"");
+                            fp.Write("xlink:href=\"#sym-diam\" x=\"" + pix_x.ToString("F3").Replace(',', '.') + "\" y=\"" + pix_y.ToString("F3").Replace(',', '.') + "\" width=\"" + pix_w.ToString("F3").Replace(',', '.') + "\" height=\"" + pix_h.ToString("F3").Replace(',', '.') + "\"");
                             break;
                         case SvgSymbolType.LEFTTRIANGLE:
                             pix_w = pix_size_tri;
                             pix_h = pix_size_tri;
                             pix_x -= 0.5 * pix_w;
                             pix_y -= 0.5 * pix_h;
-                            fp.Write("xlink:href=\"#sym-letr\" x=\"" + pix_x.ToString("F3").Replace(',', '.') + "\" y=\"" + pix_y.ToString("F3").Replace(',', '.') + "\" width=\"" + pix_w.ToString("F3").Replace(',', '.') + "\" heigh=\"" + pix_h.ToString("F3").Replace(',', '.') + "\"");
+                            fp.Write("xlink:href=\"#sym-letr\" x=\"" + pix_x.ToString("F3").Replace(',', '.') + "\" y=\"" + pix_y.ToString("F3").Replace(',', '.') + "\" width=\"" + pix_w.ToString("F3").Replace(',', '.') + "\" height=\"" + pix_h.ToString("F3").Replace(',', '.') + "\"");
                             break;
                         case SvgSymbolType.RIGHTTRIANGLE:
                             pix_w = pix_size_tri;
                             pix_h = pix_size_tri;
                             pix_x -= 0.5 * pix_w;
                             pix_y -= 0.5 * pix_h;
-                            fp.Write("xlink:href=\"#sym-ritr\" x=\"" + pix_x.ToString("F3").Replace(',', '.') + "\" y=\"" + pix_y.ToString("F3").Replace(',', '.') + "\" width=\"" + pix_w.ToString("F3").Replace(',', '.') + "\" heigh=\"" + pix_h.ToString("F3").Replace(',', '.') + "\"");
+                            fp.Write("xlink:href=\"#sym-ritr\" x=\"" + pix_x.ToString("F3").Replace(',', '.') + "\" y=\"" + pix_y.ToString("F3").Replace(',', '.') + "\" width=\"" + pix_w.ToString("F3").Replace(',', '.') + "\" height=\"" + pix_h.ToString("F3").Replace(',', '.') + "\"");
                             break;
                         default:
                             // CIRCLE and any unknown value use the circle marker at 12 px.
@@ -1213,7 +1214,7 @@ namespace ValleVik.Model
                             pix_h = pix_size_sq;
                             pix_x -= 0.5 * pix_w;
                             pix_y -= 0.5 * pix_h;
-                            fp.Write("xlink:href=\"#sym-circ\" x=\"" + pix_x.ToString("F3").Replace(',', '.') + "\" y=\"" + pix_y.ToString("F3").Replace(',', '.') + "\" width=\"" + pix_w.ToString("F3").Replace(',', '.') + "\" heigh=\"" + pix_h.ToString("F3").Replace(',', '.') + "\"");
+                            fp.Write("xlink:href=\"#sym-circ\" x=\"" + pix_x.ToString("F3").Replace(',', '.') + "\" y=\"" + pix_y.ToString("F3").Replace(',', '.') + "\" width=\"" + pix_w.ToString("F3").Replace(',', '.') + "\" height=\"" + pix_h.ToString("F3").Replace(',', '.') + "\"");
                             break;
                     }
                     fp.WriteLine(" />");
