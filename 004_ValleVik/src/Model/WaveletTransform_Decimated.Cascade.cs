@@ -23,22 +23,25 @@ namespace ValleVik.Model
             int levels = Math.Max(1, (int)Math.Round(-Math.Log(step, 2)));
             double nh = -h[1][0], ng = -g[1][0];
 
-            // c holds phi of level j at the step 2^-j; it starts as the unit impulse at 0.
-            double[] c = { 1d };
+            // Each level upsamples the samples so far by two and filters them with h, so the
+            // filter of the first level ends up the most upsampled: psi starts from g, phi from h.
+            phi = new[] { 1d };
+            psi = CascadeLevel(new[] { 1d }, g[0]);
+            for (int j = 0; j < levels; j++)
+                phi = CascadeLevel(phi, h[0]);
             for (int j = 1; j < levels; j++)
-                c = CascadeLevel(c, h[0]);
-            phi = CascadeLevel(c, h[0]);
-            psi = CascadeLevel(c, g[0]);
+                psi = CascadeLevel(psi, h[0]);
 
             // The first sample of a product of upsampled filters lies at the sum of their first
-            // indices: nh·(2^J - 1) for phi and ng + nh·(2^J - 2) for psi, in steps of 2^-J.
+            // indices: nh·(2^J - 1) for phi and ng·2^(J-1) + nh·(2^(J-1) - 1) for psi, in steps
+            // of 2^-J.
             double n = Math.Pow(2, levels);
             x1 = new double[phi.Length];
             for (int i = 0; i < x1.Length; i++)
                 x1[i] = (nh * (n - 1) + i) / n;
             x2 = new double[psi.Length];
             for (int i = 0; i < x2.Length; i++)
-                x2[i] = (ng + nh * (n - 2) + i) / n;
+                x2[i] = (ng * n / 2 + nh * (n / 2 - 1) + i) / n;
         }
 
         /// <summary>
