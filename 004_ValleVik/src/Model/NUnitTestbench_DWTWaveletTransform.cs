@@ -1012,6 +1012,44 @@ namespace ValleVik.Model
         }
 
         /// <summary>
+        /// Paints the plot of a filter into a bitmap; it needs a display (test.sh runs it under
+        /// Xvfb).
+        /// </summary>
+        [Test]
+        public void Test_CurvePanel()
+        {
+            Plot2D panel = CreateCurvePanel("", WaveletTransform_Decimated.GetWaveletFilters("D2")[0][0], 0, 0, 400, 400);
+            Bitmap bitmap = new Bitmap(400, 400);
+            using (Form form = new Form()) {
+                form.Controls.Add(panel);
+                form.Show();
+                panel.DrawToBitmap(bitmap, new Rectangle(0, 0, 400, 400));
+            }
+            // The plot area spans x 40..390 and y 10..360: the y axis on its left edge, the x axis
+            // at its bottom, their labels outside it, the curve inside.
+            Assert.AreEqual(Color.Black.ToArgb(), bitmap.GetPixel(40, 200).ToArgb());
+            Assert.AreEqual(Color.Black.ToArgb(), bitmap.GetPixel(200, 360).ToArgb());
+            Assert.Greater(CountPixels(bitmap, new Rectangle(0, 0, 36, 400), Color.Black), 0);
+            Assert.Greater(CountPixels(bitmap, new Rectangle(0, 366, 400, 34), Color.Black), 0);
+            Assert.Greater(CountPixels(bitmap, new Rectangle(41, 10, 350, 350), Color.Blue), 50);
+        }
+
+        /// <summary>
+        /// Number of the pixels in the rectangle r closer to the colour c than to white.
+        /// </summary>
+        private static int CountPixels(Bitmap bitmap, Rectangle r, Color c)
+        {
+            int n = 0;
+            for (int x = r.Left; x < r.Right; x++)
+                for (int y = r.Top; y < r.Bottom; y++) {
+                    Color p = bitmap.GetPixel(x, y);
+                    if (Math.Abs(p.R - c.R) + Math.Abs(p.G - c.G) + Math.Abs(p.B - c.B) < (255 - p.R) + (255 - p.G) + (255 - p.B))
+                        n++;
+                }
+            return n;
+        }
+
+        /// <summary>
         /// Opens a modal window with one plot per filter, in two columns. Each plot shows only
         /// entry 0 of a filter list, the coefficients. The call blocks until the window is closed.
         /// </summary>
