@@ -170,12 +170,7 @@ namespace ValleVik.ROI
 			for (int y = 0; y < height; y++)
 			{
 				for (int x = 0; x < width; x++)
-					if (x == 45 && y == 80)
-						builder.Append("X");
-					else if ((x == 44 && y == 80) || (x == 43 && y == 81))
-						builder.Append("Å");
-					else
-						builder.Append(cells[x][y].ToString());
+					builder.Append(cells[x][y].ToString());
 
 				builder.Append("\r\n");
 			}

@@ -257,16 +257,14 @@ namespace ValleVik.ROI
       builder.Append("Image=" + Header.ImageFile + "\r\n");
       builder.Append("RawImage=" + Header.RawImage + "\r\n");
       builder.Append("Name=" + Header.Name + "\r\n");
-      // This key is written as "Orientetion" but read back as "Orientation", so Orientation is
-      // written with a different key than the one ReadHeader looks for.
-      builder.Append("Orientetion=" + Header.Orientation + "\r\n");
+      builder.Append("Orientation=" + Header.Orientation + "\r\n");
       builder.Append("Orient=" + Header.Orient + "\r\n");
       builder.Append("XResolution=" + Header.Resolution_X + "\r\n");
       builder.Append("YResolution=" + Header.Resolution_Y + "\r\n");
       builder.Append("ZResolution=" + Header.Resolution_Z + "\r\n");
-      builder.Append("XVoxelDim=" + Header.VoxelDimension_X + "\r\n");
-      builder.Append("YVoxelDim=" + Header.VoxelDimension_Y + "\r\n");
-      builder.Append("ZVoxelDim=" + Header.VoxelDimension_Z + "\r\n");
+      builder.Append("XVoxelDim=" + HelpFunctions.DoubleToStr(Header.VoxelDimension_X) + "\r\n");
+      builder.Append("YVoxelDim=" + HelpFunctions.DoubleToStr(Header.VoxelDimension_Y) + "\r\n");
+      builder.Append("ZVoxelDim=" + HelpFunctions.DoubleToStr(Header.VoxelDimension_Z) + "\r\n");
       builder.Append("XFlip=" + HelpFunctions.Print1_0(Header.Flip_X) + "\r\n");
       builder.Append("YFlip=" + HelpFunctions.Print1_0(Header.Flip_Y) + "\r\n");
       builder.Append("ZFlip=" + HelpFunctions.Print1_0(Header.Flip_Z) + "\r\n");
@@ -293,9 +291,9 @@ namespace ValleVik.ROI
       Header.Resolution_X = Convert.ToInt32(HelpFunctions.GetParameterFromText("XResolution=", ref text));
       Header.Resolution_Y = Convert.ToInt32(HelpFunctions.GetParameterFromText("YResolution=", ref text));
       Header.Resolution_Z = Convert.ToInt32(HelpFunctions.GetParameterFromText("ZResolution=", ref text));
-      Header.VoxelDimension_X = Convert.ToDouble(HelpFunctions.GetParameterFromText("XVoxelDim=", ref text));
-      Header.VoxelDimension_Y = Convert.ToDouble(HelpFunctions.GetParameterFromText("YVoxelDim=", ref text));
-      Header.VoxelDimension_Z = Convert.ToDouble(HelpFunctions.GetParameterFromText("ZVoxelDim=", ref text));
+      Header.VoxelDimension_X = HelpFunctions.StrToDouble(HelpFunctions.GetParameterFromText("XVoxelDim=", ref text));
+      Header.VoxelDimension_Y = HelpFunctions.StrToDouble(HelpFunctions.GetParameterFromText("YVoxelDim=", ref text));
+      Header.VoxelDimension_Z = HelpFunctions.StrToDouble(HelpFunctions.GetParameterFromText("ZVoxelDim=", ref text));
       // Only the exact value "1" counts as flipped. Anything else reads as false.
       Header.Flip_X = Convert.ToBoolean(HelpFunctions.GetParameterFromText("XFlip=", ref text).Equals("1"));
       Header.Flip_Y = Convert.ToBoolean(HelpFunctions.GetParameterFromText("YFlip=", ref text).Equals("1"));
@@ -379,9 +377,8 @@ namespace ValleVik.ROI
               double temp_y;
               if (!Header.Flip_Y)
               {
-                // The y conversion is not symmetric: Resolution_Y - y when not flipped, and y - 1
-                // when flipped. WriteData repeats these same formulas, so the round trip does not
-                // give back the original y.
+                // Resolution_Y - y when not flipped, and y - 1 when flipped. WriteData applies the
+                // inverse of each.
                 temp_y = Header.Resolution_Y -
                   HelpFunctions.StrToDouble(words[(k * 2) + 4]);
               }
@@ -433,7 +430,7 @@ namespace ValleVik.ROI
       foreach (ROI roi in voi)
       {
         // The "2" fields are written as a constant, and ReadData ignores them.
-        builder.Append("Region" + i + "=" + roi.Z + ",2," + roi.Points.Count + ", ");
+        builder.Append("Region" + i + "=" + (Header.Flip_Z ? Header.Resolution_Z - roi.Z : roi.Z) + ",2," + roi.Points.Count + ", ");
         foreach (ROIPoint p in roi.Points)
         {
           if (Header.Flip_X)
@@ -450,7 +447,7 @@ namespace ValleVik.ROI
           }
           else
           {
-            temp_y = p.y - 1;
+            temp_y = p.y + 1;
           }
           builder.Append(temp_x.ToString("f2", doubleformat) + ", " +
             temp_y.ToString("f2", doubleformat) + ", ");
@@ -490,8 +487,8 @@ namespace ValleVik.ROI
           {
             return;
           }
-          // Keys must run Comb0, Comb1, ... with no gaps. An entry with three words or fewer is
-          // skipped without advancing the counter.
+          // Keys must run Comb0, Comb1, ... with no gaps. An entry with three words or fewer (no
+          // ROIs) is skipped.
           string temp = HelpFunctions.GetParameterFromText("Comb" + currentComb + "=", line);
           if (temp.Equals("."))
           {
@@ -509,8 +506,8 @@ namespace ValleVik.ROI
               roiComb.ROIs.Add(words[i]);
             }
             Combinations.Add(roiComb);
-            currentComb++;
           }
+          currentComb++;
         }
       }
     }
@@ -586,8 +583,7 @@ namespace ValleVik.ROI
       {
         line = reader.ReadLine();
         if (line == null) return null;
-        // The result of Trim is discarded, so the length test uses the untrimmed line.
-        line.Trim();
+        line = line.Trim();
         if (line.Length <= 1)
         {
           goon = false;
