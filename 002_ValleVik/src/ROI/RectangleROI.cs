@@ -104,7 +104,6 @@ namespace ValleVik.ROI
 			: base((ROI)roi)
 		{
 			Header.RoiType = roi.Header.RoiType;
-			// Takes width and height from the source, not shapewidth and shapeheight.
 			shapewidth = roi.width;
 			shapeheight = roi.height;
 		}
