@@ -9,6 +9,7 @@ namespace ValleVik
 		Undefined,
 		BQ_per_ML,
 		MBQ_per_ML,
-		NCI_per_ML
+		NCI_per_ML,
+		KBQ_per_ML
 	}
 }

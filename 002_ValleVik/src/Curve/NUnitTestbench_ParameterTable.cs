@@ -437,6 +437,7 @@ namespace ValleVik.Curve
             Assert.IsTrue(jaltetor.Equals(jaltetor2));
         }
         [Test]
+        [Category("ExternalData")]
         public void Test3_4_PrintToStdOut()
         {
             // Reads a fixed path on drive P:, so this test needs that file to exist on the test
@@ -449,6 +450,7 @@ namespace ValleVik.Curve
         }
 
         [Test]
+        [Category("ExternalData")]
         public void Test2_3_SortByParameter()
         {
             string filename = "P:\\data\\res\\testi.res";

@@ -342,7 +342,7 @@ namespace ValleVik.Curve
         }
 
 		/** removes specified column with index [0...] */
-		public void DeleteColumn( int index )
+		public virtual void DeleteColumn( int index )
 		{            
 			if (index < 0 || index >= columns)
 				throw new TPCTACTableException("DeleteColumn: Index out of bounds: " + index);
@@ -365,16 +365,15 @@ namespace ValleVik.Curve
 		{
 			get
 			{
-                // The message shows the DataTable column count, which includes the time column.
-                if (x < 0 || x >= columns) throw new TPCTACTableException("column: Index " + x + " out of bounds [0.." + (table.Columns.Count - 1) + "]");
-                if (y < 0 || y >= rows) throw new TPCTACTableException("row: Index " + y + " out of bounds [0.." + (table.Rows.Count - 1) + "]");
+                if (x < 0 || x >= columns) throw new TPCTACTableException("column: Index out of bounds: " + x + " [0.." + (columns - 1) + "]");
+                if (y < 0 || y >= rows) throw new TPCTACTableException("row: Index out of bounds: " + y + " [0.." + (rows - 1) + "]");
 
 				return (TableCell)(table.Rows[y][x + 1]);
 			}
 			set
 			{
-                if (x < 0 || x >= columns) throw new TPCTACTableException("column: Index " + x + " out of bounds [0.." + (table.Columns.Count - 1) + "]");
-                if (y < 0 || y >= rows) throw new TPCTACTableException("row: Index " + y + " out of bounds [0.." + (table.Rows.Count - 1) + "]");
+                if (x < 0 || x >= columns) throw new TPCTACTableException("column: Index out of bounds: " + x + " [0.." + (columns - 1) + "]");
+                if (y < 0 || y >= rows) throw new TPCTACTableException("row: Index out of bounds: " + y + " [0.." + (rows - 1) + "]");
                 // Cast to object so the null test uses reference equality instead of the TableCell
                 // == operator.
                 if ((object)value == null) throw new TPCTACTableException("can only set object of type TableCell into table data cells");
@@ -437,9 +436,8 @@ namespace ValleVik.Curve
 			foreach (DataRow row in table.Rows)
 			{
 				// first item in row is time
-				FrameTimeCell ft = (FrameTimeCell)row[0];
-				// A missing time cell reads as DBNull, and the cast before this test throws on it.
-				if (row[0] != null)
+				FrameTimeCell ft = row[0] as FrameTimeCell;
+				if (ft != null)
 				{
 					//check one item (double value) for start, mid and end
 					switch(ft.type)

@@ -9,7 +9,7 @@ namespace ValleVik.Curve
 	/// </summary>
 	[ClassInterface(ClassInterfaceType.AutoDual)]
 	[ComSourceInterfaces(typeof(ValleVik.Curve.Ifile))]
-	public class IFCurveFile : CurveFile
+	public partial class IFCurveFile : CurveFile
 	{
 		/// <summary>
 		/// Read a file from disk and load it's contents.

@@ -1,9 +1,16 @@
 namespace ValleVik.Curve
 {
     /// <summary>
-    /// Declares no members, so all behaviour comes from CurveFile.
+    /// The rest of IFCurveFile: the writer, which IF files do not have yet.
     /// </summary>
-    public class IfCurveFile : CurveFile
+    public partial class IFCurveFile : CurveFile
     {
+        /// <summary>
+        /// Writing IF files is not implemented.
+        /// </summary>
+        public override void WriteFile()
+        {
+            throw new TPCIFFileException("Writing IF files is not implemented.");
+        }
     }
 }

@@ -29,6 +29,7 @@ namespace ValleVik.Curve
         }
 
         [Test]
+        [Category("ExternalData")]
         public void test2_1_AddColumn()
         {
             string original_filename = @"P:\data\dft\regional\test2_1_original.dft";
@@ -51,6 +52,7 @@ namespace ValleVik.Curve
         }
 
         [Test]
+        [Category("ExternalData")]
         public void test2_2_DeleteColumn()
         {
             string original = @"P:\data\dft\regional\test2_1_original.dft";
@@ -67,6 +69,7 @@ namespace ValleVik.Curve
         }
 
         [Test]
+        [Category("ExternalData")]
         public void test2_3_GetColumn()
         {
             string original = @"P:\data\dft\regional\test2_1_original.dft";
@@ -88,6 +91,7 @@ namespace ValleVik.Curve
         }
 
         [Test]
+        [Category("ExternalData")]
         public void test3_4_Sorting_TACs()
         {
             Console.WriteLine("\n\n\nTEST CASE 3.4: SORTING TACs BY NAME");
@@ -107,6 +111,7 @@ namespace ValleVik.Curve
         }
 
         [Test]
+        [Category("ExternalData")]
         public void test3_3_Getting_TACS_matching_search_String()
         {
             Console.WriteLine("TEST CASE 3.3: FINDING TACS BY STRING.");
@@ -136,6 +141,7 @@ namespace ValleVik.Curve
         }
 
         [Test]
+        [Category("ExternalData")]
         public void test3_1_Equals()
         {
             Console.WriteLine("TEST CASE 3.1: EQUALS");
@@ -173,6 +179,7 @@ namespace ValleVik.Curve
         }
 
         [Test]
+        [Category("ExternalData")]
         public void test3_2_Clone()
         {
             string original = @"P:\data\dft\regional\test3_4_original.dft";

@@ -96,6 +96,7 @@ namespace ValleVik.Curve {
         }
 
 		[Test]
+		[Category("ExternalData")]
 		[Ignore("Currently disabled")]
         public void test7_2_delete_frame_overlap()
         {
@@ -119,6 +120,7 @@ namespace ValleVik.Curve {
         }
 
 		[Test]
+		[Category("ExternalData")]
 		[Ignore("Currently disabled")]
         public void test7_3_calculate_frame_times()
         {
@@ -126,7 +128,7 @@ namespace ValleVik.Curve {
             Console.WriteLine("Start/End value:");
             String filename = "P:\\data\\dft\\Imadeus.dft";
             DFTRegionalCurveFile imadeus = (DFTRegionalCurveFile)DFTCurveFile.ReadFile(filename);
-            imadeus.Curves.UpdateFrameTimes(imadeus.Curves.timetype);
+            TACTable framelengths = imadeus.Curves.CalcFrameTimes();
             System.IO.File.Delete("tactable\\test7_3_framefile.dft");
             TestHelpers.getStdOut("P:\\\\bin\\\\windows\\\\dftframe.exe", filename + " tactable\\test7_3_framefile.dft");
             DFTCurveFile imadeus_a = DFTCurveFile.ReadFile("tactable\\test7_3_framefile.dft");
@@ -135,11 +137,12 @@ namespace ValleVik.Curve {
             imadeus_a.Curves.MultiplyFrames(60);
             imadeus_a.Curves.MultiplyActivities(60);
             Console.WriteLine("Originally converted:\n"+imadeus_a.Curves.ToString());
-            Console.WriteLine("Library converted:\n"+imadeus.Curves.ToString());
-            Assert.IsTrue(TACTable.Equals(imadeus_a.Curves, imadeus.Curves));
+            Console.WriteLine("Library converted:\n"+framelengths.ToString());
+            Assert.IsTrue(TACTable.Equals(imadeus_a.Curves, framelengths));
         }
 
 		[Test]
+		[Category("ExternalData")]
         public void test6_7_Sort_table_by_frames()
         {
             String filename = "P:\\data\\dft\\tactable\\test6_7_wrongorder.dft";
@@ -155,6 +158,7 @@ namespace ValleVik.Curve {
         }
 
 		[Test]
+		[Category("ExternalData")]
         public void test7_4_Change_frame_times()
         {
             String filename = "P:\\data\\dft\\tactable\\test7_4_original.dft";
@@ -170,6 +174,7 @@ namespace ValleVik.Curve {
         }
 
 		[Test]
+		[Category("ExternalData")]
         public void test8_1_Multiply_frames()
         {
             DFTCurveFile source = DFTCurveFile.ReadFile("P:\\data\\dft\\tactable\\test8_1_original.dft");
@@ -181,6 +186,7 @@ namespace ValleVik.Curve {
         }
 
 		[Test]
+		[Category("ExternalData")]
         public void test8_2_Multiply_activities()
         {
             DFTCurveFile source = DFTCurveFile.ReadFile("P:\\data\\dft\\tactable\\test8_2_original.dft");
@@ -190,6 +196,7 @@ namespace ValleVik.Curve {
         }
 
 		[Test]
+		[Category("ExternalData")]
         public void test9_1_Table_Catenation()
         {
             DFTCurveFile source = DFTCurveFile.ReadFile("P:\\data\\dft\\tactable\\test9_1_original1.dft");
@@ -205,6 +212,7 @@ namespace ValleVik.Curve {
         }
 
 		[Test]
+		[Category("ExternalData")]
         public void test9_2_Table_Clone()
         {
             Console.WriteLine("Clone tests:");
@@ -222,6 +230,7 @@ namespace ValleVik.Curve {
         }
 
 		[Test]
+		[Category("ExternalData")]
         public void test9_3_Table_Equals()
         {
             Console.WriteLine("Equals tests:");

@@ -7,7 +7,7 @@ namespace ValleVik.Curve
 	/// </summary>
 	[ClassInterface(ClassInterfaceType.AutoDual)]
 	[ComSourceInterfaces(typeof(ValleVik.Curve.Ifile))]
-	public class XMLFile : CurveFile
+	public abstract partial class XMLFile : CurveFile
 	{
 	}
 }

@@ -3,7 +3,7 @@ using System;
 
 namespace ValleVik.Curve
 {
-    public class XMLfile : CurveFile
+    public partial class XMLFile : CurveFile
     {
         private Int32 Plot;
     }

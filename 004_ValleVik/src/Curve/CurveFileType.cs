@@ -1,0 +1,11 @@
+namespace ValleVik.Curve
+{
+	/// <summary>
+	/// Curve file formats recognized by CurveFile.resolveFileFormat.
+	/// </summary>
+	public enum CurveFileType
+	{
+		DFT,
+		IF
+	}
+}

@@ -1,0 +1,12 @@
+namespace ValleVik.Curve
+{
+	/// <summary>
+	/// Raised for IF curve file errors.
+	/// </summary>
+	public class TPCIFFileException : JALTETORException
+	{
+		public TPCIFFileException(string message) : base(message)
+		{
+		}
+	}
+}
