@@ -188,7 +188,6 @@ namespace ValleVik.Curve
         public string HeaderToString()
         {
             FITHeader h = this;
-            // This culture is not passed to any call below.
             CultureInfo cult = CultureInfo.CreateSpecificCulture("en-us");
             // Fields are padded to 12 characters after the label, e.g. "Date:" followed by seven
             // spaces.
@@ -196,9 +195,9 @@ namespace ValleVik.Curve
             content += (name[1] + ":").PadRight(12);
 
             if (noClockInDateTime)
-                content += h.DateTime.ToString("yyyy-MM-dd") + " \r\n";
+                content += h.DateTime.ToString("yyyy-MM-dd", cult) + " \r\n";
             else
-                content += h.DateTime.ToString("yyyy-MM-dd HH:mm:ss") + "\r\n";
+                content += h.DateTime.ToString("yyyy-MM-dd HH:mm:ss", cult) + "\r\n";
 
             content += (name[2] + ":").PadRight(12) + h.DataFile + "\r\n";
             content += (name[3] + ":").PadRight(12) + UnitConverter.ConvertToString(h.DataUnit) + "\r\n";

@@ -570,6 +570,94 @@ namespace ValleVik.Curve
 
         }
         
+        /// <summary>
+        /// The RES text of a fit: region rows with their SD and CL rows, the units as a comment
+        /// line. Written back and read again it is equal, with the units line once.
+        /// </summary>
+        const string resText =
+            "fitk2 1.2.0  (c) 2008 by Example Lab\n" +
+            "Date:             2008-05-12 10:31:22\n" +
+            "Data file:        subj01.dft\n" +
+            "Data nr:          22\n" +
+            "Fit method:       NNLS\n" +
+            "Data was not weighted.\n" +
+            "\n" +
+            "Region                K1               k2               Vb\n" +
+            "# Units :             ml/(min*ml)      1/min            %\n" +
+            "putamen dx 1          0.12345678       0.05000000       4.10000000\n" +
+            "  SD    .     .       0.00100000       0.00200000       .\n" +
+            "  CL    95%   lower   0.11000000       0.04000000       .\n" +
+            "cerebel . .           0.08000000       0.04500000       .\n";
+
+        [Test]
+        public void Test5_1_RESFile_Read_Write()
+        {
+            string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "Test5_1.res");
+            System.IO.File.WriteAllText(path, resText);
+            RESFile res = new RESFile(path);
+            res.ReadFile();
+
+            Assert.AreEqual("fitk2", res.Header.ProgramName);
+            Assert.AreEqual(22, res.Header.DataNr);
+            Assert.IsFalse(res.Header.Weighted);
+            Assert.AreEqual(new string[]{"ml/(min*ml)", "1/min", "%"}, res.Data.Parameter_Units);
+            Assert.AreEqual(3, res.Data.Parameters.Count);
+            Assert.AreEqual(2, res.Data.Regions.Count);
+            RESCell k1 = (RESCell)res.Data.Regions[0, 0];
+            Assert.AreEqual(0.12345678, k1.Value);
+            Assert.AreEqual(0.001, k1.SD);
+            Assert.AreEqual(0.11, k1.CL_lower);
+
+            // written to the file it was read from
+            res.WriteFile();
+            string written = System.IO.File.ReadAllText(path);
+            Assert.AreEqual(1, written.Split(new string[]{"# Units :"}, StringSplitOptions.None).Length - 1);
+            Assert.IsTrue(written.Contains("Date:             2008-05-12 10:31:22"));
+
+            RESFile back = new RESFile();
+            back.ReadFile(path);
+            Assert.AreEqual(res.Header, back.Header);
+            Assert.IsTrue(res.Data.Equals(back.Data));
+            Assert.AreEqual(res.Data.Parameter_Units, back.Data.Parameter_Units);
+            Assert.AreEqual(0, back.Comments.Count);
+        }
+
+        /// <summary>
+        /// An indented comment is kept as a comment and a line of spaces is skipped.
+        /// </summary>
+        [Test]
+        public void Test5_2_RESFile_Indented_Comment_and_Blank_Line()
+        {
+            string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "Test5_2.res");
+            System.IO.File.WriteAllText(path, resText + "      \n   # refitted\n");
+            RESFile res = new RESFile();
+            res.ReadFile(path);
+
+            Assert.AreEqual(2, res.Data.Regions.Count);
+            Assert.AreEqual(new string[]{"# refitted"}, res.Comments.ToArray());
+        }
+
+        [Test]
+        public void Test5_3_ParameterTable_in_memory()
+        {
+            ParameterTable table = new ParameterTable(new string[]{"K1", "k2"}, new string[]{"ml/(min*ml)", "1/min"});
+            table.Regions.Add(new RegionCell(new RegionCell.RegionStruct("putamen")), new RESCell(0.3), new RESCell(0.05));
+            table.Regions.Add(new RegionCell(new RegionCell.RegionStruct("cerebel")), new RESCell(0.1), new RESCell(0.04));
+
+            table.Parameters.Sort("K1", false);
+            Assert.AreEqual("cerebel", table.Regions.GetHeader(0).Region.Name);
+
+            ParameterTable k1 = table.Parameters.Find("k1");
+            Assert.AreEqual(1, k1.Parameters.Count);
+            Assert.AreEqual(0.3, k1.Parameters["K1"][1].Value);
+            Assert.IsTrue(k1.Equals(table.Parameters.Find("K1")));
+            // tables of different sizes are unequal either way round
+            Assert.IsFalse(table.Equals(k1));
+            Assert.IsFalse(k1.Equals(table));
+
+            Assert.AreEqual("Region      K1          \ncerebel     0.1         \nputamen     0.3         \n", k1.ToString());
+        }
+
         [Test]
         [Ignore("Disabled")]
         public void Test3_6_SortByTable()

@@ -249,17 +249,6 @@ namespace ValleVik.Curve
 
             ParameterTable other = obj as ParameterTable;
 
-            // Column names are compared before the counts are checked. If this table has more
-            // parameters than the other, indexing the other's columns throws before the count
-            // check can return false.
-            for (int i = 0; i < this.Parameters.Count; i++)
-            {
-                if (!this.table.Columns[i + 1].ColumnName.Equals(other.table.Columns[i + 1].ColumnName))
-                {
-                    return false;
-                }
-            }
-
             if (this.Regions.Count != other.Regions.Count)
             {
                 return false;
@@ -268,6 +257,14 @@ namespace ValleVik.Curve
             if (this.Parameters.Count != other.Parameters.Count)
             {
                 return false;
+            }
+
+            for (int i = 0; i < this.Parameters.Count; i++)
+            {
+                if (!this.table.Columns[i + 1].ColumnName.Equals(other.table.Columns[i + 1].ColumnName))
+                {
+                    return false;
+                }
             }
 
             for (int r = 0; r < this.Regions.Count; r++)

@@ -128,9 +128,7 @@ namespace ValleVik.Curve
                 throw new TPCRESFileException("ReadFile: The file " + filename + " was not in correct RES format.");
             }
 
-            // Init resets Comments and the header before parsing, and it also clears filename.
-            // ReadFile(String) works with its own parameter, so reading does not keep a path on
-            // the object.
+            // Init resets Comments and the header before parsing; filename is kept.
             Init();
             ReadHeader(headerText);
             ReadData(dataText);
@@ -155,6 +153,8 @@ namespace ValleVik.Curve
                 list.Add(units[i]);
             }
             Data.Parameter_Units = list.ToArray();
+            // The units line is written from Parameter_Units, not again as a comment.
+            Comments.RemoveAll(s => s.StartsWith("# Units :"));
         }
 
         /// <summary>
@@ -201,7 +201,6 @@ namespace ValleVik.Curve
         {
             //init the fields
             Comments = new List<string>();
-            filename = null;
             Header.Beta = ".";
             Header.BloodFile = ".";
             Header.CopyrightInformation = ".";
@@ -448,7 +447,7 @@ namespace ValleVik.Curve
             StringBuilder text = new StringBuilder();
             //write the header text
             text.Append(FixStr(Header.ProgramName + " " + Header.ProgramVersion, 18) + Header.CopyrightInformation + "\r\n");
-            text.Append(FixStr("Date:", 18) + Header.Date.ToString() + "\r\n");
+            text.Append(FixStr("Date:", 18) + Header.Date.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) + "\r\n");
             WriteHeaderLine(ref text, "Data file:", Header.DataFile);
             WriteHeaderLine(ref text, "Blood file:", Header.BloodFile);
             WriteHeaderLine(ref text, "Plasma file:", Header.PlasmaFile);
@@ -524,9 +523,8 @@ namespace ValleVik.Curve
 
                 if (!Double.IsNaN(curRegion.CL_lower))
                 {
-                    // The level is printed with the current culture's default format and then
-                    // followed by "%", which is the form the reader strips again with Substring.
-                    text.Append(FixStr("  CL    " + curRegion.CL_lower + "%   lower", 24));
+                    // The level is followed by "%", which the reader strips again with Substring.
+                    text.Append(FixStr("  CL    " + curRegion.CL_lower.ToString(CultureInfo.InvariantCulture) + "%   lower", 24));
                     for (int j = 0; j < table.Parameters.Count; j++)
                     {
                         text.Append(FixStr(DoubleToStr(((RESCell)curStats[j]).CL_lower), 17));
@@ -536,7 +534,7 @@ namespace ValleVik.Curve
 
                 if (!Double.IsNaN(curRegion.CL_upper))
                 {
-                    text.Append(FixStr("  CL    " + curRegion.CL_upper + "%   upper", 24));
+                    text.Append(FixStr("  CL    " + curRegion.CL_upper.ToString(CultureInfo.InvariantCulture) + "%   upper", 24));
                     for (int j = 0; j < table.Parameters.Count; j++)
                     {
                         text.Append(FixStr(DoubleToStr(((RESCell)curStats[j]).CL_upper), 17));
@@ -606,10 +604,7 @@ namespace ValleVik.Curve
             {
                 row = reader.ReadLine();
                 if (row == null) { return null; }
-                // Trim returns a new string and its result is not kept here, so leading spaces
-                // stay in row. The '#' test therefore only matches comments that start in the
-                // first column.
-                row.Trim();
+                row = row.Trim();
                 // Lines of zero or one character are skipped along with '#' comments. Skipped
                 // comments are collected into Comments, and ReadFile later searches them for the
                 // units line.

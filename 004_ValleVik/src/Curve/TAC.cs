@@ -157,9 +157,10 @@ namespace ValleVik.Curve
             {
                 if (first.Header != null && second.Header != null)
                 {
-                    // The result of the header comparison is not used, so two TACs whose headers
-                    // both exist compare equal whatever those headers hold.
-                    first.Header.Equals(second.Header);
+                    if (!first.Header.Equals(second.Header))
+                    {
+                        return false;
+                    }
                 }
                 else
                 {
