@@ -937,6 +937,114 @@ namespace ValleVik.Curve {
             Assert.IsTrue(test);
 
         }
+
+		[Test]
+        public void test11_1_Table_in_memory()
+        {
+            FrameTimeCell[] times = TestHelpers.generateTimes();
+            Array.Reverse(times);
+            TACTable t = new TACTable(times);
+            t.AddColumn(TestHelpers.generateTableCells(1));
+
+            t.SortRows(false);
+            Assert.AreEqual(0.0, t.GetTimeCell(0).start_time);
+            Assert.AreEqual(8.0, t[0, 0].Value);
+
+            t.MultiplyFrames(2);
+            Assert.AreEqual(1.0, t.GetTimeCell(0).end_time);
+            t.MultiplyActivities(10);
+            Assert.AreEqual(new double[] { 10, 80 }, t.GetMinMax());
+
+            t.unit = Data_unit.MBQ_per_ML;
+            t.UnitConversion(Data_unit.BQ_per_ML);
+            Assert.AreEqual(80e6, t[0, 0].Value);
+
+            t.Catenate(t.Clone());
+            Assert.AreEqual(2, t.columns);
+            Assert.AreEqual(80e6, t[1, 0].Value);
+
+            // frame lengths at the frame starts
+            TACTable lengths = t.CalcFrameTimes();
+            Assert.AreEqual(FrameTimeCell.FrameTimetype.START, lengths.timetype);
+            Assert.AreEqual(1.0, lengths.GetTimeCell(1).start_time);
+            Assert.AreEqual(1.0, lengths[0, 1].Value);
+
+            // frame 0 (0 - 1.5) overlaps frame 1 (1 - 2) and goes
+            FrameTimeCell longer = new FrameTimeCell(FrameTimeCell.FrameTimetype.START_END);
+            longer.start_time = 0;
+            longer.end_time = 1.5;
+            t.SetTimeCell(0, longer);
+            t.DelFrameOverlap();
+            Assert.AreEqual(7, t.rows);
+            Assert.AreEqual(1.0, t.GetTimeCell(0).start_time);
+        }
+
+		[Test]
+        public void test11_2_NaNs_of_rows_without_time()
+        {
+            TACTable t = new TACTable(2);
+            t.AddRow(1.0, Double.NaN);
+            Assert.AreEqual(1, t.getNrOfNA());
+        }
+
+		[Test]
+        public void test11_3_DFT_file()
+        {
+            string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "test11_3.dft");
+            FrameTimeCell[] times = TestHelpers.generateTimes();
+            Array.Resize(ref times, 3);
+            RegionalTACTable t = new RegionalTACTable(times);
+            t.unit = Data_unit.KBQ_per_ML;
+            t.AddColumn(new TAC(new CurveHeader("putamen", "dx", "1", 0.5), new TableCell[] { new TableCell(1.25), new TableCell(2.5), new TableCell(Double.NaN) }));
+            t.AddColumn(new TAC(new CurveHeader(), new TableCell[] { new TableCell(0.1), new TableCell(1e-7), new TableCell(3) }));
+            DFTRegionalCurveFile file = new DFTRegionalCurveFile();
+            file.Curves = t;
+            file.WriteFile(path);
+
+            Assert.IsTrue(DFTCurveFile.CheckFormat(path));
+            Assert.AreEqual(CurveFileType.DFT, CurveFile.resolveFileFormat(path));
+            DFTRegionalCurveFile back = (DFTRegionalCurveFile)DFTCurveFile.ReadFile(path);
+            Assert.IsTrue(RegionalTACTable.Equals(t, back.Curves));
+
+            string other = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "test11_3.txt");
+            System.IO.File.WriteAllText(other, "Region K1\nputamen 0.1\n");
+            Assert.IsFalse(DFTCurveFile.CheckFormat(other));
+            bool refused = false;
+            try
+            {
+                CurveFile.resolveFileFormat(other);
+            }
+            catch (JALTETORException)
+            {
+                refused = true;
+            }
+            Assert.IsTrue(refused);
+        }
+
+		/// <summary>
+		/// A table without curve headers is written without them and read back as a plain
+		/// DFTCurveFile.
+		/// </summary>
+		[Test]
+        public void test11_4_DFT_file_without_headers()
+        {
+            string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "test11_4.dft");
+            FrameTimeCell[] times = new FrameTimeCell[2];
+            for (int i = 0; i < times.Length; i++)
+            {
+                times[i] = new FrameTimeCell(FrameTimeCell.FrameTimetype.MID);
+                times[i].mid_time = i + 0.5;
+            }
+            TACTable t = new TACTable(times);
+            t.AddColumn(4.5, 5.5);
+            DFTCurveFile file = new DFTCurveFile();
+            file.Curves = t;
+            file.WriteFile(path);
+
+            DFTCurveFile back = DFTCurveFile.ReadFile(path);
+            Assert.IsFalse(back is DFTRegionalCurveFile);
+            Assert.IsTrue(TACTable.Equals(t, back.Curves));
+        }
     
     }
 
