@@ -434,5 +434,17 @@ namespace ValleVik.Curve
             }
             Assert.IsTrue(exceptionOccurred);
         }
+
+        [Test]
+        public void test5_1_TAC()
+        {
+            TAC tac = new TAC(new CurveHeader("putamen", "dx", "1", 0.5), new TableCell[] { new TableCell(1.5), new TableCell(2.5) });
+            Assert.AreEqual(new double[] { 1.5, 2.5 }, tac.GetValues());
+            Assert.AreEqual(2.5, tac[1].Value);
+            Assert.AreEqual("putamen dx 1 0.5\n1.5\n2.5\n", tac.ToString());
+
+            // the same values under another header
+            Assert.IsFalse(TAC.Equals(tac, new TAC(new CurveHeader(), tac.ToArray())));
+        }
     }
 }
