@@ -29,6 +29,7 @@ namespace ValleVik.Curve
         }
 
         [Test]
+        [Category("ExternalData")]
         public void test2_1_AddColumn()
         {
             string original_filename = @"P:\data\dft\regional\test2_1_original.dft";
@@ -51,6 +52,7 @@ namespace ValleVik.Curve
         }
 
         [Test]
+        [Category("ExternalData")]
         public void test2_2_DeleteColumn()
         {
             string original = @"P:\data\dft\regional\test2_1_original.dft";
@@ -67,6 +69,7 @@ namespace ValleVik.Curve
         }
 
         [Test]
+        [Category("ExternalData")]
         public void test2_3_GetColumn()
         {
             string original = @"P:\data\dft\regional\test2_1_original.dft";
@@ -88,6 +91,7 @@ namespace ValleVik.Curve
         }
 
         [Test]
+        [Category("ExternalData")]
         public void test3_4_Sorting_TACs()
         {
             Console.WriteLine("\n\n\nTEST CASE 3.4: SORTING TACs BY NAME");
@@ -107,6 +111,7 @@ namespace ValleVik.Curve
         }
 
         [Test]
+        [Category("ExternalData")]
         public void test3_3_Getting_TACS_matching_search_String()
         {
             Console.WriteLine("TEST CASE 3.3: FINDING TACS BY STRING.");
@@ -136,6 +141,7 @@ namespace ValleVik.Curve
         }
 
         [Test]
+        [Category("ExternalData")]
         public void test3_1_Equals()
         {
             Console.WriteLine("TEST CASE 3.1: EQUALS");
@@ -173,6 +179,7 @@ namespace ValleVik.Curve
         }
 
         [Test]
+        [Category("ExternalData")]
         public void test3_2_Clone()
         {
             string original = @"P:\data\dft\regional\test3_4_original.dft";
@@ -426,6 +433,18 @@ namespace ValleVik.Curve
                 }
             }
             Assert.IsTrue(exceptionOccurred);
+        }
+
+        [Test]
+        public void test5_1_TAC()
+        {
+            TAC tac = new TAC(new CurveHeader("putamen", "dx", "1", 0.5), new TableCell[] { new TableCell(1.5), new TableCell(2.5) });
+            Assert.AreEqual(new double[] { 1.5, 2.5 }, tac.GetValues());
+            Assert.AreEqual(2.5, tac[1].Value);
+            Assert.AreEqual("putamen dx 1 0.5\n1.5\n2.5\n", tac.ToString());
+
+            // the same values under another header
+            Assert.IsFalse(TAC.Equals(tac, new TAC(new CurveHeader(), tac.ToArray())));
         }
     }
 }
