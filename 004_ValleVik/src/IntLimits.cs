@@ -34,6 +34,14 @@ namespace ValleVik
 		}
 
 		/// <summary>
+		/// Size of the given dimension (0-based), as GetDimension.
+		/// </summary>
+		public int this[int dimension]
+		{
+			get { return GetDimension(dimension); }
+		}
+
+		/// <summary>
 		/// Returns the lower or upper limit of the given dimension (0-based).
 		/// </summary>
 		public new int GetLimit(int dimension, Limit limit)

@@ -3,7 +3,6 @@ using System;
 using System.Windows.Forms;
 
 using ValleVik.Image;
-using ValleVik.ROI;
 using ValleVik.Interfaces;
 #endregion
 

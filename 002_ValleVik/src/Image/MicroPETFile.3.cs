@@ -2,11 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using JALTETORException;
-using JALTETORManufacturer;
-using JALTETORModality;
-using JALTETORShape;
-using JALTETORUnits;
 
 
 namespace ValleVik.Image
@@ -54,13 +49,13 @@ namespace ValleVik.Image
                 else if ((suffix = ParseField(line, "bed ")) != null)
                     mps.bed = int.Parse(suffix);
                 else if ((suffix = ParseField(line, "bed_offset ")) != null)
-                    mps.bed_offset = float.Parse(suffix.Replace('.', ','));
+                    mps.bed_offset = float.Parse(suffix, CultureInfo.InvariantCulture);
                 else if ((suffix = ParseField(line, "ending_bed_offset ")) != null)
-                    mps.ending_bed_offset = float.Parse(suffix.Replace('.', ','));
+                    mps.ending_bed_offset = float.Parse(suffix, CultureInfo.InvariantCulture);
                 else if ((suffix = ParseField(line, "bed_passes ")) != null)
                     mps.bed_passes = int.Parse(suffix);
                 else if ((suffix = ParseField(line, "vertical_bed_offset ")) != null)
-                    mps.vertical_bed_offset = float.Parse(suffix.Replace('.', ','));
+                    mps.vertical_bed_offset = float.Parse(suffix, CultureInfo.InvariantCulture);
                 else if ((suffix = ParseField(line, "data_file_pointer ")) != null)
                 {
                     // Up to two whitespace-separated integers are read. Missing tokens leave the
@@ -73,19 +68,19 @@ namespace ValleVik.Image
                         mps.data_file_pointer[1] = int.Parse(values[1]);
                 }
                 else if ((suffix = ParseField(line, "frame_start ")) != null)
-                    mps.frame_start = int.Parse(suffix.Replace('.', ','));
+                    mps.frame_start = float.Parse(suffix, CultureInfo.InvariantCulture);
                 else if ((suffix = ParseField(line, "frame_duration ")) != null)
-                    mps.frame_duration = float.Parse(suffix.Replace('.', ','));
+                    mps.frame_duration = float.Parse(suffix, CultureInfo.InvariantCulture);
                 else if ((suffix = ParseField(line, "scale_factor ")) != null)
-                    mps.scale_factor = float.Parse(suffix.Replace('.', ','));
+                    mps.scale_factor = float.Parse(suffix, CultureInfo.InvariantCulture);
                 else if ((suffix = ParseField(line, "minimum ")) != null)
-                    mps.minimum = float.Parse(suffix.Replace('.', ','));
+                    mps.minimum = float.Parse(suffix, CultureInfo.InvariantCulture);
                 else if ((suffix = ParseField(line, "maximum ")) != null)
-                    mps.maximum = float.Parse(suffix.Replace('.', ','));
+                    mps.maximum = float.Parse(suffix, CultureInfo.InvariantCulture);
                 else if ((suffix = ParseField(line, "deadtime_correction ")) != null)
-                    mps.deadtime_correction = float.Parse(suffix.Replace('.', ','));
+                    mps.deadtime_correction = float.Parse(suffix, CultureInfo.InvariantCulture);
                 else if ((suffix = ParseField(line, "decay_correction ")) != null)
-                    mps.decay_correction = float.Parse(suffix.Replace('.', ','));
+                    mps.decay_correction = float.Parse(suffix, CultureInfo.InvariantCulture);
                 else if ((suffix = ParseField(line, "prompts ")) != null)
                 {
                     // Up to three counts are read into the prompts array, which is parsed as long.
@@ -135,21 +130,21 @@ namespace ValleVik.Image
                     if (values.Length > 0)
                         singles_rate.block_number = int.Parse(values[0]);
                     if (values.Length > 1)
-                        singles_rate.singles_per_sec = float.Parse(values[1].Replace('.', ','));
+                        singles_rate.singles_per_sec = float.Parse(values[1], CultureInfo.InvariantCulture);
                     if (values.Length > 2)
-                        singles_rate.raw_singles_per_sec = float.Parse(values[2].Replace('.', ','));
+                        singles_rate.raw_singles_per_sec = float.Parse(values[2], CultureInfo.InvariantCulture);
                     if (values.Length > 3)
-                        singles_rate.xy_stored_singles_per_sec = float.Parse(values[3].Replace('.', ','));
+                        singles_rate.xy_stored_singles_per_sec = float.Parse(values[3], CultureInfo.InvariantCulture);
                     if (values.Length > 4)
-                        singles_rate.block_singles_output_per_sec = float.Parse(values[4].Replace('.', ','));
+                        singles_rate.block_singles_output_per_sec = float.Parse(values[4], CultureInfo.InvariantCulture);
                     if (values.Length > 5)
-                        singles_rate.raw_block_prompts_per_sec = float.Parse(values[5].Replace('.', ','));
+                        singles_rate.raw_block_prompts_per_sec = float.Parse(values[5], CultureInfo.InvariantCulture);
                     if (values.Length > 6)
-                        singles_rate.block_prompts_per_sec = float.Parse(values[6].Replace('.', ','));
+                        singles_rate.block_prompts_per_sec = float.Parse(values[6], CultureInfo.InvariantCulture);
                     if (values.Length > 7)
-                        singles_rate.raw_block_delays_per_sec = float.Parse(values[7].Replace('.', ','));
+                        singles_rate.raw_block_delays_per_sec = float.Parse(values[7], CultureInfo.InvariantCulture);
                     if (values.Length > 8)
-                        singles_rate.block_delays_per_sec = float.Parse(values[8].Replace('.', ','));
+                        singles_rate.block_delays_per_sec = float.Parse(values[8], CultureInfo.InvariantCulture);
 
                     // A new Singles_rate is made per line, so entries never share state. A line
                     // with no tokens still adds an entry with default values.
@@ -225,9 +220,8 @@ namespace ValleVik.Image
             if (header is DynamicImageHeader)
             {
                 // The en-US culture is fixed so that day and month names are written in English
-                // whatever the machine locale is. "hh" is the 12-hour clock and the format has no
-                // AM/PM marker.
-                microPETHeader.injection_time = (header as DynamicImageHeader).dose_start_time.ToString(@"ddd MMM d hh:mm:ss.fff yyyy", CultureInfo.CreateSpecificCulture("en-US"));
+                // whatever the machine locale is. "HH" is the 24-hour clock.
+                microPETHeader.injection_time = (header as DynamicImageHeader).dose_start_time.ToString(@"ddd MMM d HH:mm:ss.fff yyyy", CultureInfo.CreateSpecificCulture("en-US"));
                 microPETHeader.isotope = (header as DynamicImageHeader).radiopharma;
             }
 
@@ -239,13 +233,13 @@ namespace ValleVik.Image
             // below takes precedence over this mapping.
             switch (header.modality)
             {
-                case JALTETORModality.ImageModality.M_CT:
+                case ImageModality.M_CT:
                     microPETHeader.modality = MicroPETHeader.scanner_modality.CT;
                     break;
-                case JALTETORModality.ImageModality.M_PT:
+                case ImageModality.M_PT:
                     microPETHeader.modality = MicroPETHeader.scanner_modality.PET;
                     break;
-                case JALTETORModality.ImageModality.M_ST:
+                case ImageModality.M_ST:
                     microPETHeader.modality = MicroPETHeader.scanner_modality.SPECT;
                     break;
                 default:

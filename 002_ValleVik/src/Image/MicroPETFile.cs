@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Runtime.CompilerServices;
-using FileType = ValleVik.Image.ImageFile.FileType;
+using FileType = ValleVik.Image.FileType;
 using DataType = ValleVik.Image.ImageFile.DataType;
 using IOProcessEventHandler = ValleVik.Image.ImageFile.IOProcessEventHandler;
 
@@ -12,7 +12,7 @@ namespace ValleVik.Image
 	/// <summary>
 	/// Summary description for MicroPETFile.
 	/// </summary>
-	public class MicroPETFile : ImageFile
+	public partial class MicroPETFile : ImageFile
 	{
 		public MicroPETHeader microPETHeader;
 		public MicroPETSubHeader[] microPETSubheaders;
@@ -217,13 +217,15 @@ namespace ValleVik.Image
 						throw new JALTETORInterfileFileException ("Unsupported datatype " + header.datatype + " for resolving scale factor.");
 				}
 			}
-			// update calibration factor
+			// update calibration factor, also in the header that WriteHeader copies it from
 			microPETHeader.calibration_factor = scale_factor;
+			header["calibration_factor"] = scale_factor;
 			// update subheader scale factors
 			if (microPETSubheaders.Length > 0)
 			{
 				for (int i = 0; i < microPETSubheaders.Length; i++)
 				{
+					if (microPETSubheaders[i] == null) microPETSubheaders[i] = new MicroPETSubHeader ();
 					microPETSubheaders[i].scale_factor = scale_factor;
 				}
 			}

@@ -151,10 +151,17 @@ public 	class MicroPETHeader
 		SPECT_energy_data					= 16,
 		SPECT_normalization					= 17
 	};
+	/// <summary>
+	/// Images are stored in the sinogram order ElVwAxRd, which for images is XYZW; ZYXW and
+	/// GEN_YXZW are image orders that MicroPETFile does not write.
+	/// </summary>
 	public enum Data_order
 	{
 		View			= 0,
-		Sinogram		= 1
+		Sinogram		= 1,
+		XYZW			= 1,
+		ZYXW			= 2,
+		GEN_YXZW		= 3
 	};
 	/// <summary>
 	/// The Intel and Sun members differ in byte order (little-endian and big-endian). The byte and

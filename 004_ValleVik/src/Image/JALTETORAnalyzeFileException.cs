@@ -6,6 +6,10 @@ namespace ValleVik.Image
     [System.Runtime.InteropServices.ComSourceInterfaces(typeof(Ifile))]
     public class JALTETORAnalyzeFileException : Exception
     {
+        public JALTETORAnalyzeFileException()
+        {
+        }
+
         public JALTETORAnalyzeFileException(String msg) : base(msg)
         {
         }

@@ -2,8 +2,6 @@ using System;
 using System.Drawing;
 using System.IO;
 
-using JALTETORTypes;
-using JALTETORConstants;
 
 namespace ValleVik.Image
 {

@@ -91,7 +91,7 @@ namespace ValleVik.Image
                     // A blank injection time gives a DateTime of zero ticks instead of a parse
                     // failure.
                     if (microPETHeader.injection_time.Trim().Length > 0)
-                        (header as DynamicImageHeader).dose_start_time = DateTime.ParseExact(microPETHeader.injection_time, "ddd MMM d hh:mm:ss.fff yyyy", CultureInfo.CreateSpecificCulture("en-US"));
+                        (header as DynamicImageHeader).dose_start_time = DateTime.ParseExact(microPETHeader.injection_time, "ddd MMM d HH:mm:ss.fff yyyy", CultureInfo.CreateSpecificCulture("en-US"));
                     else
                         (header as DynamicImageHeader).dose_start_time = new DateTime(0);
                 }
@@ -100,7 +100,7 @@ namespace ValleVik.Image
                     // The first fallback is the same pattern without milliseconds.
                     try
                     {
-                        (header as DynamicImageHeader).dose_start_time = DateTime.ParseExact(microPETHeader.injection_time, "ddd MMM d hh:mm:ss yyyy", CultureInfo.CreateSpecificCulture("en-US"));
+                        (header as DynamicImageHeader).dose_start_time = DateTime.ParseExact(microPETHeader.injection_time, "ddd MMM d HH:mm:ss yyyy", CultureInfo.CreateSpecificCulture("en-US"));
                     }
                     catch
                     {
@@ -357,6 +357,105 @@ namespace ValleVik.Image
         }
 
         /// <summary>
+        /// Reads the main header that WriteMicroPETMainheader writes: "key value" lines up to
+        /// end_of_header, lines starting with "#" being comments. Each key sets the MicroPETHeader
+        /// field of the same name; numbers are read culture-independently, and keys that name no
+        /// field are skipped. When the modality is CT, the CT-specific header is returned.
+        /// </summary>
+        protected MicroPETHeader ReadMicroPETMainheader(StreamReader reader)
+        {
+            List<string[]> lines = new List<string[]>();
+            MicroPETHeader.scanner_modality modality = MicroPETHeader.scanner_modality.Unknown;
+            while (!reader.EndOfStream)
+            {
+                string line = reader.ReadLine();
+                if (line.StartsWith("#") || line.Trim().Length == 0)
+                    continue;
+                if (line.StartsWith("end_of_header"))
+                    break;
+                int space = line.IndexOf(' ');
+                string key = space < 0 ? line : line.Substring(0, space);
+                string value = space < 0 ? "" : line.Substring(space + 1);
+                if (key == "modality")
+                    modality = (MicroPETHeader.scanner_modality)int.Parse(value);
+                lines.Add(new string[] { key, value });
+            }
+            MicroPETHeader mainheader = (modality == MicroPETHeader.scanner_modality.CT) ? new MicroPETHeader_CTspecific() : new MicroPETHeader();
+            MicroPETHeader_CTspecific ct = mainheader as MicroPETHeader_CTspecific;
+            List<MicroPETHeader_CTspecific.Projection> projections = new List<MicroPETHeader_CTspecific.Projection>();
+            List<MicroPETHeader_CTspecific.Projection> center_offsets = new List<MicroPETHeader_CTspecific.Projection>();
+            List<MicroPETHeader_CTspecific.Projection> bed_offsets = new List<MicroPETHeader_CTspecific.Projection>();
+            foreach (string[] pair in lines)
+            {
+                string[] values = pair[1].Split(new char[] { ' ', ':' }, StringSplitOptions.RemoveEmptyEntries);
+                switch (pair[0])
+                {
+                    case "investigator":
+                        mainheader.investigator_id = pair[1];
+                        break;
+                    case "operator":
+                        mainheader.operator_id = pair[1];
+                        break;
+                    case "x_filter":
+                        mainheader.x_filter_type = (MicroPETHeader.Filter_type)int.Parse(values[0]);
+                        mainheader.x_filter_cutoff = float.Parse(values[1], CultureInfo.InvariantCulture);
+                        break;
+                    case "y_filter":
+                        mainheader.y_filter_type = (MicroPETHeader.Filter_type)int.Parse(values[0]);
+                        mainheader.y_filter_cutoff = float.Parse(values[1], CultureInfo.InvariantCulture);
+                        break;
+                    case "z_filter":
+                        mainheader.z_filter_type = (MicroPETHeader.Filter_type)int.Parse(values[0]);
+                        mainheader.z_filter_cutoff = float.Parse(values[1], CultureInfo.InvariantCulture);
+                        break;
+                    case "osem2d_map":
+                        mainheader.osem2d_map_E = float.Parse(values[0], CultureInfo.InvariantCulture);
+                        mainheader.osem2d_map_P = int.Parse(values[1]);
+                        break;
+                    case "projection":
+                    case "ct_projection_center_offset":
+                    case "ct_projection_horizontal_bed_offset":
+                        MicroPETHeader_CTspecific.Projection projection;
+                        projection.projection_number = int.Parse(values[0]);
+                        projection.data = float.Parse(values[1], CultureInfo.InvariantCulture);
+                        if (pair[0] == "projection") projections.Add(projection);
+                        else if (pair[0] == "ct_projection_center_offset") center_offsets.Add(projection);
+                        else bed_offsets.Add(projection);
+                        break;
+                    default:
+                        FieldInfo field = mainheader.GetType().GetField(pair[0]);
+                        if (field == null)
+                            break;
+                        Type type = field.FieldType;
+                        if (type == typeof(string))
+                            field.SetValue(mainheader, pair[1]);
+                        else if (type == typeof(bool))
+                            field.SetValue(mainheader, int.Parse(pair[1]) != 0);
+                        else if (type.IsEnum)
+                            field.SetValue(mainheader, Enum.ToObject(type, int.Parse(pair[1])));
+                        else if (type.IsArray)
+                        {
+                            // numbers separated by spaces, or by ':' as in ct_scan_time
+                            Array array = Array.CreateInstance(type.GetElementType(), values.Length);
+                            for (int i = 0; i < values.Length; i++)
+                                array.SetValue(Convert.ChangeType(double.Parse(values[i], CultureInfo.InvariantCulture), type.GetElementType(), CultureInfo.InvariantCulture), i);
+                            field.SetValue(mainheader, array);
+                        }
+                        else
+                            field.SetValue(mainheader, Convert.ChangeType(double.Parse(pair[1], CultureInfo.InvariantCulture), type, CultureInfo.InvariantCulture));
+                        break;
+                }
+            }
+            if (ct != null)
+            {
+                ct.projections = projections.ToArray();
+                ct.ct_projection_center_offsets = center_offsets.ToArray();
+                ct.ct_projection_horizontal_bed_offsets = bed_offsets.ToArray();
+            }
+            return mainheader;
+        }
+
+        /// <summary>
         /// Read micropet specifig data into floating point array. Works on intel byteorder archs only.
         /// </summary>
         /// <param name="data">array to read micropet image data into</param>
@@ -428,14 +527,14 @@ namespace ValleVik.Image
                 {
                     // The handler is copied to a local before the null check, so an unsubscribe
                     // between the check and the call does not cause a null call.
-                    events = ee;
+                    events = ea;
                     if (events != null)
                         events(this, new IOProgressEventArgs(100.0f * ((float)i / (float)dimension), MethodBase.GetCurrentMethod()));
                 }
                 #endregion
             }
             // A final 100% report is always raised, even when the area is smaller than one plane.
-            events = ee;
+            events = ea;
             if (events != null)
                 events(this, new IOProgressEventArgs(100.0f, MethodBase.GetCurrentMethod()));
             #endregion
