@@ -15,7 +15,7 @@ namespace ValleVik
     #region Private data members
     /// <summary>
     /// Each isotope code is looked up by linear search in this table, so every enumerator value
-    /// needs an entry or the lookups throw. Half-lives are in seconds; a zero entry makes GetLambda
+    /// needs an entry or the lookups throw. Half-lives are in minutes; a zero entry makes GetLambda
     /// divide by zero and return positive infinity.
     /// </summary>
     private static Isotope_values[] isotopes =  { new Isotope_values(Isotope_enumerator.C11, 20.4,  "Coal-11"),
@@ -28,7 +28,7 @@ namespace ValleVik
                                                   new Isotope_values(Isotope_enumerator.Br76,    978.33,    "Bromine-76"),
                                                   new Isotope_values(Isotope_enumerator.Cu62,    9.7,    "Copper-62"),
                                                   new Isotope_values(Isotope_enumerator.Cu64,   768,   "Copper-64"),
-                                                  new Isotope_values(Isotope_enumerator.Fe52,   4980,   "Iron-52"),
+                                                  new Isotope_values(Isotope_enumerator.Fe52,   496.5,   "Iron-52"),
                                                   new Isotope_values(Isotope_enumerator.N13,   10,  "Nitrogen-13"),
                                                   new Isotope_values(Isotope_enumerator.Na22,  1.368e6,   "Natrium-22"),
                                                   new Isotope_values(Isotope_enumerator.Br82,   0,  "Bromine-82"),
@@ -37,7 +37,7 @@ namespace ValleVik
                                                   new Isotope_values(Isotope_enumerator.No_isotope,     0,  "No isotope"),
                                                 };
     /// <summary>
-    /// One table row: the enumerator code, its half-life in seconds and the display name.
+    /// One table row: the enumerator code, its half-life in minutes and the display name.
     /// </summary>
     private struct Isotope_values
     {
@@ -61,8 +61,7 @@ namespace ValleVik
     /// <param name="isotope"></param>
     public static double GetHalflifeInMinutes(Isotope_enumerator isotope)
     {
-      // Seconds to minutes, for example F18 gives 109.8 / 60 = 1.83.
-      return GetHalflife(isotope) / 60;
+      return GetHalflife(isotope);
     }
     /// <summary>
     /// Gets the half-life of the isotope.
@@ -135,7 +134,7 @@ namespace ValleVik
         return Isotope_enumerator.Cu62;
       else if (name.Contains("52FE") || name.Contains("FE-52") || name.Contains("FE52"))
         return Isotope_enumerator.Fe52;
-      else if (name.Contains("13N") || name.Contains("N-13") || name.Contains("N^13"))
+      else if (name.Contains("13N") || name.Contains("N-13") || name.Contains("N13"))
         return Isotope_enumerator.N13;
       else if (name.Contains("22NA") || name.Contains("NA-22") || name.Contains("NA22"))
         return Isotope_enumerator.Na22;
@@ -143,7 +142,7 @@ namespace ValleVik
         return Isotope_enumerator.Br82;
       else if (name.Contains("62ZN") || name.Contains("ZN-62") || name.Contains("ZN62"))
         return Isotope_enumerator.Zn62;
-      else if (name.Contains("24I") || name.Contains("I-24") )
+      else if (name.Contains("24I") || name.Contains("I-124") )
         return Isotope_enumerator.I124;
       else
         return Isotope_enumerator.No_isotope;
@@ -175,7 +174,7 @@ namespace ValleVik
       {
         if (isotope == iso.isotopeCode)
         {
-          // lambda = ln 2 / half-life, in 1/s. For F18 that is 0.6931 / 109.8 ≈ 0.00631.
+          // lambda = ln 2 / half-life, in 1/min. For F18 that is 0.6931 / 109.8 ≈ 0.00631.
           return Math.Log(2)/iso.halflife;
         }
       }

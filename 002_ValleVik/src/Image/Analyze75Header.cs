@@ -305,10 +305,9 @@ namespace ValleVik.Image
             }
 
             // dim[0] stores how many dimensions there are. The extents are then shifted by one, so
-            // hdr.dim[0] goes to dim[1] and so on. The loop copies at most 7 extents, and it stops
-            // one short of hdr.dim.Length.
+            // hdr.dim[0] goes to dim[1] and so on. The loop copies at most 7 extents.
             dime.dim[0] = (short)hdr.dim.Length;
-            for (i = 1; i < hdr.dim.Length && i < 8; ++i)
+            for (i = 1; i <= hdr.dim.Length && i < 8; ++i)
                 dime.dim[i] = (short)hdr.dim[i - 1];
 
             // pixdim[0] is written as 0. Indices 1 to 3 carry the voxel size, matching how Read
@@ -570,8 +569,7 @@ namespace ValleVik.Image
 
             public void Read(byte[] data)
             {
-                // The local variables shadow the fields. The size read here is only compared, and
-                // extents read below is thrown away, so the field keeps its default of 16384.
+                // The local variable shadows the field; the size read here is only compared.
                 int sizeof_hdr = BitConverter.ToInt32(data, 0);
 
                 if (sizeof_hdr != this.sizeof_hdr)
@@ -583,7 +581,7 @@ namespace ValleVik.Image
                 for (int i = 0; i < db_name.Length; ++i)
                     db_name[i] = data[14 + i];
 
-                int extents = BitConverter.ToInt32(data, 32);
+                extents = BitConverter.ToInt32(data, 32);
 
                 session_error = BitConverter.ToInt16(data, 36);
 
@@ -938,32 +936,30 @@ namespace ValleVik.Image
                     for (int i = 0; i < aux_file.Length; ++i)
                         aux_file[i] = data[ofs + i];
 
-                    // orient sits at 251, directly after aux_file (228 + 24). The 2-byte
-                    // originator values therefore start at 252, which is even.
-                    ofs = 251;
+                    // orient sits at 252, directly after aux_file (228 + 24). The 2-byte
+                    // originator values therefore start at 253.
+                    ofs = 252;
                     orient = data[ofs];
 
                     for (int i = 0; i < originator.Length; ++i)
                     {
-                        ofs = 252 + 2 * i;
+                        ofs = 253 + 2 * i;
                         originator[i] = BitConverter.ToInt16(data, ofs);
                     }
 
                     for (int i = 0; i < generated.Length; ++i)
                     {
-                        ofs = 262 + i;
+                        ofs = 263 + i;
                         generated[i] = data[ofs];
                     }
 
                     for (int i = 0; i < scannum.Length; ++i)
                     {
-                        ofs = 272 + i;
+                        ofs = 273 + i;
                         scannum[i] = data[ofs];
                     }
 
-                    // The 10-byte patient ID starts at 283, right after the 11 bytes from 272. Ten
-                    // bytes would end at 293, and exp_date starts at 292, so on read byte 292 is
-                    // copied into both fields.
+                    // The 10-byte patient ID starts at 283, right after scannum.
                     for (int i = 0; i < patient_id.Length; ++i)
                     {
                         ofs = 283 + i;
@@ -971,17 +967,17 @@ namespace ValleVik.Image
                     }
                     for (int i = 0; i < exp_date.Length; ++i)
                     {
-                        ofs = 292 + i;
+                        ofs = 293 + i;
                         exp_date[i] = data[ofs];
                     }
                     for (int i = 0; i < exp_time.Length; ++i)
                     {
-                        ofs = 302 + i;
+                        ofs = 303 + i;
                         exp_time[i] = data[ofs];
                     }
                     for (int i = 0; i < hist_un0.Length; ++i)
                     {
-                        ofs = 312 + i;
+                        ofs = 313 + i;
                         hist_un0[i] = data[ofs];
                     }
 
@@ -1096,32 +1092,24 @@ namespace ValleVik.Image
         /// <summary>
         /// Reverses byte order in place. Single multi-byte numbers are reversed as a whole.
         /// SwapLoop reverses each element of an array of 2-byte or 4-byte values. The numbers given
-        /// are start, length, or start, end and element size. The character fields are passed too,
-        /// and how Swap handles them depends on BitSwapper.
+        /// are start, length, or start, end and element size. The character fields are left as
+        /// they are.
         /// </summary>
         private class AnalyzeHeaderSwapper : BitSwapper
         {
             public static void Swap(byte[] data)
             {
                 Swap(data, 0, 4);
-                Swap(data, 4, 10);
-                Swap(data, 14, 18);
                 Swap(data, 32, 4);
                 Swap(data, 36, 2);
-                // Covers the 16-bit values from dim up to dim_un0. The 4-byte unit strings at 56
-                // to 67 fall inside this range, so they are paired up too.
-                SwapLoop(data, 40, 74, 2);
+                // The 16-bit dim values, then unused1, datatype, bitpix and dim_un0; the unit
+                // strings at 56 to 67 between them are text.
+                SwapLoop(data, 40, 54, 2);
+                SwapLoop(data, 68, 74, 2);
                 // Covers the 4-byte floats and ints from pixdim through glmin.
                 SwapLoop(data, 76, 144, 4);
-                Swap(data, 148, 80);       
-                Swap(data, 228, 24);
-                Swap(data, 252, 10);
-                Swap(data, 262, 10);
-                Swap(data, 272, 11);
-                Swap(data, 283, 9);
-                Swap(data, 292, 10);
-                Swap(data, 302, 10);
-                Swap(data, 312, 3);
+                // originator
+                SwapLoop(data, 253, 261, 2);
                 SwapLoop(data, 316, 344, 4);
             }
         }
