@@ -78,6 +78,18 @@ namespace ValleVik.Image
 		}
 
 		[Test]
+		public void WriteNewHeader()
+		{
+			ImageHeader hdr = new ImageHeader();
+			hdr.dim = new IntLimits(2, 3, 4, 5);
+			string filename = Path.Combine(Path.GetTempPath(), "vallevik_analyze_new.hdr");
+			new Analyze75Header().Write(filename, hdr);
+			Analyze75Header analyze = new Analyze75Header();
+			analyze.Read(filename, ref hdr);
+			Assert.AreEqual(new short[] { 4, 2, 3, 4, 5, 0, 0, 0 }, analyze.dime.dim);
+		}
+
+		[Test]
 		public void ReadBigEndian()
 		{
 			ImageHeader hdr;

@@ -54,6 +54,7 @@ namespace ValleVik.Image
 			Assert.AreEqual(image.GetFrameDurations(), result.GetFrameDurations());
 			Assert.AreEqual(header.dose_start_time, ((DynamicImageHeader)read.header).dose_start_time);
 			Assert.AreEqual(11f / short.MaxValue, read.microPETHeader.calibration_factor, 1e-9);
+			Assert.AreEqual(11f / short.MaxValue, read.microPETSubheaders[2].scale_factor, 1e-9);
 			for (int i = 0; i < image.dataLength; i++) Assert.AreEqual(image[i], result[i], 1e-3);
 
 			// written again with doubled values, the new calibration factor goes into the file
