@@ -3,6 +3,7 @@ using System;
 using System.Windows.Forms;
 
 using ValleVik.Image;
+using ValleVik.ROI;
 using ValleVik.Interfaces;
 #endregion
 
