@@ -877,13 +877,14 @@ namespace ValleVik
             return m;
         }
         /// <summary>
-        /// enables explicit casting of single-row matrices to vector values.
+        /// enables explicit casting of single-row and single-column matrices to vector values.
         /// </summary>
-        /// <param name="m">Single-row matrix</param>
-        /// <returns>The first row as a vector</returns>
+        /// <param name="m">Single-row or single-column matrix</param>
+        /// <returns>The first row, or the only column, as a vector</returns>
         public static explicit operator Vector(Matrix m)
         {
             // A matrix with zero rows passes this check and then fails inside GetRow(0).
+            if (m.Rows > 1 && m.Columns == 1) return m.GetColumn(0);
             if (m.Rows > 1) throw new JALTETORException("Cannot cast multirow matrix to vector.");
             return (Vector)m.GetRow(0);
         }

@@ -22,8 +22,8 @@ namespace ValleVik.Forms {
             return interval;
         }
         public override double GetPlace(double x) {
-            // With max 4, x=2 maps to 0.5+0.5=1.0.
-            return (x)/max+.5;
+            // Each name sits in the middle of its place: with max 4, x=2 maps to 2.5/4.
+            return (x+.5)/max;
         }
     }
 }

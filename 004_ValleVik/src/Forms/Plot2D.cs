@@ -76,8 +76,8 @@ namespace ValleVik.Forms
 			DrawAxis(g, axisY, area, false);
 
 			g.SetClip(area);
-			foreach (Curve c in curves)
-				DrawCurve(g, c, area);
+			for (int i = 0; i < curves.Count; i++)
+				DrawCurve(g, curves[i], area, i);
 			g.ResetClip();
 		}
 
@@ -118,7 +118,10 @@ namespace ValleVik.Forms
 			}
 		}
 
-		private void DrawCurve(Graphics g, Curve c, Rectangle area)
+		/// <summary>
+		/// Draws curve c; its title goes on line number line at the top left of the area.
+		/// </summary>
+		private void DrawCurve(Graphics g, Curve c, Rectangle area, int line)
 		{
 			LineStyle style = c.style;
 			int n = Math.Min(c.xs.Length, c.ys.Length);
@@ -139,7 +142,7 @@ namespace ValleVik.Forms
 						g.FillEllipse(brush, p.X - 2, p.Y - 2, 4, 4);
 				}
 				if (!string.IsNullOrEmpty(c.title))
-					g.DrawString(c.title, Font, brush, area.Left + 2, area.Top + 2);
+					g.DrawString(c.title, Font, brush, area.Left + 2, area.Top + 2 + line * Font.Height);
 			}
 		}
 	}

@@ -1095,12 +1095,18 @@ namespace ValleVik.Model
 										Z1.SetRow (i - (Z + l1 + 1), tmp.GetRow (i - 1));
 								}
 								break;
-				// Every other mode filters each row with no extension, and no delay is removed.
+				// Every other mode filters each column with no extension: zeros stand outside the
+				// signal, and the delay is removed as in asym.
 				default:
-								for (int i = 0; i < X.Rows; i++) {
+								Matrix zeroPad = new Matrix (l1 + X.Rows + l2, X.Columns);
+								for (int i = 0; i < X.Rows; i++)
+										zeroPad.SetRow (l1 + i, X.GetRow (i));
+								for (int i = 0; i < X.Columns; i++) {
 										fz = new OnlineFirFilter (B);
-										Z1.SetRow (i, (Vector)fz.ProcessSamples ((double[])X.GetRow (i)));
+										zeroPad.SetColumn (i, (Vector)fz.ProcessSamples ((double[])zeroPad.GetColumn (i)));
 								}
+								for (int i = 0; i < X.Rows; i++)
+										Z1.SetRow (i, zeroPad.GetRow (Z + l1 + i));
 								break;
 						}
 						return Z1;

@@ -33,12 +33,11 @@ namespace ValleVik.Model {
                     xint = 0; // index of the new x variable
                     // Points at or before data_x[0] lie on the first segment extended backward.
                     // The new x values must be ascending.
-                    for(ymult = 0 ; x[xint] <= data_x[ymult] ; xint++){
+                    for(ymult = 0 ; xint < x.Length && x[xint] <= data_x[ymult] ; xint++){
                         result[xint] = line_coefs[ymult] * (x[xint]-data_x[ymult]) + data_y[ymult];
                     }
                     ymult++;
-                    // Stops one short, so the loop below handles the last new x.
-                    while( xint < x.Length - 1 && ymult < data_x.Length){  
+                    while( xint < x.Length && ymult < data_x.Length){
                         if( x[xint] <= data_x[ymult]) {
                             // Slope of segment ymult-1 through point ymult. This equals
                             // interpolation between points ymult-1 and ymult.
@@ -64,12 +63,13 @@ namespace ValleVik.Model {
 
                 case ExternalValueHandlingMethod.ZERO_VALUES:
                     xint = 0; // index of the new x variable
-                    for(ymult = 0 ; x[xint] <= data_x[ymult] ; xint++){
+                    for(ymult = 0 ; xint < x.Length && x[xint] <= data_x[ymult] ; xint++){
                         result[xint] = 0;
                     }
                     ymult++;
 
-                    while( xint < x.Length - 1 && ymult < data_x.Length){
+                    // New x values past the data are left to the loop below.
+                    while( xint < x.Length && x[xint] <= data_x[data_x.Length - 1]){
                         if( x[xint] <= data_x[ymult]) {
                             result[xint] = line_coefs[ymult-1]* (x[xint]-data_x[ymult]) + data_y[ymult];
                             xint++;
@@ -97,12 +97,12 @@ namespace ValleVik.Model {
                     // x[0] than the first data spacing. Otherwise the first segment is extended
                     // backward by the loop below.
                     if(data_x[1]-data_x[0] < data_x[0]-x[0])
-                        for(ymult = 0 ; x[xint] <= data_x[ymult] ; xint++) {
+                        for(ymult = 0 ; xint < x.Length && x[xint] <= data_x[ymult] ; xint++) {
                             result[xint] = 0;
                         }
 
                     ymult++;
-                    while( xint < x.Length - 1 && ymult < data_x.Length) {
+                    while( xint < x.Length && ymult < data_x.Length) {
                         if( x[xint] <= data_x[ymult]) {
                             result[xint] = line_coefs[ymult-1]* (x[xint]-data_x[ymult]) + data_y[ymult];
                             xint++;
@@ -452,8 +452,12 @@ namespace ValleVik.Model {
                 }
                 
                 /* Step back to the previous data point */
-                x_start = x[data_index-1];
-                y_start = y[data_index-1];
+                if(data_index == 0) { // the data starts after this point
+                    x_start = y_start = 0;
+                }else{
+                    x_start = x[data_index-1];
+                    y_start = y[data_index-1];
+                }
                 if(data_index < x.Length) {
                     x_end = x[data_index];
                     y_end = y[data_index];
@@ -501,8 +505,12 @@ namespace ValleVik.Model {
                 }
 
                 /* Step back to the previous data point */
-                x_start = x[data_index-1];
-                y_start = y[data_index-1];
+                if(data_index == 0) { // the data starts after this point
+                    x_start = y_start = 0;
+                }else{
+                    x_start = x[data_index-1];
+                    y_start = y[data_index-1];
+                }
                 if(data_index < x.Length) {
                     x_end = x[data_index];
                     y_end = y[data_index];

@@ -989,12 +989,25 @@ namespace ValleVik.Model
             Assert.IsTrue(WaveletTransform_Decimated.Wavelet2D("haar", -1, m, WaveletTransform_Decimated.BoundaryHandling.asym, 1).Equals(new double[,] { { 1, 2 }, { 3, 4 } }, 1e-12));
 
             // A ramp is predicted exactly by the linear spline, so its details are zero.
-            double[] ramp = WaveletTransform_Decimated.Wavelet1D("spline2_2", 1, new double[] { 0, 1, 2, 3, 4, 5, 6, 7 });
+            double[] ramp = WaveletTransform_Decimated.Wavelet1D("bior2.2", 1, new double[] { 0, 1, 2, 3, 4, 5, 6, 7 });
             double[] ramp2 = DWTWaveletTransform.Wavelet1D("S+P (2,2)", 1, new double[] { 0, 1, 2, 3, 4, 5, 6, 7 }, DWTWaveletTransform.BoundaryHandling.asym, 1);
             for (int i = 4; i < 8; i++) {
                 Assert.AreEqual(0, ramp[i], 1e-12);
                 Assert.AreEqual(0, ramp2[i], 1e-12);
             }
+        }
+
+        [Test]
+        public void Test_PeriodicImpulse()
+        {
+            // A signal is a column: each of its samples goes through every tap of the filter.
+            double[] x = new double[16], x2 = new double[16];
+            x[8] = x2[8] = 1;
+            double[] a = WaveletTransform_Decimated.Wavelet1D("db2", 1, x, WaveletTransform_Decimated.BoundaryHandling.per);
+            double[] a2 = DWTWaveletTransform.Wavelet1D("D2", 1, x2, DWTWaveletTransform.BoundaryHandling.per, 1);
+            Assert.AreEqual(0.22414, a[3], 1e-5);
+            Assert.AreEqual(0.48296, a[4], 1e-5);
+            AssertClose(a, a2);
         }
 
         private static void AssertClose(double[] expected, double[] actual)

@@ -171,6 +171,25 @@ namespace ValleVik.Model
         }
 
         [Test]
+        public void Test2_6_InterpolateEdges()
+        {
+            double[] x = { 0, 1, 2, 3 };
+            double[] y = { 0, 1, 0, 1 };
+            LinearInterpolation tp = new LinearInterpolation();
+            // The last new x is looked up on its own segment.
+            Assert.AreEqual(new double[] { 0.5, 0.5 }, tp.Interpolate(new double[] { 0.5, 2.5 }, x, y, ExternalValueHandlingMethod.EXTRAPOLATION));
+            Assert.AreEqual(new double[] { 0.5, 0.5 }, tp.Interpolate(new double[] { 0.5, 1.5 }, x, y, ExternalValueHandlingMethod.PATLAK));
+            Assert.AreEqual(new double[] { 0, 0.5, 0.5, 0, 0 }, tp.Interpolate(new double[] { -1, 0.5, 1.5, 4, 5 }, x, y, ExternalValueHandlingMethod.ZERO_VALUES));
+            Assert.AreEqual(new double[] { 0, 0 }, tp.Interpolate(new double[] { -2, -1 }, x, y, ExternalValueHandlingMethod.ZERO_VALUES));
+
+            // The data start after the middle and the end of the first frame: from (0, 0).
+            double[] mean, f1, f2;
+            LinearInterpolation.InterpolateToPETFrames(new double[] { 0.5, 1.5 }, new double[] { 1, 1 }, new double[] { 0, 0.5 }, new double[] { 0.5, 1.5 }, out mean, out f1, out f2);
+            Assert.AreEqual(new double[] { 0.5, 1 }, mean);
+            Assert.AreEqual(new double[] { 0.0625, 0.75 }, f1);
+        }
+
+        [Test]
         public void Test3_1()
         {
 

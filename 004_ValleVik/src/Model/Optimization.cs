@@ -44,6 +44,15 @@ namespace ValleVik.Model
         }
 
         /// <summary>
+        /// Sets up the method to minimise function in floor &lt;= p &lt;= ceiling from initial, with
+        /// the parameters of info, as the method's GetInfo() gives them.
+        /// </summary>
+        public void Init(RealFunction function, OptimizationInfo info, Vector ceiling, Vector floor, Vector initial)
+        {
+            InitMethod(function, info, ceiling, floor, initial);
+        }
+
+        /// <summary>
         /// Sets up the method from its information and range.
         /// </summary>
         protected abstract void InitMethod(RealFunction function, OptimizationInfo info, Vector c, Vector f, Vector initial);

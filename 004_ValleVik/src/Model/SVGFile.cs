@@ -965,13 +965,13 @@ namespace ValleVik.Model
             fp.WriteLine("      <circle cx=\"60\" cy=\"60\" r=\"50\" />");
             fp.WriteLine("    </symbol>");
             fp.WriteLine("    <symbol id=\"sym-uptr\" viewBox=\"0 0 120 120\" preserveAspectRatio=\"xMinYMin meet\" >");
-            fp.WriteLine("      <polygon points=\" 10 17, 110 17, 60 103 \" />");
-            fp.WriteLine("    </symbol>");
-            fp.WriteLine("    <symbol id=\"sym-dotr\" viewBox=\"0 -0 120 120\" preserveAspectRatio=\"xMinYMin meet\" >");
             fp.WriteLine("      <polygon points=\" 10 103, 110 103, 60 17 \" />");
             fp.WriteLine("    </symbol>");
+            fp.WriteLine("    <symbol id=\"sym-dotr\" viewBox=\"0 -0 120 120\" preserveAspectRatio=\"xMinYMin meet\" >");
+            fp.WriteLine("      <polygon points=\" 10 17, 110 17, 60 103 \" />");
+            fp.WriteLine("    </symbol>");
             fp.WriteLine("    <symbol id=\"sym-letr\" viewBox=\"0 0 120 120\" preserveAspectRatio=\"xMinYMin meet\" >");
-            fp.WriteLine("      <polygon points=\" 103 10, 103 110, -103 60 \" />");
+            fp.WriteLine("      <polygon points=\" 103 10, 103 110, 17 60 \" />");
             fp.WriteLine("    </symbol>");
             fp.WriteLine("    <symbol id=\"sym-ritr\" viewBox=\"0 0 120 120\" preserveAspectRatio=\"xMinYMin meet\" >");
             fp.WriteLine("      <polygon points=\" 17 10, 17 110, 103 60 \" />");

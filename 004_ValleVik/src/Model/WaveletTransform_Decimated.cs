@@ -593,14 +593,14 @@ namespace ValleVik.Model
         /// <summary>
         /// The WaveletName of a name as GetWavelet(string) takes it, also in the written form of
         /// DWTWaveletTransform: "S+P (2,2)" gives s_plus_p__2_2, "CDF 9/7" cdf9per7, "LC 9/7-M"
-        /// lc9per7_minus_m and "E-spline" e_spline. Unknown names give WaveletName.Unknown.
+        /// lc9per7_minus_m, "spline2.2" spline2_2 and "E-spline" e_spline. Unknown names give WaveletName.Unknown.
         /// </summary>
         private static WaveletName ParseWaveletName(string WaveletName)
         {
             WaveletName = WaveletName.Replace("bior", "spline");
             WaveletName = WaveletName.ToLowerInvariant().Replace("2d", "").Replace(" ", "");
             WaveletName = WaveletName.Replace("+", "_plus_").Replace("/", "per").Replace("(", "__")
-                .Replace(",", "_").Replace(")", "").Replace("-", "_minus_").Replace("e_minus_spline", "e_spline");
+                .Replace(",", "_").Replace(".", "_").Replace(")", "").Replace("-", "_minus_").Replace("e_minus_spline", "e_spline");
             WaveletTransform_Decimated.WaveletName name;
             if (!Enum.TryParse(WaveletName, out name))
                 name = WaveletTransform_Decimated.WaveletName.Unknown;
@@ -1351,12 +1351,18 @@ namespace ValleVik.Model
 
                     break;
                 default:
-                    // FIR filter each row without boundary extension
+                    // FIR filter each column without boundary extension: zeros stand outside the
+                    // signal, and the shift Z is trimmed off as in asym
+                    var zero_pad = new Matrix(L + X.Rows + R, X.Columns);
                     for (int i = 0; i < X.Rows; i++)
+                        zero_pad.SetRow(L + i, X.GetRow(i));
+                    for (int i = 0; i < X.Columns; i++)
                     {
                         filter = new OnlineFirFilter(B);
-                        out_vector.SetRow(i, (Vector)filter.ProcessSamples((double[])X.GetRow(i)));
+                        zero_pad.SetColumn(i, (Vector)filter.ProcessSamples((double[])zero_pad.GetColumn(i)));
                     }
+                    for (int i = 0; i < X.Rows; i++)
+                        out_vector.SetRow(i, zero_pad.GetRow(Z + L + i));
                     break;
             }
 
