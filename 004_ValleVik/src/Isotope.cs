@@ -114,7 +114,6 @@ namespace ValleVik
       // several codes gets the earliest one in this list.
       name = name.ToUpperInvariant();
       // Each isotope is accepted as mass-first ("11C"), dashed ("C-11") or symbol-first ("C11").
-      // Cu64 has no branch here, so no input maps to it.
       if (name.Contains("11C") || name.Contains("C-11") || name.Contains("C11"))
         return Isotope_enumerator.C11;
       else if (name.Contains("14O") || name.Contains("O-14") || name.Contains("O14"))
@@ -133,6 +132,8 @@ namespace ValleVik
         return Isotope_enumerator.Br76;
       else if (name.Contains("62CU") || name.Contains("CU-62") || name.Contains("CU62"))
         return Isotope_enumerator.Cu62;
+      else if (name.Contains("64CU") || name.Contains("CU-64") || name.Contains("CU64"))
+        return Isotope_enumerator.Cu64;
       else if (name.Contains("52FE") || name.Contains("FE-52") || name.Contains("FE52"))
         return Isotope_enumerator.Fe52;
       else if (name.Contains("13N") || name.Contains("N-13") || name.Contains("N13"))

@@ -12,6 +12,7 @@ namespace ValleVik
 			Assert.AreEqual(Isotope_enumerator.F18, Isotope.CreateIsotope("[18F]FDG"));
 			Assert.AreEqual(Isotope_enumerator.I124, Isotope.CreateIsotope("I-124"));
 			Assert.AreEqual(Isotope_enumerator.N13, Isotope.CreateIsotope("N13"));
+			Assert.AreEqual(Isotope_enumerator.Cu64, Isotope.CreateIsotope("[64Cu]Cu-ATSM"));
 			Assert.AreEqual("F-18", Isotope.ConvertToString(Isotope_enumerator.F18));
 			Assert.AreEqual(109.8, Isotope.GetHalflifeInMinutes(Isotope_enumerator.F18), 1e-9);
 			Assert.AreEqual(496.5, Isotope.GetHalflifeInMinutes(Isotope_enumerator.Fe52), 1e-9);

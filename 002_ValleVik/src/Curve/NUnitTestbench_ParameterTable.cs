@@ -659,6 +659,43 @@ namespace ValleVik.Curve
         }
 
         [Test]
+        public void Test5_4_Units_Concentration_and_Decimal_Comma()
+        {
+            // a converted clone or catenated copy leaves the cells of the source alone
+            TACTable t = new TACTable(TestHelpers.generateTimes());
+            t.unit = Data_unit.KBQ_per_ML;
+            t.AddColumn(TestHelpers.generateTableCells(2));
+            TACTable clone = t.Clone();
+            clone.UnitConversion(Data_unit.BQ_per_ML);
+            Assert.AreEqual(2, t[0, 0].Value);
+            Assert.AreEqual(2000, clone[0, 0].Value);
+            t.Catenate(t.Clone());
+            t.UnitConversion(Data_unit.BQ_per_ML);
+            Assert.AreEqual(2000, t[1, 0].Value);
+
+            // a removed parameter takes its unit along; the concentration is read back
+            string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "Test5_4.res");
+            System.IO.File.WriteAllText(path, resText);
+            RESFile res = new RESFile(path);
+            res.ReadFile();
+            res.Data.Parameters.Remove(1);
+            Assert.AreEqual(new string[]{"ml/(min*ml)", "%"}, res.Data.Parameter_Units);
+            res.Header.Concentration = "kBq/ml";
+            res.WriteFile();
+            RESFile back = new RESFile(path);
+            back.ReadFile();
+            Assert.AreEqual("kBq/ml", back.Header.Concentration);
+            Assert.AreEqual(new string[]{"ml/(min*ml)", "%"}, back.Data.Parameter_Units);
+
+            // ',' is the decimal point as well as '.'
+            path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "Test5_4.dft");
+            System.IO.File.WriteAllText(path, "DFT1\n.\n.\nTime\n0,5  1,25\n");
+            TACTable read = DFTCurveFile.ReadFile(path).Curves;
+            Assert.AreEqual(0.5, read.GetTimeCell(0).mid_time);
+            Assert.AreEqual(1.25, read[0, 0].Value);
+        }
+
+        [Test]
         [Ignore("Disabled")]
         public void Test3_6_SortByTable()
         {

@@ -721,12 +721,12 @@ namespace ValleVik.Curve
 		/** Converts units of each cell in curve data to new unit.*/
 		public void UnitConversion(Data_unit u)
 		{
-			// Cells are scaled in place, so cells shared with another table change there too.
+			// Each cell is replaced by a new one, so cells shared with another table stay as they are.
 			double factor = UnitConverter.GetConversionFactor(this.unit, u);
 
 			for (int i = 0; i < rows; ++i) {
 				for (int j = 0; j < columns; ++j) {
-					(table.Rows[i][j + 1] as TableCell).Value *= factor;
+					this[j, i] *= factor;
 				}
 			}
 

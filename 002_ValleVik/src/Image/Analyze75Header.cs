@@ -293,8 +293,8 @@ namespace ValleVik.Image
 
 
             // The text is truncated to the length of descrip, 80 bytes. Each char keeps only its
-            // low byte, so non-Latin-1 text is altered. Bytes past the end of the text keep their
-            // earlier contents.
+            // low byte, so non-Latin-1 text is altered. Bytes past the end of the text are zero.
+            Array.Clear(hist.descrip, 0, hist.descrip.Length);
             int i = 0;
             foreach (char c in hdr.description)
             {

@@ -211,12 +211,12 @@ namespace ValleVik.Curve
 		}
 
 		/// <summary>
-		/// Reads a number with '.' as the decimal point, "." as NaN.
+		/// Reads a number with '.' or ',' as the decimal point, "." as NaN.
 		/// </summary>
 		private static double StrToDouble(string str)
 		{
 			if (str.Equals(".")) return Double.NaN;
-			return Double.Parse(str, CultureInfo.InvariantCulture);
+			return Double.Parse(str.Replace(',', '.'), CultureInfo.InvariantCulture);
 		}
 	}
 }

@@ -106,9 +106,9 @@ namespace ValleVik.Curve
             init();
 
             this.Parameters.Add(param_names);
-            // The unit list is kept separately from the DataTable. Adding, removing, renaming or
-            // sorting parameters does not update it, so its order can drift away from the column
-            // order.
+            // The unit list is kept separately from the DataTable. Removing a parameter removes its
+            // unit, but adding, renaming or sorting parameters does not update it, so its order can
+            // drift away from the column order.
             this.parameter_units = new List<string>(units);
 
         }
@@ -815,9 +815,9 @@ namespace ValleVik.Curve
                     throw new JALTETORParameterTableException("Delete: Index out of bounds.");
                 }
 
-                // The units list is not touched here, so after a removal the units no longer line
-                // up with the columns.
                 this.parent.table.Columns.RemoveAt(index + 1);
+                if (this.parent.parameter_units != null && index < this.parent.parameter_units.Count)
+                    this.parent.parameter_units.RemoveAt(index);
 
             }
 

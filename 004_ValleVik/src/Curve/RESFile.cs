@@ -264,6 +264,7 @@ namespace ValleVik.Curve
             Header.FitTime = getString("Fit time:", ref text);
             Header.LumpedConstant = getString("Lumped constant:", ref text);
             Header.FitMethod = getString("Fit method:", ref text);
+            Header.Concentration = getString("Concentration:", ref text);
 
             //translate
             String tmp = getString("Data nr:", ref text);

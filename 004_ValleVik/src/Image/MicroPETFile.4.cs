@@ -70,15 +70,15 @@ namespace ValleVik.Image
                 for (int i = 0; i < microPETHeader.time_frames; i++)
                 {
                     // The dose is set once for each frame, and every pass writes the same value.
-                    // MBq is copied unchanged, mCi is divided by 1e9 (0.5 becomes 5e-10), and any
-                    // other unit gives 0.
+                    // The dose is kept in MBq: MBq is copied unchanged, mCi is multiplied by 37 (0.5
+                    // becomes 18.5), and any other unit gives 0.
                     switch (microPETHeader.dose_units)
                     {
                         case MicroPETHeader.Radioactivity_units.MBq:
                             (header as DynamicImageHeader).injected_dose = microPETHeader.dose;
                             break;
                         case MicroPETHeader.Radioactivity_units.mCi:
-                            (header as DynamicImageHeader).injected_dose = microPETHeader.dose / 1000000000f;
+                            (header as DynamicImageHeader).injected_dose = microPETHeader.dose * 37f;
                             break;
                         default:
                             (header as DynamicImageHeader).injected_dose = 0;

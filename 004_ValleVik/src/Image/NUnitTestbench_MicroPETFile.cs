@@ -65,5 +65,36 @@ namespace ValleVik.Image
 			reread.ReadFile();
 			for (int i = 0; i < image.dataLength; i++) Assert.AreEqual(2 * image[i], reread.image[i], 1e-3);
 		}
+
+		[Test]
+		public void DoseInMBqAndAnalyzeDescription()
+		{
+			// 1 mCi is 37 MBq
+			DynamicImage image = new DynamicImage(2, 2, 1, 1);
+			image.SetFrameStartTimes(new float[] { 0 });
+			image.SetFrameDurations(new float[] { 60000 });
+			DynamicImageHeader header = new DynamicImageHeader();
+			header["dose_units"] = MicroPETHeader.Radioactivity_units.mCi;
+			header["dose"] = 0.5f;
+			MicroPETFile file = new MicroPETFile(TempName("vallevik_dose"), image, header);
+			Image written = image;
+			file.WriteFile(ref written);
+			MicroPETFile read = new MicroPETFile(TempName("vallevik_dose"));
+			read.ReadFile();
+			Assert.AreEqual(18.5f, ((DynamicImageHeader)read.header).injected_dose, 1e-4);
+
+			// a shorter description leaves nothing of the longer one behind
+			ImageHeader hdr = new ImageHeader();
+			hdr.dim = new IntLimits(2, 2, 1, 1);
+			hdr.description = "rat brain FDG";
+			string filename = TempName("vallevik_description.hdr");
+			new Analyze75Header().Write(filename, hdr);
+			Analyze75Header analyze = new Analyze75Header();
+			analyze.Read(filename, ref hdr);
+			hdr.description = "rat";
+			analyze.Write(filename, hdr);
+			new Analyze75Header().Read(filename, ref hdr);
+			Assert.AreEqual("rat", hdr.description);
+		}
 	}
 }

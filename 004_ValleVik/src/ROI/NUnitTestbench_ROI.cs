@@ -131,6 +131,20 @@ namespace ValleVik.ROI
 		}
 
 		[Test]
+		public void Test1_6_RectangleWrittenAsPoints()
+		{
+			ImadeusROIFile file = ReadText("roitest1_6.roi", imadeusText);
+			VOI voi = new VOI();
+			voi.Name = "rectangle";
+			voi.Add(new RectangleROI(20, 15, 10, 6));
+			file.VOIs.Add(voi);
+			ImadeusROIFile back = ReadText("roitest1_6_out.roi", file.ToString());
+			ROI roi = back.VOIs[1][0];
+			Assert.AreEqual(4, roi.Points.Count);
+			Assert.AreEqual(new double[] { 15, 12, 25, 18 }, new double[] { roi.Points[0].x, roi.Points[0].y, roi.Points[2].x, roi.Points[2].y });
+		}
+
+		[Test]
 		public void Test2_0_MeanOfVOI()
 		{
 			ValleVik.Image.Image img = new ValleVik.Image.Image(128, 128, 1);

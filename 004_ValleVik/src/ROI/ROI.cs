@@ -141,11 +141,11 @@ namespace ValleVik.ROI
 		}
 
 		/// <summary>
-		/// Points of the ROI's polygon in image coordinates.
+		/// Points of the ROI's polygon in image coordinates, computed from the shape first.
 		/// </summary>
 		public List<ROIPoint> Points
 		{
-			get { return points; }
+			get { ReCalculate(); return points; }
 		}
 
 		/// <summary>
