@@ -2,6 +2,7 @@ namespace ValleVik
 {
     using System;
 	using System.Collections.Generic;
+	using System.Globalization;
 	using System.Reflection;
 	
 	/// <summary>
@@ -214,10 +215,10 @@ namespace ValleVik
                 #region number
 				// check if the value can be parsed to a double
                 string strc = args[i];
-                // A '.' is replaced with ',' before parsing, and TryParse uses the current
-                // culture. The outcome therefore depends on that culture's decimal separator.
+                // A '.' is replaced with the current culture's decimal separator before parsing,
+                // and TryParse uses the current culture.
                 if (strc.Contains("."))
-                    strc = strc.Replace('.', ',');
+                    strc = strc.Replace(".", NumberFormatInfo.CurrentInfo.NumberDecimalSeparator);
                 double dc = 0;
                 // An argument that parses as a number is always taken as positional, so a negative
                 // value such as "-5" never reaches the dash branch.
@@ -306,7 +307,7 @@ namespace ValleVik
                                 if (prm.category_type.Equals(CategoryType.PARAM_NUMBER))
                                 {
                                     if (parmstr.Contains("."))
-                                        parmstr = parmstr.Replace('.', ',');
+                                        parmstr = parmstr.Replace(".", NumberFormatInfo.CurrentInfo.NumberDecimalSeparator);
                                     double pf = 0;
                                     if (double.TryParse(parmstr, out pf))
                                         prm.SetValue(pf);
