@@ -85,13 +85,13 @@ namespace ValleVik.Curve
             if (!(obj is ParamTableCell))
                 throw new JALTETORTableCellException("Cannot compare ParamTableCell to other than ParamTableCell.");
 
-            // Throws when either Parameters array is null, which the constructor leaves for an
-            // empty argument.
-            if ((obj as ParamTableCell).Parameters.Length == 0) return -1;
+            // A null Parameters array, which the constructor leaves for an empty argument, counts
+            // as having no parameters.
+            if ((obj as ParamTableCell).Parameters == null || (obj as ParamTableCell).Parameters.Length == 0) return -1;
 
             // Only the first parameter is compared; a cell with parameters sorts before one
             // without.
-            if (Parameters.Length > 0)
+            if (Parameters != null && Parameters.Length > 0)
                 return Parameters[0].CompareTo((obj as ParamTableCell).Parameters[0]);
             else return 1;
         }
