@@ -105,9 +105,10 @@ namespace ValleVik.Curve
                 headerText.ToLower().Contains("weight"))
             {
                 // Init runs again before parsing so a reused object keeps no header fields or
-                // comments from an earlier read; it also sets the filename back to null, so
-                // ReadFile() without arguments fails afterwards until a filename is set again.
+                // comments from an earlier read; the stored filename is kept across it.
+                string storedFilename = base.filename;
                 Init();
+                base.filename = storedFilename;
                 ReadHeader(headerText);
                 ReadData(dataText);
             }
