@@ -53,6 +53,7 @@ namespace ValleVik.Curve
 				if ((object)cell == null) return true;
 				else return false;
 			}
+			else if ((object)cell == null) return false;
 			else if (cell.Value == cell2.Value) return true;
 			else return false;
 		}
@@ -63,6 +64,7 @@ namespace ValleVik.Curve
 				if ((object)cell == null) return false;
 				else return true;
 			}
+			else if ((object)cell == null) return true;
 			else if (cell.Value != cell2.Value) return true;
 			else return false;
 		}
@@ -128,8 +130,9 @@ namespace ValleVik.Curve
 
 		public override int GetHashCode()
 		{
-			// Uses the object hash, so two equal cells can hash differently.
-			return base.GetHashCode();
+			// Uses the value hash; all NaN cells share one hash, matching Equals.
+			if (Double.IsNaN(Value)) return 0;
+			return Value.GetHashCode();
 		}
 
 		protected bool DoubleCheck(double first, double second)
