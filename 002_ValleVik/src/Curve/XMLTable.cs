@@ -31,13 +31,13 @@ namespace ValleVik.Curve
         public static bool checkFormat(string filename)
         {
             System.IO.FileInfo file_info = new System.IO.FileInfo(filename);
-            if (String.Compare(file_info.Extension, "if", true) == 0)
+            if (String.Compare(file_info.Extension, ".if", true) == 0)
             {
                 try
                 {
-                    IFCurveFile curve = new IFCurveFile();
-                    curve.filename = filename;
-                    curve.ReadFile();
+                    using (FileStream stream = File.OpenRead(filename))
+                    {
+                    }
                 }
                 catch (Exception)
                 {
