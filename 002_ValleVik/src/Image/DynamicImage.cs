@@ -247,7 +247,8 @@ namespace ValleVik.Image
 			// Each double is converted to float, and the checks of the float overload are then
 			// applied.
 			float[] tmp = new float[ start_times.Length ];
-			Array.Copy( start_times, tmp, start_times.Length ); 
+			for ( int i = 0; i < start_times.Length; i++ )
+				tmp[ i ] = (float) start_times[ i ];
 			SetFrameStartTimes( tmp );
 		}
 		/// <summary>
@@ -890,8 +891,10 @@ namespace ValleVik.Image
             { 
                 DynamicImage tmp = obj as DynamicImage;
 
-                // The loop runs over this instance's frame count; if the other image has fewer
-                // frames, the index runs past the end of its arrays.
+                // Images with a different frame count are not equal; otherwise the loop compares
+                // the timing of each frame.
+                if (tmp.frameStartTimes.Length != this.frameStartTimes.Length)
+                    return false;
                 for (int i = 0; i < this.frameStartTimes.Length; i++)
                 {
                     if (frameStartTimes[i] != tmp.frameStartTimes[i])

@@ -700,8 +700,9 @@ namespace ValleVik.Image
 			if(obj is DynamicImage)
 			{
 				DynamicImage image = obj as DynamicImage;
-				// Assumes the other image has at least as many frames; the base comparison runs
+				// Images with a different frame count are not equal; the base comparison runs
 				// only after the times and durations match.
+				if(frameStartTimes.Length != image.frameStartTimes.Length) return false;
 				for(int i = 0; i < frameStartTimes.Length; i++)
 				{
 					if(frameStartTimes[i] != image.frameStartTimes[i]) return false;
