@@ -811,7 +811,7 @@ namespace ValleVik.Image
 
                 writer.WriteLine("#");
                 writer.WriteLine("# Activity before injection (float)");
-                writer.WriteLine("activity_before_injection 27.1");
+                writer.WriteLine("activity_before_injection " + microPETHeader.activity_before_injection.ToString().Replace(',', '.'));
 
                 writer.WriteLine("#");
                 writer.WriteLine("# Activity before injection measurement date and time (string)");

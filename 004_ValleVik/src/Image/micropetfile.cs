@@ -664,7 +664,7 @@ namespace ValleVik.Image {
 				writer.WriteLine("activity_units " + (int)microPETHeader.activity_units);
 				writer.WriteLine("#");
 				writer.WriteLine("# Activity before injection (float)");
-				writer.WriteLine("activity_before_injection 27.1");
+				writer.WriteLine("activity_before_injection " + microPETHeader.activity_before_injection.ToString().Replace(',', '.'));
 				writer.WriteLine("#");
 				writer.WriteLine("# Activity before injection measurement date and time (string)");
 				writer.WriteLine("#    Format is: Sun Sep 16 01:03:52 1973");
