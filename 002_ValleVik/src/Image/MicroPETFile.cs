@@ -123,7 +123,7 @@ namespace ValleVik.Image
 				header = new DynamicImageHeader ();
 				(header as DynamicImageHeader).dim = new IntLimits (dim);
 				image = new DynamicImage (dim);
-				microPETSubheaders = new MicroPETSubHeader[dim[3]];
+				microPETSubheaders = new MicroPETSubHeader[(dim.Length > 4 && dim[4] > 1) ? dim[3] * dim[4] : dim[3]];
 			}
 			else
 			{
