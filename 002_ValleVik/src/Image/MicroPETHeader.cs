@@ -57,7 +57,7 @@ public 	class MicroPETHeader
 		mCATII						= 3500,						// microCAT II micro CT scanner
 		Inveon_MM_Std_CT			= 3600,						// Inveon Multimodality CT (Std resolution)
 		Inveon_MM_HiRes_Std_CT		= 3601,						// Inveon Multimodality CT (High Res Std FOV)
-		Inveon_MM_Std_LFOV_CT		= 2602,						// Inveon Multimodality CT (Std Res, Low Field of View)
+		Inveon_MM_Std_LFOV_CT		= 3602,						// Inveon Multimodality CT (Std Res, Low Field of View)
 		Inveon_MM_HiRes_LFOV_CT		= 3603,						// Inveon Multimodality CT (High Res, Low Field of view)
 		Inveon_Dedicated_PET		= 5000,						// Inveon Dedicated PET
 		MR_PET_Head_Insert			= 6000,						// MR-PET Human Head insert
