@@ -803,8 +803,9 @@ namespace ValleVik.Model
 			g_dul.Add(new double[] { 0 });
 			g_dul.Add(new double[] { 0 });
 			Seq2hg(Seq, ScaleS, ScaleD, false, ref h_prm, ref g_prm);
-			Seq2hg(Seq, ScaleS, ScaleD, true, ref h_dul, ref g_dul);
+			Seq2hg(CopyScheme(Seq), ScaleS, ScaleD, true, ref h_dul, ref g_dul);
 			// Adjust the X parameter
+			X = (double[])X.Clone();
 			for (int i = 0; i < X.Length; i++)
 				X[i] = Math.Pow(2, -X[i]);
 			// "filters" returns eight arrays: the coefficients then the offset of primal h, primal
@@ -846,6 +847,17 @@ namespace ValleVik.Model
 					throw new System.Exception("Invalid parameter");
 				}
 			}
+		}
+
+		/// <summary>
+		/// Returns a copy of a wavelet scheme whose coefficient and offset arrays are not shared with the source.
+		/// </summary>
+		private static WaveletScheme CopyScheme(WaveletScheme s)
+		{
+			WaveletScheme c = new WaveletScheme();
+			for (int i = 0; i < s.Length; i++)
+				c.Add((double[])s[i, 0].Clone(), (double[])s[i, 1].Clone());
+			return c;
 		}
 
 		/// <summary>
