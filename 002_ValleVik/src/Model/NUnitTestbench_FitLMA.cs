@@ -60,7 +60,7 @@ namespace ValleVik.Model
 			double[] ya = { 1.0, 2.0, 3.0 };
 			
 			// One-bell starting guess in x; the fit is only run and printed, nothing is asserted.
-			Optimization opt = new FitLMA(x, xa, ya, new PartialDerivate(GaussFunction));
+			Optimization opt = new FitLMA(xa, ya, x, new PartialDerivate(GaussFunction));
 			opt.Iterate();
 			Console.WriteLine(opt.AtMinimum());
 			Console.WriteLine("Minimum parameters: " + opt.GetMinimum());
