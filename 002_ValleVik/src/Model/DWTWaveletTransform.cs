@@ -83,9 +83,10 @@ namespace ValleVik.Model
 			{
 				for (int k = 0; k < f.Length; k++)
 				{
-					// The index is shifted by one against Convolution and the loop stops at the
-					// first k out of range, so this differs from a plain convolution.
-					if ((n + 1 - k) >= g.Length || (n + 1 - k) < 0) break;
+					// The index is shifted by one against Convolution; terms past the end of g are
+					// skipped, and the loop stops at the first k below its start.
+					if ((n + 1 - k) >= g.Length) continue;
+					if ((n + 1 - k) < 0) break;
 					x[n] += f[k] * g[n + 1 - k];
 				}
 			}

@@ -218,8 +218,8 @@ namespace ValleVik.Model
         }
 
         /// <summary>
-        /// Like Convolution, but each term reads g one index further on, at g[i + 1 - j]. The loop
-        /// stops at the first j where that index runs past the end of g.
+        /// Like Convolution, but each term reads g one index further on, at g[i + 1 - j]. Terms
+        /// where that index runs past the end of g are skipped.
         /// </summary>
         public static double[] DeConvolution(double[] f, double[] g)
         {
@@ -229,7 +229,7 @@ namespace ValleVik.Model
                 for (int j = 0; j < f.Length; j++)
                 {
                     if (i + 1 - j >= g.Length)
-                        break;
+                        continue;
                     if (j > i + 1)
                         break;
                     ret[i] += f[j] * g[i + 1 - j];
@@ -1249,12 +1249,18 @@ namespace ValleVik.Model
                         Y.SetRow(i-(Z+Nk+1), xsel.GetRow(i-1));
                     break;
                 default:
-                    // This path filters along each row with zero initial state, with no extension.
+                    // This path filters down each column with zero rows around the signal, then
+                    // skips the Z + Nk rows of delay, as in the asym path.
+                    Matrix xz = new Matrix(X.Rows + Nk + Pk, X.Columns);
                     for (int i = 0; i < X.Rows; i++)
+                        xz.SetRow(Nk + i, X.GetRow(i));
+                    for (int i = 0; i < X.Columns; i++)
                     {
                         MathNet.SignalProcessing.Filter.FIR.OnlineFirFilter lol = new MathNet.SignalProcessing.Filter.FIR.OnlineFirFilter(B);
-                        Y.SetRow(i, (Vector)lol.ProcessSamples((double[])X.GetRow(i)));
+                        xz.SetColumn(i, (Vector)lol.ProcessSamples((double[])xz.GetColumn(i)));
                     }
+                    for (int i = 0; i < X.Rows; i++)
+                        Y.SetRow(i, xz.GetRow(Z + Nk + i));
                     break;
             }
         

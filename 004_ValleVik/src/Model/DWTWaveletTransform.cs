@@ -198,15 +198,18 @@ namespace ValleVik.Model
 				}
 
 				/// <summary>
-				/// Pairs f[j] with g[i+1-j], one sample ahead of Convolution. The inner loop stops
-				/// at the first j whose index lands outside g.
+				/// Pairs f[j] with g[i+1-j], one sample ahead of Convolution. Terms whose index lands
+				/// past the end of g are skipped, and the inner loop stops at the first j above i+1.
 				/// </summary>
 				public static double[] DeConvolution (double[] f, double[] g)
 				{
 						double[] a = new double[f.Length + g.Length - 1];
 						for (int i = 0; i < a.Length; i++) {
 								for (int j = 0; j < f.Length; j++) {
-										if (i + 1 - j >= g.Length || j > i + 1) {
+										if (i + 1 - j >= g.Length) {
+												continue;
+										}
+										if (j > i + 1) {
 												break;
 										}
 										a [i] += f [j] * g [i + 1 - j];

@@ -375,8 +375,8 @@ namespace ValleVik.Model
 
         /// <summary>
         /// Sums f[k]*g[n+1-k], that is, the convolution advanced by one sample. The result has the
-        /// same length as Convolution. The loop stops at the first k whose g index leaves the array
-        /// or whose k exceeds n+1.
+        /// same length as Convolution. Terms whose g index leaves the array are skipped, and the
+        /// loop stops at the first k that exceeds n+1.
         /// </summary>
         public static double[] DeConvolution(double[] f, double[] g)
         {
@@ -386,7 +386,9 @@ namespace ValleVik.Model
             {
                 for (int k = 0; k < f.Length; k++)
                 {
-                    if (n + 1 - k >= g.Length || k > n + 1)
+                    if (n + 1 - k >= g.Length)
+                        continue;
+                    if (k > n + 1)
                         break;
                     h[n] += f[k] * g[n + 1 - k];
                 }
