@@ -176,9 +176,9 @@ namespace ValleVik.ROI
             text.Append("XResolution=" + Header.Resolution_X + "\r\n");
             text.Append("YResolution=" + Header.Resolution_Y + "\r\n");
             text.Append("ZResolution=" + Header.Resolution_Z + "\r\n");
-            text.Append("XVoxelDim=" + Header.VoxelDimension_X + "\r\n");
-            text.Append("YVoxelDim=" + Header.VoxelDimension_Y + "\r\n");
-            text.Append("ZVoxelDim=" + Header.VoxelDimension_Z + "\r\n");
+            text.Append("XVoxelDim=" + Header.VoxelDimension_X.ToString(doubleformat) + "\r\n");
+            text.Append("YVoxelDim=" + Header.VoxelDimension_Y.ToString(doubleformat) + "\r\n");
+            text.Append("ZVoxelDim=" + Header.VoxelDimension_Z.ToString(doubleformat) + "\r\n");
             text.Append("XFlip=" + HelpFunctions.Print1_0(Header.Flip_X) + "\r\n");
             text.Append("YFlip=" + HelpFunctions.Print1_0(Header.Flip_Y) + "\r\n");
             text.Append("ZFlip=" + HelpFunctions.Print1_0(Header.Flip_Z) + "\r\n");
@@ -201,16 +201,15 @@ namespace ValleVik.ROI
             Header.ImageFile = HelpFunctions.GetParameterFromText("Image=", ref text);
             Header.RawImage = HelpFunctions.GetParameterFromText("RawImage=", ref text);
             Header.Name = HelpFunctions.GetParameterFromText("Name=", ref text);
-            // This looks for "Orientation=" while WriteHeader writes "Orientetion=", so a file
-            // written here does not give back this value on reading.
-            Header.Orientation = HelpFunctions.GetParameterFromText("Orientation=", ref text);
+            // This looks for "Orientetion=", the same key that WriteHeader writes.
+            Header.Orientation = HelpFunctions.GetParameterFromText("Orientetion=", ref text);
             Header.Orient = Convert.ToInt32(HelpFunctions.GetParameterFromText("Orient=", ref text));
             Header.Resolution_X = Convert.ToInt32(HelpFunctions.GetParameterFromText("XResolution=", ref text));
             Header.Resolution_Y = Convert.ToInt32(HelpFunctions.GetParameterFromText("YResolution=", ref text));
             Header.Resolution_Z = Convert.ToInt32(HelpFunctions.GetParameterFromText("ZResolution=", ref text));
-            Header.VoxelDimension_X = Convert.ToDouble(HelpFunctions.GetParameterFromText("XVoxelDim=", ref text));
-            Header.VoxelDimension_Y = Convert.ToDouble(HelpFunctions.GetParameterFromText("YVoxelDim=", ref text));
-            Header.VoxelDimension_Z = Convert.ToDouble(HelpFunctions.GetParameterFromText("ZVoxelDim=", ref text));
+            Header.VoxelDimension_X = Convert.ToDouble(HelpFunctions.GetParameterFromText("XVoxelDim=", ref text), doubleformat);
+            Header.VoxelDimension_Y = Convert.ToDouble(HelpFunctions.GetParameterFromText("YVoxelDim=", ref text), doubleformat);
+            Header.VoxelDimension_Z = Convert.ToDouble(HelpFunctions.GetParameterFromText("ZVoxelDim=", ref text), doubleformat);
             // Only the exact text "1" counts as a set flip; any other value, including "true",
             // reads as false.
             Header.Flip_X = Convert.ToBoolean(HelpFunctions.GetParameterFromText("XFlip=", ref text).Equals("1"));
@@ -324,7 +323,7 @@ namespace ValleVik.ROI
                 // The ",2," field is written as a constant; on reading, the value in this position
                 // is ignored.
                 text.Append("Region" + i + "=" +
-                      roi.Z + ",2," + roi.Points.Count + ", ");
+                      (Header.Flip_Z ? Header.Resolution_Z - roi.Z : roi.Z) + ",2," + roi.Points.Count + ", ");
 
                 foreach (ROIPoint p in roi.Points)
                 {
@@ -336,7 +335,7 @@ namespace ValleVik.ROI
                     if (!Header.Flip_Y)
                         y = Header.Resolution_Y - p.y;
                     else
-                        y = p.y - 1;
+                        y = p.y + 1;
                     // Coordinates are written with two decimals using en-GB formatting so the
                     // decimal separator is always a period, whatever the machine culture.
                     text.Append(x.ToString("f2", doubleformat) + ", " + 
@@ -388,9 +387,9 @@ namespace ValleVik.ROI
 
                     ROICombination comb = new ROICombination();
                     string[] words = data.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-                    // A line with three or fewer tokens is skipped without advancing i, so the
+                    // A line with fewer than three tokens is skipped without advancing i, so the
                     // next line is still looked up as the same CombN.
-                    if (words.Length > 3)
+                    if (words.Length >= 3)
                     {
                         comb.Name = words[0];
 
