@@ -52,10 +52,9 @@ namespace ValleVik.ROI
 			int cellsWidth = cells.Length;
 			int cellsHeight = cells[0].Length;
 
-			// The check uses integer division, so 256x255 against 128x128 passes (1 == 1); only
-			// the whole-number part of the aspect ratio must match. A zero image height throws
-			// DivideByZeroException.
-			if ((img.width / img.height) != (cellsWidth / cellsHeight))
+			// The check compares the aspect ratios exactly by cross-multiplying, so 256x255
+			// against 128x128 is rejected; the full aspect ratio must match.
+			if ((img.width * cellsHeight) != (cellsWidth * img.height))
 				throw new ValleVik.ROI.TPCROIException("Mean: Image and matrix can not have different ratio.");
 
 			// Bild größer als Maske
@@ -195,7 +194,7 @@ namespace ValleVik.ROI
 
 			List<ROIValuePoint> pixels = new List<ROIValuePoint>();
 
-			if ((img.width / img.height) != (cellsWidth / cellsHeight))
+			if ((img.width * cellsHeight) != (cellsWidth * img.height))
 				throw new ValleVik.ROI.TPCROIException("Mean: Image and matrix can not have different ratio.");
 
 			// Bild größer als Maske
