@@ -233,9 +233,20 @@ namespace ValleVik.ROI
 
 		public override int GetHashCode()
 		{
-			// Uses reference identity while Equals compares contents, so equal matrices can still
-			// have different hash codes.
-			return base.GetHashCode();
+			// Derived from the cell contents, so matrices that Equals treats as equal share a hash
+			// code.
+			int hash = width;
+			unchecked
+			{
+				for (int y = 0; y < height; y++)
+				{
+					for (int x = 0; x < width; x++)
+					{
+						hash = hash * 31 + cells[x][y];
+					}
+				}
+			}
+			return hash;
 		}
 	}
 }
