@@ -3,6 +3,7 @@ using System.IO;
 using System.Xml;
 using System.Xml.XPath;
 using System.Text;
+using System.Security;
 using System.Collections.Generic;
 
 using ValleVik.Image;
@@ -55,6 +56,8 @@ namespace ValleVik.ROI {
             Header.Resolution_Y = image_header.dimy;
             Header.VoxelDimension_X = image_header.sizex;
             Header.VoxelDimension_Y = image_header.sizey;
+            Header.Resolution_Z = image_header.dimz;
+            Header.VoxelDimension_Z = image_header.sizez;
             imageGiven = true;
         }
         public void SetImageInformation(int width, int height, double pixelXmm, double pixelYmm) {
@@ -208,6 +211,8 @@ namespace ValleVik.ROI {
             int h = Header.Resolution_Y;
             double vw = Header.VoxelDimension_X;
             double vh = Header.VoxelDimension_Y;
+            int d = Header.Resolution_Z;
+            double vd = Header.VoxelDimension_Z;
             base.Init();
             if (imageGiven)
             {
@@ -215,6 +220,8 @@ namespace ValleVik.ROI {
                 Header.Resolution_Y = h;
                 Header.VoxelDimension_X = vw;
                 Header.VoxelDimension_Y = vh;
+                Header.Resolution_Z = d;
+                Header.VoxelDimension_Z = vd;
             }
             Data = new VOI();
             SamplingRes = 256;
@@ -761,7 +768,7 @@ namespace ValleVik.ROI {
             str.Append("\t\t<Name>Roi2DEllipse</Name>\r\n");
             str.Append("\t</Target>\r\n");
             str.Append("\t<Create>\r\n");
-            str.Append("\t\t<SetEllipseName>" + roi.Header.ROIName + "</SetEllipseName>\r\n");
+            str.Append("\t\t<SetEllipseName>" + SecurityElement.Escape(roi.Header.ROIName) + "</SetEllipseName>\r\n");
             str.Append("\t\t<SetValidWithin>On</SetValidWithin>\r\n");
             str.Append("\t\t<SetPaintFilled>On</SetPaintFilled>\r\n");
             str.Append("\t\t<SetPaintBorder>On</SetPaintBorder>\r\n");
@@ -810,7 +817,7 @@ namespace ValleVik.ROI {
             str.Append("\t\t<Name>Roi2DRect</Name>\r\n");
             str.Append("\t</Target>\r\n");
             str.Append("\t<Create>\r\n");
-            str.Append("\t\t<SetRectName>" + roi.Header.ROIName + "</SetRectName>\r\n");
+            str.Append("\t\t<SetRectName>" + SecurityElement.Escape(roi.Header.ROIName) + "</SetRectName>\r\n");
             str.Append("\t\t<SetValidWithin>On</SetValidWithin>\r\n");
             str.Append("\t\t<SetPaintFilled>On</SetPaintFilled>\r\n");
             str.Append("\t\t<SetPaintBorder>On</SetPaintBorder>\r\n");
@@ -856,7 +863,7 @@ namespace ValleVik.ROI {
             str.Append("\t\t<Name>Roi2DPolygon</Name>\r\n");
             str.Append("\t</Target>\r\n");
             str.Append("\t<Create>\r\n");
-            str.Append("\t\t<SetPolygonName>" + roi.Header.ROIName + "</SetPolygonName>\r\n");
+            str.Append("\t\t<SetPolygonName>" + SecurityElement.Escape(roi.Header.ROIName) + "</SetPolygonName>\r\n");
             str.Append("\t\t<SetAutoName/>\r\n");
             str.Append("\t\t<SetValidWithin>On</SetValidWithin>\r\n");
             str.Append("\t\t<SetPaintFilled>On</SetPaintFilled>\r\n");

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.IO;
+using System.Security;
 using ValleVik;
 using System.Xml.XPath;
 using ValleVik.Image;
@@ -66,6 +67,8 @@ namespace ValleVik.ROI
             Header.Resolution_Y = image_header.dimy;
             Header.VoxelDimension_X = image_header.sizex; // In mm
             Header.VoxelDimension_Y = image_header.sizey; // In mm
+            Header.Resolution_Z = image_header.dimz;
+            Header.VoxelDimension_Z = image_header.sizez; // In mm
             // Once this is set, Init keeps these values and ReadFile does not look at the image
             // file.
             imageGiven = true;
@@ -258,6 +261,8 @@ namespace ValleVik.ROI
             int yres = Header.Resolution_Y;
             double xVox = Header.VoxelDimension_X;
             double yVox = Header.VoxelDimension_Y;
+            int zres = Header.Resolution_Z;
+            double zVox = Header.VoxelDimension_Z;
 
             base.Init();
 
@@ -267,6 +272,8 @@ namespace ValleVik.ROI
                 Header.Resolution_Y = yres;
                 Header.VoxelDimension_X = xVox;
                 Header.VoxelDimension_Y = yVox;
+                Header.Resolution_Z = zres;
+                Header.VoxelDimension_Z = zVox;
             }
 
 
@@ -517,9 +524,8 @@ namespace ValleVik.ROI
                 yvoxsize = Header.VoxelDimension_Y;
                 yoffset = OffsetY;
                 yflip = true;
-                // Resolution_Z and VoxelDimension_Z are set only when dimensions come from the
-                // image file; SetImageInformation leaves them alone, so here they keep whatever
-                // base.Init put there.
+                // Resolution_Z and VoxelDimension_Z come from SetImageInformation or from the
+                // image file.
                 zres = Header.Resolution_Z;
                 zvoxsize = Header.VoxelDimension_Z;
                 zoffset = OffsetZ;
@@ -866,7 +872,7 @@ namespace ValleVik.ROI
             builder.Append("\t\t<Name>Roi2DEllipse</Name>\r\n");
             builder.Append("\t</Target>\r\n");
             builder.Append("\t<Create>\r\n");
-            builder.Append("\t\t<SetEllipseName>" + roi.Header.ROIName + "</SetEllipseName>\r\n");
+            builder.Append("\t\t<SetEllipseName>" + SecurityElement.Escape(roi.Header.ROIName) + "</SetEllipseName>\r\n");
             builder.Append("\t\t<SetValidWithin>On</SetValidWithin>\r\n");
             builder.Append("\t\t<SetPaintFilled>On</SetPaintFilled>\r\n");
             builder.Append("\t\t<SetPaintBorder>On</SetPaintBorder>\r\n");
@@ -913,7 +919,7 @@ namespace ValleVik.ROI
             builder.Append("\t\t<Name>Roi2DRect</Name>\r\n");
             builder.Append("\t</Target>\r\n");
             builder.Append("\t<Create>\r\n");
-            builder.Append("\t\t<SetRectName>" + roi.Header.ROIName + "</SetRectName>\r\n");
+            builder.Append("\t\t<SetRectName>" + SecurityElement.Escape(roi.Header.ROIName) + "</SetRectName>\r\n");
             builder.Append("\t\t<SetValidWithin>On</SetValidWithin>\r\n");
             builder.Append("\t\t<SetPaintFilled>On</SetPaintFilled>\r\n");
             builder.Append("\t\t<SetPaintBorder>On</SetPaintBorder>\r\n");
@@ -958,7 +964,7 @@ namespace ValleVik.ROI
             builder.Append("\t\t<Name>Roi2DPolygon</Name>\r\n");
             builder.Append("\t</Target>\r\n");
             builder.Append("\t<Create>\r\n");
-            builder.Append("\t\t<SetPolygonName>" + roi.Header.ROIName + "</SetPolygonName>\r\n");
+            builder.Append("\t\t<SetPolygonName>" + SecurityElement.Escape(roi.Header.ROIName) + "</SetPolygonName>\r\n");
             builder.Append("\t\t<SetAutoName/>\r\n");
             builder.Append("\t\t<SetValidWithin>On</SetValidWithin>\r\n");
             builder.Append("\t\t<SetPaintFilled>On</SetPaintFilled>\r\n");
