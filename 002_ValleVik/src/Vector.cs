@@ -214,6 +214,8 @@ namespace ValleVik
         /// <returns></returns>
         public static bool operator ==(Vector a, Vector b)
         {
+            if ((object)a == null || (object)b == null)
+                return (object)a == (object)b;
             if (a.Dim == b.Dim)
             {
                 for (int i = 0; i < a.Dim; i++)
@@ -259,7 +261,7 @@ namespace ValleVik
         {
             // Requires an exact type match, so an instance of a derived type never equals a plain
             // Vector.
-            if (obj.GetType() == this.GetType())
+            if (obj != null && obj.GetType() == this.GetType())
                 return this == ((Vector)obj);
             return false;
         }
@@ -443,7 +445,7 @@ namespace ValleVik
             // done
             StringBuilder sb = new StringBuilder("[");
             for (int i = 0; i < length; i++)
-                sb.Append(num[i].PadLeft(maxlength));
+                sb.Append(num[i].PadLeft(maxlength + 1));
             // Trim removes the padding in front of the first entry.
             return sb.ToString().Trim() + "]";
         }
