@@ -27,24 +27,20 @@ namespace ValleVik.Curve
 		/// <returns></returns>
 		public static bool checkFormat(string filename)
 		{
-			IFCurveFile curvefile;
 			// Built outside the try, so a null or empty name throws here instead of returning
 			// false.
 			FileInfo myfileinfo = new FileInfo(filename);
 			//check on extendion
 
-			if (string.Compare(myfileinfo.Extension, "if", true) == 0)
+			if (string.Compare(myfileinfo.Extension, ".if", true) == 0)
 			{
-				curvefile = new IFCurveFile();
-				curvefile.filename = filename;
-
 				//check on file contents
-				//passing the reading test is enough for a positive certification
+				//passing the opening test is enough for a positive certification
 				try
 				{
-					// A separate instance is read so the caller's object is left untouched by the
-					// test.
-					curvefile.ReadFile();
+					// The file is only opened: ReadFile calls this check, so reading here would
+					// never end.
+					File.OpenRead(filename).Close();
 					return true;
 				}
 				catch (Exception)
