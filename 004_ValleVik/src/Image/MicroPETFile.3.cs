@@ -89,13 +89,13 @@ namespace ValleVik.Image
 				else if ((substr = ParseField(data, "bed ")) != null)
 					header.bed = int.Parse(substr);
 				else if ((substr = ParseField(data, "bed_offset ")) != null)
-					header.bed_offset = float.Parse(substr.Replace('.',','));
+					header.bed_offset = float.Parse(substr, CultureInfo.InvariantCulture);
 				else if ((substr = ParseField(data, "ending_bed_offset ")) != null)
-					header.ending_bed_offset = float.Parse(substr.Replace('.',','));
+					header.ending_bed_offset = float.Parse(substr, CultureInfo.InvariantCulture);
 				else if ((substr = ParseField(data, "bed_passes ")) != null)
 					header.bed_passes = int.Parse(substr);
 				else if ((substr = ParseField(data, "vertical_bed_offset ")) != null)
-					header.vertical_bed_offset = float.Parse(substr.Replace('.',','));
+					header.vertical_bed_offset = float.Parse(substr, CultureInfo.InvariantCulture);
 				else if ((substr = ParseField(data, "data_file_pointer ")) != null)
 				{
 					// Missing values leave the existing array entries untouched. Values beyond the
@@ -110,17 +110,17 @@ namespace ValleVik.Image
 				else if ((substr = ParseField(data, "frame_start ")) != null)
 					header.frame_start = int.Parse(substr.Replace('.', ','));
 				else if ((substr = ParseField(data, "frame_duration ")) != null)
-					header.frame_duration = float.Parse(substr.Replace('.', ','));
+					header.frame_duration = float.Parse(substr, CultureInfo.InvariantCulture);
 				else if ((substr = ParseField(data, "scale_factor ")) != null)
-					header.scale_factor = float.Parse(substr.Replace('.', ','));
+					header.scale_factor = float.Parse(substr, CultureInfo.InvariantCulture);
 				else if ((substr = ParseField(data, "minimum ")) != null)
-					header.minimum = float.Parse(substr.Replace('.', ','));
+					header.minimum = float.Parse(substr, CultureInfo.InvariantCulture);
 				else if ((substr = ParseField(data, "maximum ")) != null)
-					header.maximum = float.Parse(substr.Replace('.', ','));
+					header.maximum = float.Parse(substr, CultureInfo.InvariantCulture);
 				else if ((substr = ParseField(data, "deadtime_correction ")) != null)
-					header.deadtime_correction = float.Parse(substr.Replace('.', ','));
+					header.deadtime_correction = float.Parse(substr, CultureInfo.InvariantCulture);
 				else if ((substr = ParseField(data, "decay_correction ")) != null)
-					header.decay_correction = float.Parse(substr.Replace('.', ','));
+					header.decay_correction = float.Parse(substr, CultureInfo.InvariantCulture);
 				else if ((substr = ParseField(data, "prompts ")) != null)
 				{
 					// Up to three counts are read. Fewer values leave the rest unchanged, and more
@@ -166,21 +166,21 @@ namespace ValleVik.Image
 					if (values.Length > 0)
 						tmp.block_number = int.Parse(values[0]);
 					if (values.Length > 1)
-						tmp.singles_per_sec = float.Parse(values[1].Replace('.', ','));
+						tmp.singles_per_sec = float.Parse(values[1], CultureInfo.InvariantCulture);
 					if (values.Length > 2)
-						tmp.raw_singles_per_sec = float.Parse(values[2].Replace('.', ','));
+						tmp.raw_singles_per_sec = float.Parse(values[2], CultureInfo.InvariantCulture);
 				    if (values.Length > 3)
-						tmp.xy_stored_singles_per_sec = float.Parse(values[3].Replace('.', ','));
+						tmp.xy_stored_singles_per_sec = float.Parse(values[3], CultureInfo.InvariantCulture);
 				    if (values.Length > 4)
-						tmp.block_singles_output_per_sec = float.Parse(values[4].Replace('.', ','));
+						tmp.block_singles_output_per_sec = float.Parse(values[4], CultureInfo.InvariantCulture);
 				    if (values.Length > 5)
-						tmp.raw_block_prompts_per_sec = float.Parse(values[5].Replace('.', ','));
+						tmp.raw_block_prompts_per_sec = float.Parse(values[5], CultureInfo.InvariantCulture);
 				    if (values.Length > 6)
-						tmp.block_prompts_per_sec = float.Parse(values[6].Replace('.', ','));
+						tmp.block_prompts_per_sec = float.Parse(values[6], CultureInfo.InvariantCulture);
 				    if (values.Length > 7)
-						tmp.raw_block_delays_per_sec = float.Parse(values[7].Replace('.', ','));
+						tmp.raw_block_delays_per_sec = float.Parse(values[7], CultureInfo.InvariantCulture);
 				    if (values.Length > 8)
-						tmp.block_delays_per_sec = float.Parse(values[8].Replace('.', ','));
+						tmp.block_delays_per_sec = float.Parse(values[8], CultureInfo.InvariantCulture);
 					tmpSingles.Add(tmp);
 				}
 
@@ -262,8 +262,8 @@ namespace ValleVik.Image
 			if (header is DynamicImageHeader)
 			{
 				// The dose start time is formatted with fixed en-US day and month names, giving
-				// text such as "Mon Jan 5 03:04:05.006 2015". Note that hh is the 12-hour clock.
-				microPETHeader.injection_time = ((DynamicImageHeader)header).dose_start_time.ToString("ddd MMM d hh:mm:ss.fff yyyy", CultureInfo.CreateSpecificCulture("en-US"));
+				// text such as "Mon Jan 5 03:04:05.006 2015". Note that HH is the 24-hour clock.
+				microPETHeader.injection_time = ((DynamicImageHeader)header).dose_start_time.ToString("ddd MMM d HH:mm:ss.fff yyyy", CultureInfo.CreateSpecificCulture("en-US"));
 				microPETHeader.isotope = ((DynamicImageHeader)header).radiopharma;
 			}
 			
@@ -1237,7 +1237,7 @@ namespace ValleVik.Image
 			BinaryWriter writer = new BinaryWriter(data_fs);
 			try
 			{
-				writer.Seek(ImageFile.BytesPerPixel(header.datatype) * (frame_No - 1), SeekOrigin.Begin); // set file pointer
+				writer.BaseStream.Seek((long)ImageFile.BytesPerPixel(header.datatype) * image.dataLength * (frame_No - 1), SeekOrigin.Begin); // set file pointer
 			}
 			catch (Exception ex)
 			{
