@@ -449,9 +449,7 @@ namespace ValleVik.Image
                 writer.WriteLine("#");
                 writer.WriteLine("# Rotation, in degrees, applied to data set (not applied to OSED2d reconstructions) (float)");
                 writer.WriteLine("#");
-                // The rotation value is appended through the default string conversion of its
-                // type, without the dot replacement used on the neighbouring float keys.
-                writer.WriteLine("rotation " + (microPETHeader as MicroPETHeader_CTspecific).rotation);
+                writer.WriteLine("rotation " + (microPETHeader as MicroPETHeader_CTspecific).rotation.ToString().Replace(',', '.'));
             }
 
             writer.WriteLine("#");

@@ -371,7 +371,7 @@ namespace ValleVik.Image {
 				writer.WriteLine("#");
 				writer.WriteLine("# Rotation, in degrees, applied to data set (not applied to OSED2d reconstructions) (float)");
 				writer.WriteLine("#");
-				writer.WriteLine("rotation " + (microPETHeader as MicroPETHeader_CTspecific).rotation);
+				writer.WriteLine("rotation " + (microPETHeader as MicroPETHeader_CTspecific).rotation.ToString().Replace(',', '.'));
 			}
 			writer.WriteLine("#");
 			writer.WriteLine("# X offset, in cm, applied to data set (float)");
