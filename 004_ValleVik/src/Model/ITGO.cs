@@ -65,6 +65,10 @@ namespace ValleVik.Model
         /// </summary>
         List<Vector> minima;
         /// <summary>
+        /// Source of seeds for random sample points
+        /// </summary>
+        Random seeds = new Random();
+        /// <summary>
         /// Cluster-size
         /// </summary>
         int clustersize;
@@ -204,9 +208,9 @@ namespace ValleVik.Model
             minima.CopyTo(samples);
             for (int i = minima.Count; i < samplecount; i++)
             {
-                // The seed depends only on i and samplecount, so it is the same for a given slot
+                // The seed is drawn from a shared generator, so a given slot gets a new point
                 // on every step.
-                samples[i] = Vector.RandomPoint(ceiling, floor, i * samplecount * 2);
+                samples[i] = Vector.RandomPoint(ceiling, floor, seeds.Next());
             }
             return samples;
         }
