@@ -167,6 +167,7 @@ namespace ValleVik.Model
         {
             // Vectors of different dimensions are never equal. Otherwise every element must
             // compare equal with double ==.
+            if (ReferenceEquals(a, null) || ReferenceEquals(b, null)) return ReferenceEquals(a, b);
             if (a.Dim == b.Dim)
             {
                 for (int i = 0; i < a.Dim; i++)
