@@ -982,11 +982,11 @@ namespace ValleVik.ROI
             builder.Append("\t\t<DisplaySizeDuringLastMove>256 256</DisplaySizeDuringLastMove>\r\n");
 
             builder.Append("\t\t<SetPolygonGeometry>\r\n");
-            // The original points are written relative to the polygon's own position, without
-            // adding X and Y.
+            // The original points are relative to the polygon's own position, so X and Y are
+            // added to them.
             foreach (ROIPoint p in roi.OriginalPoints)
             {
-                builder.Append("\t\t\t<Point>" + HelpFunctions.DoubleToStr(p.x) + " " + HelpFunctions.DoubleToStr(p.y) + "</Point>\r\n");
+                builder.Append("\t\t\t<Point>" + HelpFunctions.DoubleToStr(p.x + roi.X) + " " + HelpFunctions.DoubleToStr(p.y + roi.Y) + "</Point>\r\n");
             }
             builder.Append("\t\t</SetPolygonGeometry>\r\n");
 
