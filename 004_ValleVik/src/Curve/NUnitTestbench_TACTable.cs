@@ -457,6 +457,10 @@ namespace ValleVik.Curve {
             Console.WriteLine("TableCell comparison against null");
             Assert.IsTrue(d == null);
             Assert.IsFalse(a == null);
+            Assert.IsFalse(d == a);
+            Assert.IsTrue(d != a);
+            // Equal cells hash alike.
+            Assert.AreEqual(a.GetHashCode(), c.GetHashCode());
 
             Console.WriteLine("TableCell comparison: ==");
             Assert.IsTrue(a == c);
@@ -1019,6 +1023,11 @@ namespace ValleVik.Curve {
                 refused = true;
             }
             Assert.IsTrue(refused);
+
+            // A readable file with the IF extension is an IF file.
+            string ifFile = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "test11_3.if");
+            System.IO.File.WriteAllText(ifFile, "Region K1\nputamen 0.1\n");
+            Assert.AreEqual(CurveFileType.IF, CurveFile.resolveFileFormat(ifFile));
         }
 
 		/// <summary>

@@ -23,6 +23,10 @@ namespace ValleVik.Image
 			Assert.AreEqual(0, image.GetMin());
 			Assert.AreEqual(23, image.GetMax());
 			Assert.AreEqual(11.5f, image.GetMean(image.GetFrameLimits(1)));
+			// an image with fewer frames is not equal, even when its first frame matches
+			DynamicImage first = new DynamicImage(2, 2, 1, 1);
+			first.SetFrameDurations(new float[] { 60 });
+			Assert.IsFalse(image.Equals(first));
 		}
 	}
 }

@@ -29,6 +29,11 @@ namespace ValleVik.Image
 			string text = TempName("vallevik_text.txt");
 			File.WriteAllText(text, "not a microPET file");
 			Assert.IsFalse(MicroPETFile.CheckFormat(text));
+
+			// two frames of two gates: one subheader for each of the four
+			MicroPETFile gated = new MicroPETFile(TempName("vallevik_gated"), 2, 2, 1, 2, 2);
+			gated.WriteFile();
+			Assert.AreEqual(4, gated.microPETSubheaders.Length);
 		}
 
 		[Test]
@@ -76,12 +81,14 @@ namespace ValleVik.Image
 			DynamicImageHeader header = new DynamicImageHeader();
 			header["dose_units"] = MicroPETHeader.Radioactivity_units.mCi;
 			header["dose"] = 0.5f;
+			header["activity_before_injection"] = 0.75f;
 			MicroPETFile file = new MicroPETFile(TempName("vallevik_dose"), image, header);
 			Image written = image;
 			file.WriteFile(ref written);
 			MicroPETFile read = new MicroPETFile(TempName("vallevik_dose"));
 			read.ReadFile();
 			Assert.AreEqual(18.5f, ((DynamicImageHeader)read.header).injected_dose, 1e-4);
+			Assert.AreEqual(0.75f, read.microPETHeader.activity_before_injection);
 
 			// a shorter description leaves nothing of the longer one behind
 			ImageHeader hdr = new ImageHeader();

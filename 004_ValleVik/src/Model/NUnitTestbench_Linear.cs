@@ -16,6 +16,9 @@ namespace ValleVik.Model
             Assert.IsTrue(inverse.Equals(new double[,] { { 0.6, -0.7 }, { -0.2, 0.4 } }, 1e-12), inverse.ToString());
             Assert.AreEqual(32, Vector.Dot(new Vector(1, 2, 3), new Vector(4, 5, 6)));
             Assert.AreEqual(5, Vector.Norm(new Vector(3, 4)));
+            Vector none = null;
+            Assert.IsTrue(none == null);
+            Assert.IsTrue(new Vector(1) != none);
             // A vector becomes a single-column matrix and back.
             Assert.AreEqual(new double[] { 1, 2, 3 }, ((Vector)(Matrix)new Vector(1, 2, 3)).ToArray());
         }
