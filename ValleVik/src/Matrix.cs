@@ -630,7 +630,7 @@ namespace ValleVik
         {
             X = new Matrix(A.Rows,A.Columns);
 	        int i, j, n=A.Columns;
-	        double dummy;
+	        double sum;
 	        // Forward substitution with the unit lower part of A. B is overwritten through P, so
 	        // the caller must refill B before each solve.
 	        for (i=0;i<n;i++)	//forward substitution
@@ -642,10 +642,10 @@ namespace ValleVik
 	        X[n-1,xcol]=B[(int)P[n-1,0],0]/A[(int)P[n-1,0],n-1];	
 	        for (i=n-2;i>=0;i--)	//Back substitution
 	        {
-		        dummy=0.0;
+		        sum=0.0;
 		        for (j=i+1;j<n;j++)
-			        dummy=dummy+A[(int)P[i,0],j]*X[j,xcol];
-		        X[i,xcol]=(B[(int)P[i,0],0]-dummy)/A[(int)P[i,0],i];
+			        sum=sum+A[(int)P[i,0],j]*X[j,xcol];
+		        X[i,xcol]=(B[(int)P[i,0],0]-sum)/A[(int)P[i,0],i];
 	        }				
             return X;
         }

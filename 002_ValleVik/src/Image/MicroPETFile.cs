@@ -247,7 +247,7 @@ namespace ValleVik.Image
 			}
 			// Progress is raised at every multiple of dimx*dimy, which is once per plane, except
 			// at index 0.
-			int lynix = image.dim.dimx * image.dim.dimy;
+			int planeLength = image.dim.dimx * image.dim.dimy;
 			// now write image data
 			switch (microPETHeader.data_type)
 			{
@@ -268,7 +268,7 @@ namespace ValleVik.Image
 						}
 						datafile_br.Write (image[i]);
 						// update interface every plane of voxels
-						if (i > 0 && i % lynix == 0)
+						if (i > 0 && i % planeLength == 0)
 						{
 							// The delegate is copied first, so a concurrent unsubscribe cannot
 							// leave it null between the check and the call.
@@ -302,7 +302,7 @@ namespace ValleVik.Image
 						// cast then stores an unspecified value.
 						datafile_br.Write ((short) (image[i] / scale_factor));
 						// update interface every plane of voxels
-						if (i > 0 && i % lynix == 0)
+						if (i > 0 && i % planeLength == 0)
 						{
 							handler = ea;
 							if (handler != null)

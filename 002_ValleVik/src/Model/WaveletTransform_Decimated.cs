@@ -1256,8 +1256,8 @@ namespace ValleVik.Model
                         xz.SetRow(Nk + i, X.GetRow(i));
                     for (int i = 0; i < X.Columns; i++)
                     {
-                        MathNet.SignalProcessing.Filter.FIR.OnlineFirFilter lol = new MathNet.SignalProcessing.Filter.FIR.OnlineFirFilter(B);
-                        xz.SetColumn(i, (Vector)lol.ProcessSamples((double[])xz.GetColumn(i)));
+                        MathNet.SignalProcessing.Filter.FIR.OnlineFirFilter filter = new MathNet.SignalProcessing.Filter.FIR.OnlineFirFilter(B);
+                        xz.SetColumn(i, (Vector)filter.ProcessSamples((double[])xz.GetColumn(i)));
                     }
                     for (int i = 0; i < X.Rows; i++)
                         Y.SetRow(i, xz.GetRow(Z + Nk + i));

@@ -61,7 +61,7 @@ namespace ValleVik.ROI
 			if (img.width > cellsWidth)
 			{
 				// Image larger than the mask: each mask cell stands for a ratio-by-ratio block of
-				// image pixels. Example: a 256 image with a 128 mask gives ration 2, and cell
+				// image pixels. Example: a 256 image with a 128 mask gives ratio 2, and cell
 				// (3,5) covers pixels 6..7 by 10..11.
 				int matrix_X = cellsWidth;
 				int matrix_Y = cellsHeight;
@@ -72,12 +72,12 @@ namespace ValleVik.ROI
 				// exact pixel block.
 				if (img.width % cellsWidth != 0) throw new ValleVik.ROI.TPCROIException("Image and matrix ratio cannot have remainder.");
 
-				int ration = img.width / cellsWidth;
+				int ratio = img.width / cellsWidth;
 
 				// für jede Zeile
 				for (int i = 0; i < matrix_Y; i++)
 				{
-					// img_X restarts each mask row, while img_Y keeps advancing by ration once per
+					// img_X restarts each mask row, while img_Y keeps advancing by ratio once per
 					// row.
 					img_X = 0;
 
@@ -88,10 +88,10 @@ namespace ValleVik.ROI
 						if (cells[j][i] > 0)
 						{
 							// für jede Bildzeile
-							for (int h = 0; h < ration; h++)
+							for (int h = 0; h < ratio; h++)
 							{
 								// für jede Bildspalte
-								for (int k = 0; k < ration; k++)
+								for (int k = 0; k < ratio; k++)
 								{
 									// Slice carries the pixel position as state, so X2D and Y2D
 									// must be set before every GetCurve call.
@@ -102,9 +102,9 @@ namespace ValleVik.ROI
 							}
 						}
 
-						img_X += ration;
+						img_X += ratio;
 					}
-					img_Y += ration;
+					img_Y += ratio;
 				}
 
 				return;
@@ -115,8 +115,8 @@ namespace ValleVik.ROI
 			else if (img.width < cellsWidth)
 			{
 				// Mask larger than the image: every image pixel is read once, and its curve is
-				// added once for each marked mask cell inside its ration-by-ration block. With
-				// ration 2, a pixel whose four cells are all marked counts four times in the
+				// added once for each marked mask cell inside its ratio-by-ratio block. With
+				// ratio 2, a pixel whose four cells are all marked counts four times in the
 				// statistics.
 				int img_X = img.width;
 				int img_Y = img.height;
@@ -125,7 +125,7 @@ namespace ValleVik.ROI
 
 				if (cellsWidth % img.width != 0) throw new ValleVik.ROI.TPCROIException("Image and matrix ratio cannot have remainder.");
 
-				int ration = cellsWidth / img.width;
+				int ratio = cellsWidth / img.width;
 
 				// Für jede Zeile
 				for (int i = 0; i < img_Y; i++)
@@ -142,9 +142,9 @@ namespace ValleVik.ROI
 						float[] curve = slice.GetCurve(ref img);
 
 						// Jeden Wert, den die aktuelle Maskenzelle abdeckt, wird der aktuelle Wert aufaddiert.
-						for (int h = 0; h < ration; h++)
+						for (int h = 0; h < ratio; h++)
 						{
-							for (int k = 0; k < ration; k++)
+							for (int k = 0; k < ratio; k++)
 							{
 								if (cells[matrix_X + k][matrix_Y + h] > 0)
 								{
@@ -153,9 +153,9 @@ namespace ValleVik.ROI
 							}
 						}
 
-						matrix_X += ration;
+						matrix_X += ratio;
 					}
-					matrix_Y += ration;
+					matrix_Y += ratio;
 				}
 
 				return;
@@ -207,7 +207,7 @@ namespace ValleVik.ROI
 
 				if (img.width % cellsWidth != 0) throw new ValleVik.ROI.TPCROIException("Image and matrix ratio cannot have remainder.");
 
-				int ration = img.width / cellsWidth;
+				int ratio = img.width / cellsWidth;
 
 				// für jede Zeile
 				for (int i = 0; i < matrix_Y; i++)
@@ -221,10 +221,10 @@ namespace ValleVik.ROI
 						if (cells[j][i] > 0)
 						{
 							// für jede Bildzeile
-							for (int h = 0; h < ration; h++)
+							for (int h = 0; h < ratio; h++)
 							{
 								// für jede Bildspalte
-								for (int k = 0; k < ration; k++)
+								for (int k = 0; k < ratio; k++)
 								{
 									slice.X2D = img_X + k;
 									slice.Y2D = img_Y + h;
@@ -233,9 +233,9 @@ namespace ValleVik.ROI
 							}
 						}
 
-						img_X += ration;
+						img_X += ratio;
 					}
-					img_Y += ration;
+					img_Y += ratio;
 				}
 			}
 
@@ -250,7 +250,7 @@ namespace ValleVik.ROI
 
 				if (cellsWidth % img.width != 0) throw new ValleVik.ROI.TPCROIException("Image and matrix ratio cannot have remainder.");
 
-				int ration = cellsWidth / img.width;
+				int ratio = cellsWidth / img.width;
 
 				// Für jede Zeile
 				for (int i = 0; i < img_Y; i++)
@@ -265,9 +265,9 @@ namespace ValleVik.ROI
 						// As in Calculate, the same pixel list is added once per marked covered
 						// cell, so duplicates are possible.
 						List<ROIValuePoint> curvepixels = slice.GetCurvePixels(ref img);
-						for (int h = 0; h < ration; h++)
+						for (int h = 0; h < ratio; h++)
 						{
-							for (int k = 0; k < ration; k++)
+							for (int k = 0; k < ratio; k++)
 							{
 								if (cells[matrix_X + k][matrix_Y + h] > 0)
 								{
@@ -275,9 +275,9 @@ namespace ValleVik.ROI
 								}
 							}
 						}
-						matrix_X += ration;
+						matrix_X += ratio;
 					}
-					matrix_Y += ration;
+					matrix_Y += ratio;
 				}
 			}
 

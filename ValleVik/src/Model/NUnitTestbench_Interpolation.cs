@@ -199,12 +199,12 @@ namespace ValleVik.Model
 
 
             List<DoIt> exceptions = new List<DoIt>();
-            double[] foo, bar;
+            double[] int1st, int2nd;
             exceptions.Add(delegate
             {
                 // The y array has 4 entries against 3 x values, and this mismatch is expected to
                 // raise JALTETORException.
-                LinearInterpolation.Interpolate(x, x2, x, out x, out foo, out bar);
+                LinearInterpolation.Interpolate(x, x2, x, out x, out int1st, out int2nd);
             }
                 );
             foreach (DoIt t in exceptions)
