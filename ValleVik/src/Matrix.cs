@@ -886,7 +886,7 @@ namespace ValleVik
             // A matrix with zero rows passes this check and then fails inside GetRow(0).
             if (m.Rows > 1 && m.Columns == 1) return m.GetColumn(0);
             if (m.Rows > 1) throw new JALTETORException("Cannot cast multirow matrix to vector.");
-            return (Vector)m.GetRow(0);
+            return m.GetRow(0);
         }
         /// <summary>
         /// enables implicit casting from matrices to double[,] values

@@ -53,7 +53,7 @@ namespace ValleVik.Curve
         public void MultiplyFrames(double value)
         {
             for (int j = 0; j < rows; j++)
-                table.Rows[j]["time"] = (FrameTimeCell)(table.Rows[j]["time"] as FrameTimeCell) * value;
+                table.Rows[j]["time"] = (table.Rows[j]["time"] as FrameTimeCell) * value;
         }
         #endregion
 

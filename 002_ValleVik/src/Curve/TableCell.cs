@@ -116,7 +116,7 @@ namespace ValleVik.Curve
 
 		public static explicit operator double (TableCell cell) 
 		{
-			return (double)cell.Value;
+			return cell.Value;
 		}
 
 		public override bool Equals(object obj)

@@ -165,7 +165,7 @@ namespace ValleVik.Image
 			IOProcessEventHandler handler;
 			// The frame length is the product of the spatial dimensions, meaning the voxel count
 			// of one frame; for a 128x128x63 volume this is 1032192.
-			int framelength = (int)image.dim.GetProduct (2);
+			int framelength = image.dim.GetProduct (2);
 
 			int subheaderIndex = 0;
 			float scale_factor = 1;
@@ -186,31 +186,31 @@ namespace ValleVik.Image
 						// 0.00916, which maps -300 to about -32768 and 200 to about 21845.
 						if (Math.Abs (min) <= Math.Abs (max))
 						{
-							scale_factor = max / (float)sbyte.MaxValue;
+							scale_factor = max / sbyte.MaxValue;
 						}
 						else
 						{
-							scale_factor = min / (float)sbyte.MinValue;
+							scale_factor = min / sbyte.MinValue;
 						}
 						header["!maximum pixel count"] = sbyte.MaxValue;
 						break;
 					case DataType.BIT8_U:
-						scale_factor = max / (float)byte.MaxValue;
+						scale_factor = max / byte.MaxValue;
 						header["!maximum pixel count"] = byte.MaxValue;
 						break;
 					case DataType.BIT16_S:
 						if (Math.Abs (min) <= Math.Abs (max))
 						{
-							scale_factor = max / (float)Int16.MaxValue;
+							scale_factor = max / Int16.MaxValue;
 						}
 						else
 						{
-							scale_factor = min / (float)Int16.MinValue;
+							scale_factor = min / Int16.MinValue;
 						}
 						header["!maximum pixel count"] = Int16.MaxValue;
 						break;
 					case DataType.BIT16_U:
-						scale_factor = max / (float)UInt16.MaxValue;
+						scale_factor = max / UInt16.MaxValue;
 						header["!maximum pixel count"] = UInt16.MaxValue;
 						break;
 					default:
@@ -275,7 +275,7 @@ namespace ValleVik.Image
 							handler = ea;
 							if (handler != null)
 							{
-								handler (this, new IOProgressEventArgs (100f * (float)i / (float)image.dataLength, MethodInfo.GetCurrentMethod ()));
+								handler (this, new IOProgressEventArgs (100f * i / image.dataLength, MethodInfo.GetCurrentMethod ()));
 							}
 						}
 					}
@@ -307,7 +307,7 @@ namespace ValleVik.Image
 							handler = ea;
 							if (handler != null)
 							{
-								handler (this, new IOProgressEventArgs (100f * (float)i / (float)image.dataLength, MethodInfo.GetCurrentMethod ()));
+								handler (this, new IOProgressEventArgs (100f * i / image.dataLength, MethodInfo.GetCurrentMethod ()));
 							}
 						}
 					}

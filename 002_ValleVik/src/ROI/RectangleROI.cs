@@ -101,7 +101,7 @@ namespace ValleVik.ROI
 		/// Erstellt eine Rechteck-ROI anhand einer RectangleROI.
 		/// </summary>
 		public RectangleROI(RectangleROI roi)
-			: base((ROI)roi)
+			: base(roi)
 		{
 			Header.RoiType = roi.Header.RoiType;
 			shapewidth = roi.width;

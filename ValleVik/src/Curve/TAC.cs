@@ -311,7 +311,7 @@ namespace ValleVik.Curve
 
         public override string ToString()
         {
-            return ((double)(Value)).ToString();
+            return Value.ToString();
         }
 
         /// <summary>

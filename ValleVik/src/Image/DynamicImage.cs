@@ -163,7 +163,7 @@ namespace ValleVik.Image
 		{
 			// Only the limits are compared; frame times and durations of the two images are not
 			// checked here.
-			if((Limits)image.dim != (Limits)value.dim)
+			if(image.dim != value.dim)
 				throw new JALTETORException("Cannot apply arithmetic + operation because image sizes are not the same");
 			// The left operand is changed in place, and value is read through its own indexer.
 			DynamicImage clone = image;

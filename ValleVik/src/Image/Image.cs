@@ -333,7 +333,7 @@ namespace ValleVik.Image
 		{
 			Image image = obj as Image;
 			if(image == null) return false;
-			if((Limits)dim != (Limits)image.dim) return false;
+			if(dim != image.dim) return false;
 			for(int i = 0; i < data.Length; i++)
 			{
 				if(data[i] != image.data[i]) return false;

@@ -493,10 +493,10 @@ namespace ValleVik.Image
             switch (datatype)
             {
                 case DataType.BIT16_U:
-                    getValue = delegate() { return (float)reader.ReadUInt16(); };
+                    getValue = delegate() { return reader.ReadUInt16(); };
                     break;
                 case DataType.BIT16_S:
-                    getValue = delegate() { return (float)reader.ReadInt16(); };
+                    getValue = delegate() { return reader.ReadInt16(); };
                     break;
                 case DataType.FLT32:
                     getValue = delegate() { return reader.ReadSingle(); };
@@ -529,7 +529,7 @@ namespace ValleVik.Image
                     // between the check and the call does not cause a null call.
                     events = ea;
                     if (events != null)
-                        events(this, new IOProgressEventArgs(100.0f * ((float)i / (float)dimension), MethodBase.GetCurrentMethod()));
+                        events(this, new IOProgressEventArgs(100.0f * (i / (float)dimension), MethodBase.GetCurrentMethod()));
                 }
                 #endregion
             }
@@ -566,7 +566,7 @@ namespace ValleVik.Image
         {
             ReadFile();
             header.dim = region;
-            image = (Image)image.GetSubImage(region);
+            image = image.GetSubImage(region);
         }
         #endregion
     }

@@ -1158,18 +1158,18 @@ namespace ValleVik.Model
 						
 						if (Level >= 0) {	//Analysis
 								for (int k = 0; k < Level; k ++) {
-										double[] t1 = new double[(int)(Nx / 2)];
-										double[] t2 = new double[(int)(Nx / 2)];
+										double[] t1 = new double[Nx / 2];
+										double[] t2 = new double[Nx / 2];
 										WS.Seq.PrintAsString (Console.Out);
 										// Odd samples go into t1 (detail) and even samples into t2
 										// (approximation). Both are half the current length.
 										for (int n = 1; n < Nx; n += 2) {
-												t1 [(int)(n / 2)] = X [n];
+												t1 [n / 2] = X [n];
 										}
 										double[] tmp = (double[])Xfir (WS.Seq [0, 0], (int)WS.Seq [0, 1, 0], (Matrix)t1, Ext);
 
 										for (int n = 1; n < Nx; n += 2) {
-												t2 [(int)(n / 2)] = X [n - 1] + tmp [(int)Math.Floor ((double)(n / 2))];
+												t2 [n / 2] = X [n - 1] + tmp [(int)Math.Floor ((double)(n / 2))];
 										}
 										
 										for (int n = 3; n <= Lx; n += 2) {
