@@ -125,17 +125,15 @@ namespace ValleVik.Image
 		#region public
 		#region operators and object memebers
 		/// <summary>
-		/// The clone variable refers to the same object, so this scales the operand in place and
-		/// returns it.
+		/// Scales the operand in place and returns it.
 		/// </summary>
 		public static DynamicImage operator*(DynamicImage image, float value)
 		{	
-			DynamicImage clone = image;
-			for(int i=0;i<clone.data.Length;i++) 
+			for(int i=0;i<image.data.Length;i++) 
 			{
-					clone.data[i] = image.data[i]*value;	
+					image.data[i] = image.data[i]*value;	
 			}
-			return clone;
+			return image;
 		}
 
 		/// <summary>
@@ -143,12 +141,11 @@ namespace ValleVik.Image
 		/// </summary>
 		public static DynamicImage operator+(DynamicImage image, float value)
 		{	
-			DynamicImage clone = image;
-			for(int i=0;i<clone.data.Length;i++) 
+			for(int i=0;i<image.data.Length;i++) 
 			{
-				clone.data[i] = image.data[i]+value;
+				image.data[i] = image.data[i]+value;
 			}
-			return clone;
+			return image;
 		}
 
 		/// <summary>
@@ -166,13 +163,12 @@ namespace ValleVik.Image
 			if(image.dim != value.dim)
 				throw new JALTETORException("Cannot apply arithmetic + operation because image sizes are not the same");
 			// The left operand is changed in place, and value is read through its own indexer.
-			DynamicImage clone = image;
-			for(int i=0;i<clone.data.Length;i++) 
+			for(int i=0;i<image.data.Length;i++) 
 			{
-				clone.data[i] = image.data[i]+value[i];
+				image.data[i] = image.data[i]+value[i];
 			}
 			
-			return clone;
+			return image;
 		}
 		#endregion
 
