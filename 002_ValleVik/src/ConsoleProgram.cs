@@ -246,8 +246,8 @@ namespace ValleVik
                 }
                 #endregion
                 #region parameter
-				// a parameter starting with -	or /
-                else if (args[i].StartsWith("-") || args[i].StartsWith("/"))
+				// a parameter starting with -	or / (where / is no path, or names a parameter)
+                else if (args[i].StartsWith("-") || (args[i].StartsWith("/") && (System.IO.Path.DirectorySeparatorChar != '/' || parameters.Exists(p => p.name.Equals(args[i].Substring(1).Split(splitc)[0])))))
                 {
                     // The flag is reset at the end of each argument, so this is always true when
                     // the branch is entered.

@@ -46,6 +46,12 @@ namespace JALTETORConsoleApplication
 			paramsx[0] = "file name";
 			ConsoleProgram.ResolveParameters(paramsx);
 			Assert.AreEqual (ConsoleProgram.GetParameter("65").StringValue, "file name");
+
+			// An absolute path is a value, also where it starts with '/'.
+			ConsoleProgram.AddParameter("66", "description", true, ConsoleProgram.CategoryType.STRING);
+			paramsx[0] = Path.GetFullPath("file_name");
+			ConsoleProgram.ResolveParameters(paramsx);
+			Assert.AreEqual (ConsoleProgram.GetParameter("66").StringValue, Path.GetFullPath("file_name"));
 		}
 		
 		[Test]

@@ -376,8 +376,8 @@ namespace ValleVik {
               set = true; // set this parameter
             }
           }
-        } else if (args[i].StartsWith("-") || args[i].StartsWith("/")) {
-          // Let's assume that we found a parameter flagged by  -  or  /
+        } else if (args[i].StartsWith("-") || (args[i].StartsWith("/") && (System.IO.Path.DirectorySeparatorChar != '/' || parameters.Exists(p => p.name.Equals(args[i].Substring(1).Split(sep)[0]))))) {
+          // Let's assume that we found a parameter flagged by  -  or  /  (where / is no path, or names a parameter)
           if (set == false) {
             // Check if the parameter has also a value parameter: -one=two
             if (args[i].Contains("=")) {
