@@ -207,7 +207,9 @@ namespace ValleVik.Curve
             Assert.IsTrue(jaltetor.Parameters["MyOwn",1].Value == 2);
             Assert.IsTrue(jaltetor.Parameters.Get(0,1).Value == 2);
 
-            
+            // A region added with only its header has empty cells, which come back as null.
+            jaltetor.Regions.Add(new RegionCell(new RegionCell.RegionStruct("Reg4")));
+            Assert.AreEqual(new TableCell[]{null, null}, jaltetor.Regions[3]);
         }
         [Test]
         public void Test1_2_Add_Regions()

@@ -1046,8 +1046,8 @@ namespace ValleVik.Curve
                 for (int i = 0; i < this.parent.table.Columns.Count - 1; i++)
                 {
                     // Each cell is cloned, so changes to the returned array do not reach the
-                    // table. An empty cell is null after the cast, and calling Clone on it throws.
-                    result[i] = (this.parent.table.Rows[index][i + 1] as TableCell).Clone();
+                    // table. An empty cell is null after the cast, and stays null.
+                    result[i] = (this.parent.table.Rows[index][i + 1] as TableCell)?.Clone();
 
                 }
 
