@@ -318,9 +318,8 @@ namespace ValleVik.Curve
 		{
 			if (NewValue == null) throw new TPCTACTableException("SetTimeCell: Time data can't be null.");
 			if (index < 0 || index >= rows) throw new TPCTACTableException("setTimeCell: Index out of bounds: " + index);
-			// In a DataTable an unset cell reads as DBNull, not null, so this type check runs for
-			// every row that has been added.
-			if (table.Rows[index][0] != null && NewValue.type != timetype) throw new JALTETORCurveFileException("setTimeCell: Cannot set new value. New type differs from other cells.");
+			// In a DataTable an unset cell reads as DBNull, so a row with no time yet takes any type.
+			if (!table.Rows[index].IsNull(0) && NewValue.type != timetype) throw new JALTETORCurveFileException("setTimeCell: Cannot set new value. New type differs from other cells.");
 
 			table.Rows[index][0] = NewValue;
 		}
@@ -464,7 +463,7 @@ namespace ValleVik.Curve
 				// curve data columns
 				for(int k=1; k<table.Columns.Count; ++k)
 				{
-					if (row[k] != null)
+					if (!row.IsNull(k))
 					{
 						if (Double.IsNaN(((TableCell)row[k]).Value))
 						{
@@ -563,7 +562,8 @@ namespace ValleVik.Curve
                     //no baseline here
                 }
 			}
-            // For time types other than START_END and START the arrays stay null and zero.
+            // Other time types give no frame starts to compute from.
+            if (rows > 0 && timearr[0] == null) throw new TPCTACTableException("CalcFrameTimes: Time type " + timetype + " has no frame start times.");
             TACTable result = new TACTable(timearr);
             result.AddColumn(activities);
 	        return result;

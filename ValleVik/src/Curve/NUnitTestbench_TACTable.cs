@@ -989,6 +989,16 @@ namespace ValleVik.Curve {
             TACTable t = new TACTable(2);
             t.AddRow(1.0, Double.NaN);
             Assert.AreEqual(1, t.getNrOfNA());
+            // a row with no time yet takes a time of any type
+            FrameTimeCell mid = new FrameTimeCell(FrameTimeCell.FrameTimetype.MID);
+            t.SetTimeCell(0, mid);
+            try { new TACTable(new FrameTimeCell[] { mid }).CalcFrameTimes(); Assert.Fail("MID times have no frame starts"); }
+            catch (TPCTACTableException) { }
+
+            // curve cells left unset are not counted
+            TACTable unset = new TACTable(TestHelpers.generateTimes());
+            unset.AddColumn(Double.NaN);
+            Assert.AreEqual(1, unset.getNrOfNA());
         }
 
 		[Test]
