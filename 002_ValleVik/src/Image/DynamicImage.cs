@@ -54,6 +54,11 @@ namespace ValleVik.Image
 			for ( int i = 0; i < image.dataLength; i++ ) {
 				base.data[ i ] = image[ i ];
 			}
+			// A dynamic image keeps its frame times in the copy.
+			if ( image is DynamicImage ) {
+				( (DynamicImage) image ).frameStartTimes.CopyTo( frameStartTimes, 0 );
+				( (DynamicImage) image ).frameDurations.CopyTo( frameDurations, 0 );
+			}
 		}
 		/// <summary>
 		/// Creates a new DynamicImage object by specifying dimensional sizes.
@@ -923,11 +928,10 @@ namespace ValleVik.Image
 		/// </summary>
 		/// <param name="image">Image file.</param>
 		/// <param name="value">Constant value.</param>
-		/// <returns>Returns the image instance, that has its values multiplied by the constant value.</returns>
+		/// <returns>Returns a copy of the image, that has its values multiplied by the constant value.</returns>
 		public static DynamicImage operator*( DynamicImage image, float value ) {
-			// Ret is the same object as image, so the operand is changed in place and returned; no
-			// copy is made.
-			DynamicImage Ret = image;
+			// Ret is a copy of image, so the operand is left as it was.
+			DynamicImage Ret = new DynamicImage( image );
 
             for (int i = 0; i < Ret.data.Length; i++)
             {
@@ -945,8 +949,8 @@ namespace ValleVik.Image
 		/// Image file instance that has as data sum of its own data and constant value.
 		/// </returns>
 		public static DynamicImage operator+( DynamicImage image, float value ) {
-			// This also changes the operand in place, just like the multiplication operator.
-			DynamicImage Ret = image;
+			// This also leaves the operand as it was, just like the multiplication operator.
+			DynamicImage Ret = new DynamicImage( image );
 
             for (int i = 0; i < Ret.data.Length; i++)
             {
@@ -971,8 +975,8 @@ namespace ValleVik.Image
 			if ( (Limits) image.dim != (Limits) value.dim ) {
 				throw new JALTETORException( "Cannot apply arithmetic + operation because image sizes are not the same" );
 			}
-			// The left operand is changed in place and returned as the result.
-			DynamicImage Ret = image;
+			// The sum goes to a copy of the left operand, which is returned as the result.
+			DynamicImage Ret = new DynamicImage( image );
 			for ( int i = 0; i < Ret.data.Length; i++ ) {
 				Ret.data[ i ] = image.data[ i ] + value[ i ];
 			}

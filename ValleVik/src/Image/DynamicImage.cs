@@ -55,6 +55,12 @@ namespace ValleVik.Image
 			}
 			//copy data from original image.
 			for(int i=0; i<image.dataLength; i++) data[i]= image[i];
+			// A dynamic image keeps its frame times in the copy.
+			if(image is DynamicImage)
+			{
+				((DynamicImage)image).frameStartTimes.CopyTo(frameStartTimes, 0);
+				((DynamicImage)image).frameDurations.CopyTo(frameDurations, 0);
+			}
 		}
 
 		/// <summary>
@@ -125,27 +131,29 @@ namespace ValleVik.Image
 		#region public
 		#region operators and object memebers
 		/// <summary>
-		/// Scales the operand in place and returns it.
+		/// Returns a scaled copy of the operand; the operand is left as it was.
 		/// </summary>
 		public static DynamicImage operator*(DynamicImage image, float value)
 		{	
-			for(int i=0;i<image.data.Length;i++) 
+			DynamicImage clone = new DynamicImage(image);
+			for(int i=0;i<clone.data.Length;i++) 
 			{
-					image.data[i] = image.data[i]*value;	
+					clone.data[i] = image.data[i]*value;	
 			}
-			return image;
+			return clone;
 		}
 
 		/// <summary>
-		/// Adds to the operand in place; the returned image is the same instance.
+		/// Returns a copy of the operand with the value added; the operand is left as it was.
 		/// </summary>
 		public static DynamicImage operator+(DynamicImage image, float value)
 		{	
-			for(int i=0;i<image.data.Length;i++) 
+			DynamicImage clone = new DynamicImage(image);
+			for(int i=0;i<clone.data.Length;i++) 
 			{
-				image.data[i] = image.data[i]+value;
+				clone.data[i] = image.data[i]+value;
 			}
-			return image;
+			return clone;
 		}
 
 		/// <summary>
@@ -162,13 +170,14 @@ namespace ValleVik.Image
 			// checked here.
 			if(image.dim != value.dim)
 				throw new JALTETORException("Cannot apply arithmetic + operation because image sizes are not the same");
-			// The left operand is changed in place, and value is read through its own indexer.
-			for(int i=0;i<image.data.Length;i++) 
+			// The sum goes to a copy of the left operand, and value is read through its own indexer.
+			DynamicImage clone = new DynamicImage(image);
+			for(int i=0;i<clone.data.Length;i++) 
 			{
-				image.data[i] = image.data[i]+value[i];
+				clone.data[i] = image.data[i]+value[i];
 			}
 			
-			return image;
+			return clone;
 		}
 		#endregion
 

@@ -23,6 +23,11 @@ namespace ValleVik.Image
 			Assert.AreEqual(0, image.GetMin());
 			Assert.AreEqual(23, image.GetMax());
 			Assert.AreEqual(11.5f, image.GetMean(image.GetFrameLimits(1)));
+			// arithmetic gives a new image with the same frame times and leaves its operands alone
+			DynamicImage sum = image * 2f + 1f + image;
+			Assert.AreEqual(23, image.GetMax());
+			Assert.AreEqual(70, sum.GetMax());
+			Assert.AreEqual(new float[] { 30, 90, 150 }, sum.GetFrameMidTimes());
 			// an image with fewer frames is not equal, even when its first frame matches
 			DynamicImage first = new DynamicImage(2, 2, 1, 1);
 			first.SetFrameDurations(new float[] { 60 });
