@@ -25,7 +25,7 @@ namespace ValleVik.Image
             // without that extension.
             try
             {
-                FileStream filestream = new FileStream(this.filename + ".img.hdr", FileMode.Open);
+                FileStream filestream = new FileStream(this.filename + ".img.hdr", FileMode.Open, FileAccess.Read);
                 filereader = new StreamReader(filestream);
             }
             catch (Exception e)

@@ -21,7 +21,9 @@ namespace ValleVik.Image
 			Assert.IsTrue(MicroPETFile.CheckFormat(TempName("vallevik_static.img")));
 
 			MicroPETFile read = new MicroPETFile(TempName("vallevik_static.img"));
-			read.ReadFile();
+			// a header that can only be read, here because it is open for reading elsewhere
+			using (new FileStream(TempName("vallevik_static.img.hdr"), FileMode.Open, FileAccess.Read, FileShare.Read))
+				read.ReadFile();
 			Assert.IsFalse(read.image is DynamicImage);
 			Assert.AreEqual(1f, read.microPETHeader.calibration_factor);
 			Assert.AreEqual(file.image, read.image);
@@ -63,7 +65,7 @@ namespace ValleVik.Image
 			for (int i = 0; i < image.dataLength; i++) Assert.AreEqual(image[i], result[i], 1e-3);
 
 			// written again with doubled values, the new calibration factor goes into the file
-			result = result * 2;
+			read.image = result * 2;
 			read.filename = TempName("vallevik_dynamic2");
 			read.WriteFile();
 			MicroPETFile reread = new MicroPETFile(TempName("vallevik_dynamic2"));
