@@ -20,7 +20,7 @@ namespace ValleVik
     /// divide by zero and return positive infinity.
     /// </summary>
     private static Isotope_values[] isotopes =  { new Isotope_values(Isotope_enumerator.C11, 20.4,  "Coal-11"),
-                                                  new Isotope_values(Isotope_enumerator.O14, 0, "Oxygen-14"),
+                                                  new Isotope_values(Isotope_enumerator.O14, 1.1767, "Oxygen-14"),
                                                   new Isotope_values(Isotope_enumerator.O15,     2.05,  "Oxygen-15"),
                                                   new Isotope_values(Isotope_enumerator.F18,     109.8, "Fluor-18"),
                                                   new Isotope_values(Isotope_enumerator.Ge68,    396000,  "Germanium-68"),
@@ -32,9 +32,9 @@ namespace ValleVik
                                                   new Isotope_values(Isotope_enumerator.Fe52,   496.5,   "Iron-52"),
                                                   new Isotope_values(Isotope_enumerator.N13,   10,  "Nitrogen-13"),
                                                   new Isotope_values(Isotope_enumerator.Na22,  1.368e6,   "Natrium-22"),
-                                                  new Isotope_values(Isotope_enumerator.Br82,   0,  "Bromine-82"),
-                                                  new Isotope_values(Isotope_enumerator.Zn62,   0,  "Zinc-62"),
-                                                  new Isotope_values(Isotope_enumerator.I124,     0,  "Iodine-124"),
+                                                  new Isotope_values(Isotope_enumerator.Br82,   2116.9,  "Bromine-82"),
+                                                  new Isotope_values(Isotope_enumerator.Zn62,   551.2,  "Zinc-62"),
+                                                  new Isotope_values(Isotope_enumerator.I124,     6013.4,  "Iodine-124"),
                                                   new Isotope_values(Isotope_enumerator.No_isotope,     0,  "No isotope"),
                                                 };
     /// <summary>
