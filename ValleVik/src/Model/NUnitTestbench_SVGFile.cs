@@ -16,16 +16,18 @@ namespace ValleVik.Model
         {
             string path = Path.Combine(Path.GetTempPath(), "NUnitTestbench_SVGFile.svg");
             SVGFile.PlotParameters[] plots = {
-                new SVGFile.PlotParameters(SVGFile.PlotType.LINE_AND_SYMBOLS, "tac", new double[] { 0, 1, 2, 3 }, new double[] { 0, 10, 20, 30 })
+                new SVGFile.PlotParameters(SVGFile.PlotType.LINE_AND_SYMBOLS, "tac & \"<1>\"", new double[] { 0, 1, 2, 3 }, new double[] { 0, 10, 20, 30 })
             };
-            new SVGFile(path, plots, "Main", "x", "y").WriteFile();
+            plots[0].plot_color = System.Drawing.Color.FromArgb(0, 128, 0);
+            new SVGFile(path, plots, "Main & <sub>", "x", "y").WriteFile();
 
             XmlDocument svg = new XmlDocument();
             svg.Load(path);
             File.Delete(path);
             Assert.AreEqual("svg", svg.DocumentElement.LocalName);
             string text = svg.OuterXml;
-            Assert.IsTrue(text.Contains("Main"));
+            Assert.IsTrue(text.Contains("Main &amp; &lt;sub&gt;"));
+            Assert.AreEqual("#008000", ((XmlElement)svg.GetElementsByTagName("g")[0]).GetAttribute("stroke"));
             Assert.IsFalse(text.Contains("heigh="));
 
             // Every point is drawn as a symbol with a width and a height.

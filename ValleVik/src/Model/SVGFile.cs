@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Drawing;
+using System.Security;
 
 namespace ValleVik.Model
 {
@@ -783,7 +784,7 @@ namespace ValleVik.Model
                 fp.Write(" font-size=\"" + vp.main_title_viewport.chr_size + "\"");
                 fp.Write(" fill=\"black\"");
                 fp.WriteLine(">");
-                fp.WriteLine("      " + main_title_text);
+                fp.WriteLine("      " + SecurityElement.Escape(main_title_text));
                 fp.WriteLine("    </text>");
 
                 /* Sub title */
@@ -793,7 +794,7 @@ namespace ValleVik.Model
                 fp.Write((" font-size=\"" + 2 * vp.main_title_viewport.chr_size / 3 + "\"").Replace(',', '.'));
                 fp.Write(" fill=\"black\"");
                 fp.WriteLine(">");
-                fp.WriteLine("      " + sub_title_text);
+                fp.WriteLine("      " + SecurityElement.Escape(sub_title_text));
                 fp.WriteLine("    </text>");
 
                 fp.WriteLine("  </svg>");
@@ -823,7 +824,7 @@ namespace ValleVik.Model
                 fp.Write(" font-size=\"" + vp.xaxis_title_viewport.chr_size + "\"");
                 fp.Write(" fill=\"black\"");
                 fp.WriteLine(">");
-                fp.WriteLine("      " + title_text);
+                fp.WriteLine("      " + SecurityElement.Escape(title_text));
                 fp.WriteLine("    </text>");
                 fp.WriteLine("  </svg>");
             }
@@ -862,7 +863,7 @@ namespace ValleVik.Model
                 // the title read bottom to top.
                 fp.Write(" transform=\"rotate(270," + centre_x.ToString().Replace(',', '.') + "," + centre_y.ToString().Replace(',', '.') + ")\"");
                 fp.WriteLine(">");
-                fp.WriteLine("      " + title_text);
+                fp.WriteLine("      " + SecurityElement.Escape(title_text));
                 fp.WriteLine("    </text>");
                 fp.WriteLine("  </svg>");
             }
@@ -1073,7 +1074,8 @@ namespace ValleVik.Model
             double pix_size_sq = 12.0;
             double pix_size_tri = 14.0;
             double pix_w_b = stroke_width;         // border line width
-            string c_name = c.Name.ToLower();
+            // A colour made from ARGB values has no name, so it is written as #rrggbb.
+            string c_name = c.IsNamedColor ? c.Name.ToLower() : "#" + (c.ToArgb() & 0xFFFFFF).ToString("x6");
 
             if (fp == null)
             {
@@ -1102,7 +1104,7 @@ namespace ValleVik.Model
             fp.Write(" stroke-width=\"" + (0.25 * pix_w_b).ToString().Replace(',', '.') + "\"");
             fp.Write(" fill=\"" + c_name + "\"");
             fp.Write(" fill-opacity=\"0.67\"");
-            fp.Write(" xlink:title=\"" + tac_title + "\"");
+            fp.Write(" xlink:title=\"" + SecurityElement.Escape(tac_title) + "\"");
             fp.WriteLine(">");
 
             /***************************************************
@@ -1110,7 +1112,7 @@ namespace ValleVik.Model
             * is given a name.
             ***************************************************/
             fp.Write("      <title id=\"" + tac_id + "\">");
-            fp.Write(tac_title);
+            fp.Write(SecurityElement.Escape(tac_title));
             fp.WriteLine("</title>");
 
             // Show active tool tip id in the "title" as the mouse moves over each crve.
