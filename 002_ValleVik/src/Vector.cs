@@ -16,6 +16,11 @@ namespace ValleVik
         private double[] val;
 
         /// <summary>
+        /// Source of seeds for RandomPoints, so each call gives new points.
+        /// </summary>
+        private static Random seeds = new Random();
+
+        /// <summary>
         /// Dimension of the vector. Its dimensions are Dim x 1.
         /// </summary>
         public readonly int Dim;
@@ -577,7 +582,7 @@ namespace ValleVik
         {
             Vector[] points = new Vector[n];
             for (int i = 0; i < n; i++)
-                points[i] = RandomPoint(par_high, par_low, i);
+                points[i] = RandomPoint(par_high, par_low, seeds.Next());
 
             return points;
         }

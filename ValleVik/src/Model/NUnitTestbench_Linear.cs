@@ -21,6 +21,8 @@ namespace ValleVik.Model
             Assert.IsTrue(new Vector(1) != none);
             // A vector becomes a single-column matrix and back.
             Assert.AreEqual(new double[] { 1, 2, 3 }, ((Vector)(Matrix)new Vector(1, 2, 3)).ToArray());
+            // Each call gives new random points.
+            Assert.AreNotEqual(Vector.RandomPoints(2, 3, 1, 0)[0].ToArray(), Vector.RandomPoints(2, 3, 1, 0)[0].ToArray());
         }
 
         [Test]

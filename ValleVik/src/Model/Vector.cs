@@ -10,6 +10,8 @@ namespace ValleVik.Model
     {
         // The private field where the values are stored.
         private double[] val;
+        // Source of seeds for RandomPoints, so each call gives new points.
+        private static Random seeds = new Random();
         /// <summary>
         /// The size of the vector
         /// </summary>
@@ -493,7 +495,7 @@ namespace ValleVik.Model
         {
             Vector[] ret = new Vector[n];
             for (int i = 0; i < n; i++)
-                ret[i] = RandomPoint(par_high, par_low, i);
+                ret[i] = RandomPoint(par_high, par_low, seeds.Next());
             return ret;
         }
 
