@@ -171,7 +171,7 @@ namespace ValleVik.ROI
             text.Append("Image=" + Header.ImageFile + "\r\n");
             text.Append("RawImage=" + Header.RawImage + "\r\n");
             text.Append("Name=" + Header.Name + "\r\n");
-            text.Append("Orientetion=" + Header.Orientation + "\r\n");
+            text.Append("Orientation=" + Header.Orientation + "\r\n");
             text.Append("Orient=" + Header.Orient + "\r\n");
             text.Append("XResolution=" + Header.Resolution_X + "\r\n");
             text.Append("YResolution=" + Header.Resolution_Y + "\r\n");
@@ -201,8 +201,8 @@ namespace ValleVik.ROI
             Header.ImageFile = HelpFunctions.GetParameterFromText("Image=", ref text);
             Header.RawImage = HelpFunctions.GetParameterFromText("RawImage=", ref text);
             Header.Name = HelpFunctions.GetParameterFromText("Name=", ref text);
-            // This looks for "Orientetion=", the same key that WriteHeader writes.
-            Header.Orientation = HelpFunctions.GetParameterFromText("Orientetion=", ref text);
+            // This looks for "Orientation=", the same key that WriteHeader writes.
+            Header.Orientation = HelpFunctions.GetParameterFromText("Orientation=", ref text);
             Header.Orient = Convert.ToInt32(HelpFunctions.GetParameterFromText("Orient=", ref text));
             Header.Resolution_X = Convert.ToInt32(HelpFunctions.GetParameterFromText("XResolution=", ref text));
             Header.Resolution_Y = Convert.ToInt32(HelpFunctions.GetParameterFromText("YResolution=", ref text));
