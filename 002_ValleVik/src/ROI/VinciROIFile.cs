@@ -104,6 +104,57 @@ namespace ValleVik.ROI {
             }
             return value;
         }
+        /// <summary>
+        /// The inverse of ScaleToImage: turns a pixel position on an axis of Reso pixels back into
+        /// the stored coordinate that ScaleToImage, with the same settings, turns into that
+        /// position. The steps of ScaleToImage are undone in reverse order.
+        /// </summary>
+        double ScaleFromImage(double value, int Reso, double VoxelDimension, double Offset, bool flip) {
+            if (flip) {
+                value = (double)Reso - value;
+            }
+            value /= (double)Reso;
+            if (TruePixel) {
+                double scale = (double)SamplingRes / (double)Reso;
+                value -= Offset / Reso * scale;
+                value -= 0.5;
+                value /= scale;
+                value += 0.5;
+            } else {
+                double scale2 = SmplPixelSize * 256d / (Reso * VoxelDimension);
+                if (flip)
+                    value += Offset / (Reso * VoxelDimension);
+                else
+                    value -= Offset / (Reso * VoxelDimension);
+                value = (value - 0.5) / scale2 + 0.5;
+            }
+            return value;
+        }
+        /// <summary>
+        /// Scales a position on a slice of the given ortho part back the way the readers scale it:
+        /// the horizontal axis unflipped on X (Y for ortho part 2), the vertical axis flipped on Y
+        /// (Z for ortho parts 1 and 2).
+        /// </summary>
+        double ScaleFromSlice(double value, int orthoPart, bool vertical) {
+            if (vertical)
+                return (orthoPart == 0) ? ScaleFromImage(value, Header.Resolution_Y, Header.VoxelDimension_Y, OffsetY, true)
+                    : ScaleFromImage(value, Header.Resolution_Z, Header.VoxelDimension_Z, OffsetZ, true);
+            return (orthoPart == 2) ? ScaleFromImage(value, Header.Resolution_Y, Header.VoxelDimension_Y, OffsetY, false)
+                : ScaleFromImage(value, Header.Resolution_X, Header.VoxelDimension_X, OffsetX, false);
+        }
+        /// <summary>
+        /// Puts slice z of a shape of the given ortho part in its Pos entry, at the middle of the
+        /// slice so that the int cast in the readers gives z back. Pos holds one slice per ortho
+        /// part for the whole file, so a later shape's slice replaces an earlier one's.
+        /// </summary>
+        void SetSlicePos(int orthoPart, int z) {
+            if (orthoPart == 0)
+                PosZ = ScaleFromImage(z + 0.5, Header.Resolution_Z, Header.VoxelDimension_Z, OffsetZ, true) * SmplPixelSize * 256.0d;
+            if (orthoPart == 1)
+                PosY = ScaleFromImage(z + 0.5, Header.Resolution_Y, Header.VoxelDimension_Y, OffsetY, false) * SmplPixelSize * 256.0d;
+            if (orthoPart == 2)
+                PosX = ScaleFromImage(z + 0.5, Header.Resolution_X, Header.VoxelDimension_X, OffsetX, false) * SmplPixelSize * 256.0d;
+        }
 
 
         public void ToProjectFile(string filename) {
@@ -732,13 +783,17 @@ namespace ValleVik.ROI {
         }
 
         /// <summary>
-        /// Writes the root element and then one New element per shape. The type checks are separate
-        /// ifs, so a shape that matches more than one of these types is written once for each type
-        /// it matches.
+        /// Writes the header layout, the one whose reader takes the reslice settings and the slice
+        /// positions: the root element, the ProjectInfo/File entry that CheckFormat looks for, one
+        /// New element per shape and then the settings. The type checks are separate ifs, so a
+        /// shape that matches more than one of these types is written once for each type it
+        /// matches.
         /// </summary>
         void WriteData(ref StreamWriter writer)
         {
             writer.Write("<VinciXMLXchange><Version>0.10</Version>\r\n");
+            writer.Write("<ProjectInfo><File>" + SecurityElement.Escape(Header.ImageFile) + "</File></ProjectInfo>\r\n");
+            writer.Write("<ParameterSection><Use><Action>\r\n");
             foreach (ROI roi in Data) {
                 if (roi is TraceROI)
                     WritePolygon(ref writer, roi as TraceROI);
@@ -747,6 +802,17 @@ namespace ValleVik.ROI {
                 if (roi is RectangleROI)
                     WriteRectangle(ref writer, roi as RectangleROI);
             }
+            // The settings that the shapes were scaled with come after the shapes, because
+            // ReadGeometry stops at the first New without a Target. Pos holds the slices that the
+            // Write methods above set.
+            writer.Write("<New><Create><ImageSettings>\r\n");
+            if (TruePixel)
+                writer.Write("\t<OtherSettings><SetSamplingReslTP>" + SamplingRes + "</SetSamplingReslTP></OtherSettings>\r\n");
+            writer.Write("\t<Reslice><Offset>" + HelpFunctions.DoubleToStr(OffsetX) + " " + HelpFunctions.DoubleToStr(OffsetY) + " " + HelpFunctions.DoubleToStr(OffsetZ) + "</Offset>");
+            writer.Write("<SmplPixelSize>" + HelpFunctions.DoubleToStr(SmplPixelSize) + "</SmplPixelSize>");
+            writer.Write("<Pos>" + HelpFunctions.DoubleToStr(PosX) + " " + HelpFunctions.DoubleToStr(PosY) + " " + HelpFunctions.DoubleToStr(PosZ) + "</Pos></Reslice>\r\n");
+            writer.Write("</ImageSettings></Create></New>\r\n");
+            writer.Write("</Action></Use></ParameterSection>\r\n");
             writer.WriteLine("</VinciXMLXchange>");
         }
         /// <summary>
@@ -787,11 +853,13 @@ namespace ValleVik.ROI {
             double width = roi.ShapeWidth;
             double height = roi.ShapeHeight;
             // The corners are the centre plus or minus half the size, written in the same order
-            // that the reader takes as start and stop.
-            string left = HelpFunctions.DoubleToStr((roi.X - width / 2));
-            string bootom = HelpFunctions.DoubleToStr((roi.Y - height / 2));
-            string right = HelpFunctions.DoubleToStr((roi.X + width / 2));
-            string top = HelpFunctions.DoubleToStr((roi.Y + height / 2));
+            // that the reader takes as start and stop, scaled back, with the slice, the way the
+            // readers scale them.
+            string left = HelpFunctions.DoubleToStr(ScaleFromSlice(roi.X - width / 2, orthoPart, false));
+            string bootom = HelpFunctions.DoubleToStr(ScaleFromSlice(roi.Y - height / 2, orthoPart, true));
+            string right = HelpFunctions.DoubleToStr(ScaleFromSlice(roi.X + width / 2, orthoPart, false));
+            string top = HelpFunctions.DoubleToStr(ScaleFromSlice(roi.Y + height / 2, orthoPart, true));
+            SetSlicePos(orthoPart, roi.Z);
             str.Append("");
             str.Append("\t\t<SetEllipseGeometry>" + left + " " + bootom + " " + right + " " + top);
             str.Append("</SetEllipseGeometry>\r\n");
@@ -833,10 +901,12 @@ namespace ValleVik.ROI {
 
             double width = roi.ShapeWidth;
             double height = roi.ShapeHeight;
-            string left = HelpFunctions.DoubleToStr((roi.X - width / 2));
-            string bootom = HelpFunctions.DoubleToStr((roi.Y - height / 2));
-            string right = HelpFunctions.DoubleToStr((roi.X + width / 2));
-            string top = HelpFunctions.DoubleToStr((roi.Y + height / 2));
+            // Scaled back, with the slice, as in WriteEllipse.
+            string left = HelpFunctions.DoubleToStr(ScaleFromSlice(roi.X - width / 2, orthoPart, false));
+            string bootom = HelpFunctions.DoubleToStr(ScaleFromSlice(roi.Y - height / 2, orthoPart, true));
+            string right = HelpFunctions.DoubleToStr(ScaleFromSlice(roi.X + width / 2, orthoPart, false));
+            string top = HelpFunctions.DoubleToStr(ScaleFromSlice(roi.Y + height / 2, orthoPart, true));
+            SetSlicePos(orthoPart, roi.Z);
             str.Append("");
             str.Append("\t\t<SetRectGeometry>" + left + " " + bootom + " " + right + " " + top);
             str.Append("</SetRectGeometry>\r\n");
@@ -845,8 +915,9 @@ namespace ValleVik.ROI {
             writer.Write(str.ToString());
         }
         /// <summary>
-        /// Writes OriginalPoints as one Point element per vertex, in the same element layout that
-        /// readPolygon reads.
+        /// Writes OriginalPoints, which are relative to the centre, plus X and Y as one Point
+        /// element per vertex, scaled back the way readPolygon scales them, in the same element
+        /// layout that readPolygon reads.
         /// </summary>
         void WritePolygon(ref StreamWriter writer, TraceROI roi)
         {
@@ -879,9 +950,11 @@ namespace ValleVik.ROI {
             str.Append("\t\t<SetRotation>" + HelpFunctions.DoubleToStr(roi.Angle) + "</SetRotation>\r\n");
             str.Append("\t\t<DisplaySizeDuringLastMove>256 256</DisplaySizeDuringLastMove>\r\n");
 
+            // Scaled back, with the slice, as in WriteEllipse.
+            SetSlicePos(orthoPart, roi.Z);
             str.Append("\t\t<SetPolygonGeometry>\r\n");
             foreach (ROIPoint p in roi.OriginalPoints)
-                str.Append("\t\t\t<Point>" + HelpFunctions.DoubleToStr(p.x) + " " + HelpFunctions.DoubleToStr(p.y) + "</Point>\r\n");
+                str.Append("\t\t\t<Point>" + HelpFunctions.DoubleToStr(ScaleFromSlice(p.x + roi.X, orthoPart, false)) + " " + HelpFunctions.DoubleToStr(ScaleFromSlice(p.y + roi.Y, orthoPart, true)) + "</Point>\r\n");
             str.Append("\t\t</SetPolygonGeometry>\r\n");
             str.Append("\t</Create>\r\n");
             str.Append("</New>\r\n");

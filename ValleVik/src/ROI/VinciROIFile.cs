@@ -135,6 +135,58 @@ namespace ValleVik.ROI
             return value;
         }
 
+        /// <summary>
+        /// The inverse of ScaleToImage: turns a pixel position on an axis of Reso pixels back into
+        /// the stored coordinate that ScaleToImage, with the same settings, turns into that
+        /// position. The steps of ScaleToImage are undone in reverse order.
+        /// </summary>
+        private double ScaleFromImage(double value, int Reso, double VoxelDimension, double Offset, bool flip)
+        {
+            if (flip) value = Reso - value;
+            value /= Reso;
+            if (TruePixel)
+            {
+                double s = (double)SamplingRes / Reso;
+                value -= Offset / Reso * s;
+                value -= 0.5;
+                value /= s;
+                value += 0.5;
+            }
+            else
+            {
+                double s = (SmplPixelSize * 256) / (Reso * VoxelDimension);
+                if (flip) value += Offset / (Reso * VoxelDimension);
+                else value -= Offset / (Reso * VoxelDimension);
+                value = (value - 0.5) / s + 0.5;
+            }
+            return value;
+        }
+
+        /// <summary>
+        /// Scales a position on a slice of the given orthopart back the way the readers scale it:
+        /// the horizontal axis unflipped on X (Y for orthopart 2), the vertical axis flipped on Y
+        /// (Z for orthoparts 1 and 2).
+        /// </summary>
+        private double ScaleFromSlice(double value, int orthopart, bool vertical)
+        {
+            if (vertical) return (orthopart == 0) ? ScaleFromImage(value, Header.Resolution_Y, Header.VoxelDimension_Y, OffsetY, true)
+                : ScaleFromImage(value, Header.Resolution_Z, Header.VoxelDimension_Z, OffsetZ, true);
+            return (orthopart == 2) ? ScaleFromImage(value, Header.Resolution_Y, Header.VoxelDimension_Y, OffsetY, false)
+                : ScaleFromImage(value, Header.Resolution_X, Header.VoxelDimension_X, OffsetX, false);
+        }
+
+        /// <summary>
+        /// Puts slice z of a shape of the given orthopart in its Pos entry, at the middle of the
+        /// slice so that the int cast in the readers gives z back. Pos holds one slice per
+        /// orthopart for the whole file, so a later shape's slice replaces an earlier one's.
+        /// </summary>
+        private void SetSlicePos(int orthopart, int z)
+        {
+            if (orthopart == 0) PosZ = ScaleFromImage(z + 0.5, Header.Resolution_Z, Header.VoxelDimension_Z, OffsetZ, true) * SmplPixelSize * 256;
+            if (orthopart == 1) PosY = ScaleFromImage(z + 0.5, Header.Resolution_Y, Header.VoxelDimension_Y, OffsetY, false) * SmplPixelSize * 256;
+            if (orthopart == 2) PosX = ScaleFromImage(z + 0.5, Header.Resolution_X, Header.VoxelDimension_X, OffsetX, false) * SmplPixelSize * 256;
+        }
+
         public void ToProjectFile(string filename)
         {
         }
@@ -845,9 +897,13 @@ namespace ValleVik.ROI
 
         private void WriteData(ref StreamWriter writer)
         {
-            // Writing uses the plain layout with top-level New nodes, so the file can only be read
-            // back once image information has been given.
+            // Writing uses the header layout, the one whose reader takes the reslice settings and
+            // the slice positions; CheckFormat accepts it by its ProjectInfo/File entry. The file
+            // can be read back once image information has been given or that entry names the
+            // image.
             writer.Write("<VinciXMLXchange><Version>0.10</Version>\r\n");
+            writer.Write("<ProjectInfo><File>" + SecurityElement.Escape(Header.ImageFile) + "</File></ProjectInfo>\r\n");
+            writer.Write("<ParameterSection><Use><Action>\r\n");
             foreach (ROI roi in Data)
             {
                 // The type checks are independent, so a class that derives from more than one of
@@ -856,6 +912,16 @@ namespace ValleVik.ROI
                 if (roi is EllipseROI) WriteEllipse(ref writer, roi as EllipseROI);
                 if (roi is RectangleROI) WriteRectangle(ref writer, roi as RectangleROI);
             }
+            // The settings that the shapes were scaled with come after the shapes, because
+            // ReadGeometry stops at the first New without a Target. Pos holds the slices that the
+            // Write methods above set.
+            writer.Write("<New><Create><ImageSettings>\r\n");
+            if (TruePixel) writer.Write("\t<OtherSettings><SetSamplingReslTP>" + SamplingRes + "</SetSamplingReslTP></OtherSettings>\r\n");
+            writer.Write("\t<Reslice><Offset>" + HelpFunctions.DoubleToStr(OffsetX) + " " + HelpFunctions.DoubleToStr(OffsetY) + " " + HelpFunctions.DoubleToStr(OffsetZ) + "</Offset>");
+            writer.Write("<SmplPixelSize>" + HelpFunctions.DoubleToStr(SmplPixelSize) + "</SmplPixelSize>");
+            writer.Write("<Pos>" + HelpFunctions.DoubleToStr(PosX) + " " + HelpFunctions.DoubleToStr(PosY) + " " + HelpFunctions.DoubleToStr(PosZ) + "</Pos></Reslice>\r\n");
+            writer.Write("</ImageSettings></Create></New>\r\n");
+            writer.Write("</Action></Use></ParameterSection>\r\n");
             writer.WriteLine("</VinciXMLXchange>");
         }
 
@@ -887,14 +953,14 @@ namespace ValleVik.ROI
             builder.Append("\t\t<SetRotation>" + HelpFunctions.DoubleToStr(roi.Angle) + "</SetRotation>\r\n");
             builder.Append("\t\t<DisplaySizeDuringLastMove>256 256</DisplaySizeDuringLastMove>\r\n");
 
-            // Coordinates are written as stored in the ROI, with no reverse of the image scaling
-            // done when reading.
+            // The corners and the slice are scaled back the way the readers scale them.
             double w = roi.ShapeWidth;
             double h = roi.ShapeHeight;
-            string x = HelpFunctions.DoubleToStr(roi.X - w / 2);
-            string y = HelpFunctions.DoubleToStr(roi.Y - h / 2);
-            string r = HelpFunctions.DoubleToStr(roi.X + w / 2);
-            string s = HelpFunctions.DoubleToStr(roi.Y + h / 2);
+            string x = HelpFunctions.DoubleToStr(ScaleFromSlice(roi.X - w / 2, orthopart, false));
+            string y = HelpFunctions.DoubleToStr(ScaleFromSlice(roi.Y - h / 2, orthopart, true));
+            string r = HelpFunctions.DoubleToStr(ScaleFromSlice(roi.X + w / 2, orthopart, false));
+            string s = HelpFunctions.DoubleToStr(ScaleFromSlice(roi.Y + h / 2, orthopart, true));
+            SetSlicePos(orthopart, roi.Z);
 
             builder.Append("");
             builder.Append("\t\t<SetEllipseGeometry>" + x + " " + y + " " + r + " " + s);
@@ -934,12 +1000,14 @@ namespace ValleVik.ROI
             builder.Append("\t\t<SetRotation>" + HelpFunctions.DoubleToStr(roi.Angle) + "</SetRotation>\r\n");
             builder.Append("\t\t<DisplaySizeDuringLastMove>256 256</DisplaySizeDuringLastMove>\r\n");
 
+            // Scaled back, with the slice, as in WriteEllipse.
             double w = roi.ShapeWidth;
             double h = roi.ShapeHeight;
-            string x = HelpFunctions.DoubleToStr(roi.X - w / 2);
-            string y = HelpFunctions.DoubleToStr(roi.Y - h / 2);
-            string r = HelpFunctions.DoubleToStr(roi.X + w / 2);
-            string s = HelpFunctions.DoubleToStr(roi.Y + h / 2);
+            string x = HelpFunctions.DoubleToStr(ScaleFromSlice(roi.X - w / 2, orthopart, false));
+            string y = HelpFunctions.DoubleToStr(ScaleFromSlice(roi.Y - h / 2, orthopart, true));
+            string r = HelpFunctions.DoubleToStr(ScaleFromSlice(roi.X + w / 2, orthopart, false));
+            string s = HelpFunctions.DoubleToStr(ScaleFromSlice(roi.Y + h / 2, orthopart, true));
+            SetSlicePos(orthopart, roi.Z);
 
             builder.Append("");
             builder.Append("\t\t<SetRectGeometry>" + x + " " + y + " " + r + " " + s);
@@ -981,12 +1049,14 @@ namespace ValleVik.ROI
             builder.Append("\t\t<SetRotation>" + HelpFunctions.DoubleToStr(roi.Angle) + "</SetRotation>\r\n");
             builder.Append("\t\t<DisplaySizeDuringLastMove>256 256</DisplaySizeDuringLastMove>\r\n");
 
+            // Scaled back, with the slice, as in WriteEllipse.
+            SetSlicePos(orthopart, roi.Z);
             builder.Append("\t\t<SetPolygonGeometry>\r\n");
             // The original points are relative to the polygon's own position, so X and Y are
             // added to them.
             foreach (ROIPoint p in roi.OriginalPoints)
             {
-                builder.Append("\t\t\t<Point>" + HelpFunctions.DoubleToStr(p.x + roi.X) + " " + HelpFunctions.DoubleToStr(p.y + roi.Y) + "</Point>\r\n");
+                builder.Append("\t\t\t<Point>" + HelpFunctions.DoubleToStr(ScaleFromSlice(p.x + roi.X, orthopart, false)) + " " + HelpFunctions.DoubleToStr(ScaleFromSlice(p.y + roi.Y, orthopart, true)) + "</Point>\r\n");
             }
             builder.Append("\t\t</SetPolygonGeometry>\r\n");
 
