@@ -409,37 +409,37 @@ namespace ValleVik.Model
 					break;
 				case "spline0.2":
 				case "rspline0.2":
-					wv.Seq.Add(new double[] { 0, 0 }, 0);
+					wv.Seq.Add(new double[] { 0.5, 0.5 }, 0);
 					wv.ScaleD = 1;
 					break;
 				case "spline0.3":
 				case "rspline0.3":
-					wv.Seq.Add(new double[] { 0, 0, 0 }, 1);
+					wv.Seq.Add(new double[] { -0.125, 0.75, 0.375 }, 1);
 					wv.ScaleD = 1;
 					break;
 				case "spline0.4":
 				case "rspline0.4":
-					wv.Seq.Add(new double[] { 0, 0, 0, 0 }, 1);
+					wv.Seq.Add(new double[] { -0.0625, 0.5625, 0.5625, -0.0625 }, 1);
 					wv.ScaleD = 1;
 					break;
 				case "spline0.5":
 				case "rspline0.5":
-					wv.Seq.Add(new double[] { 0, 0, 0, 0, 0 }, 2);
+					wv.Seq.Add(new double[] { 0.0234375, -0.15625, 0.703125, 0.46875, -0.0390625 }, 2);
 					wv.ScaleD = 1;
 					break;
 				case "spline0.6":
 				case "rspline0.6":
-					wv.Seq.Add(new double[] { 0, 0, 0, 0, 0, 0 }, 2);
+					wv.Seq.Add(new double[] { 0.01171875, -0.09765625, 0.5859375, 0.5859375, -0.09765625, 0.01171875 }, 2);
 					wv.ScaleD = 1;
 					break;
 				case "spline0.7":
 				case "rspline0.7":
-					wv.Seq.Add(new double[] { 0, 0, 0, 0, 0, 0, 0 }, 3);
+					wv.Seq.Add(new double[] { -0.0048828125, 0.041015625, -0.1708984375, 0.68359375, 0.5126953125, -0.068359375, 0.0068359375 }, 3);
 					wv.ScaleD = 1;
 					break;
 				case "spline0.8":
 				case "rspline0.8":
-					wv.Seq.Add(new double[] { 0, 0, 0, 0, 0, 0, 0, 0 }, 3);
+					wv.Seq.Add(new double[] { -0.00244140625, 0.02392578125, -0.11962890625, 0.59814453125, 0.59814453125, -0.11962890625, 0.02392578125, -0.00244140625 }, 3);
 					wv.ScaleD = 1;
 					break;
 				case "spline1.0":
@@ -453,7 +453,7 @@ namespace ValleVik.Model
 				case "rspline1.3":
 					wv.Seq.Add(0, 0);
 					wv.Seq.Add(-1, 0);
-					wv.Seq.Add(new double[] { 0, 0, 0 }, 1);
+					wv.Seq.Add(new double[] { -0.0625, 0.5, 0.0625 }, 1);
 					wv.ScaleS = Math.Sqrt(2);
 					wv.ScaleD = -1 / Math.Sqrt(2);
 					break;
@@ -461,7 +461,7 @@ namespace ValleVik.Model
 				case "rspline1.5":
 					wv.Seq.Add(0, 0);
 					wv.Seq.Add(-1, 0);
-					wv.Seq.Add(new double[] { 0, 0, 0, 0, 0 }, 2);
+					wv.Seq.Add(new double[] { 0.01171875, -0.0859375, 0.5, 0.0859375, -0.01171875 }, 2);
 					wv.ScaleS = Math.Sqrt(2);
 					wv.ScaleD = -1 / Math.Sqrt(2);
 					break;
@@ -469,21 +469,21 @@ namespace ValleVik.Model
 				case "rspline1.7":
 					wv.Seq.Add(0, 0);
 					wv.Seq.Add(-1, 0);
-					wv.Seq.Add(new double[] { 0, 0, 0, 0, 0, 0, 0 }, 3);
+					wv.Seq.Add(new double[] { -0.00244140625, 0.021484375, -0.09814453125, 0.5, 0.09814453125, -0.021484375, 0.00244140625 }, 3);
 					wv.ScaleS = Math.Sqrt(2);
 					wv.ScaleD = -1 / Math.Sqrt(2);
 					break;
 				case "spline2.0":
 				case "rspline2.0":
 					wv.Seq.Add(0, 0);
-					wv.Seq.Add(new double[] { 0, 0 }, 1);
+					wv.Seq.Add(new double[] { -0.5, -0.5 }, 1);
 					wv.ScaleS = Math.Sqrt(2);
 					wv.ScaleD = 1;
 					break;
 				case "spline2.1":
 				case "rspline2.1":
 					wv.Seq.Add(0, 0);
-					wv.Seq.Add(new double[] { 0, 0 }, 1);
+					wv.Seq.Add(new double[] { -0.5, -0.5 }, 1);
 					wv.Seq.Add(new double[] { 0.5 }, 0);
 					wv.ScaleS = Math.Sqrt(2);
 					break;
@@ -528,121 +528,120 @@ namespace ValleVik.Model
 					break;
 				case "spline3.1":
 				case "rspline3.1":
-					wv.Seq.Add(0, -1);
-					wv.Seq.Add(new double[] { 0, -1 }, 1);
-					wv.Seq.Add(new double[] { 0 }, 0);
+					wv.Seq.Add(-1.0 / 3, -1);
+					wv.Seq.Add(new double[] { -0.375, -1.125 }, 1);
+					wv.Seq.Add(new double[] { 0.4444444444444444 }, 0);
 					wv.ScaleS = 3 / Math.Sqrt(2);
-					// A zero ScaleD makes the high-pass output all zero and makes the inverse
-					// divide by zero.
-					wv.ScaleD = 0;
+					// ScaleD is the reciprocal of ScaleS, so the two scales multiply to one.
+					wv.ScaleD = Math.Sqrt(2) / 3;
 					break;
 				case "spline3.3":
 				case "rspline3.3":
-					wv.Seq.Add(0, -1);
-					wv.Seq.Add(new double[] { 0, -1 }, 1);
-					wv.Seq.Add(new double[] { 0, 0, 0 }, 1);
+					wv.Seq.Add(-1.0 / 3, -1);
+					wv.Seq.Add(new double[] { -0.375, -1.125 }, 1);
+					wv.Seq.Add(new double[] { -0.08333333333333333, 0.4444444444444444, 0.08333333333333333 }, 1);
 					wv.ScaleS = 3 / Math.Sqrt(2);
-					wv.ScaleD = 0;
+					wv.ScaleD = Math.Sqrt(2) / 3;
 					break;
 				case "spline3.5":
 				case "rspline3.5":
-					wv.Seq.Add(0, -1);
-					wv.Seq.Add(new double[] { 0, -1 }, 1);
-					wv.Seq.Add(new double[] { 0, 0, 0, 0, 0 }, 2);
+					wv.Seq.Add(-1.0 / 3, -1);
+					wv.Seq.Add(new double[] { -0.375, -1.125 }, 1);
+					wv.Seq.Add(new double[] { 0.017361111111111112, -0.11805555555555555, 0.4444444444444444, 0.11805555555555555, -0.017361111111111112 }, 2);
 					wv.ScaleS = 3 / Math.Sqrt(2);
-					wv.ScaleD = 0;
+					wv.ScaleD = Math.Sqrt(2) / 3;
 					break;
 				case "spline3.7":
 				case "rspline3.7":
-					wv.Seq.Add(0, -1);
-					wv.Seq.Add(new double[] { 0, -1 }, 1);
-					wv.Seq.Add(new double[] { 0, 0, 0, 0, 0, 0, 0 }, 3);
+					wv.Seq.Add(-1.0 / 3, -1);
+					wv.Seq.Add(new double[] { -0.375, -1.125 }, 1);
+					wv.Seq.Add(new double[] { -0.0037977430555555555, 0.032552083333333336, -0.13704427083333334, 0.4444444444444444, 0.13704427083333334, -0.032552083333333336, 0.0037977430555555555 }, 3);
 					wv.ScaleS = 3 / Math.Sqrt(2);
-					wv.ScaleD = 0;
+					wv.ScaleD = Math.Sqrt(2) / 3;
 					break;
 				case "spline4.0":
 				case "rspline4.0":
-					wv.Seq.Add(new double[] { 0, 0 }, 0);
+					wv.Seq.Add(new double[] { -0.25, -0.25 }, 0);
 					wv.Seq.Add(new double[] { -1, -1 }, 1);
 					wv.ScaleS = 4 / Math.Sqrt(2);
 					wv.ScaleD = 1 / Math.Sqrt(2);
 					break;
 				case "spline4.1":
 				case "rspline4.1":
-					wv.Seq.Add(new double[] { 0, 0 }, 0);
+					wv.Seq.Add(new double[] { -0.25, -0.25 }, 0);
 					wv.Seq.Add(new double[] { -1, -1 }, 1);
-					wv.Seq.Add(new double[] { 0 }, 0);
+					wv.Seq.Add(new double[] { 0.375 }, 0);
 					wv.ScaleS = 4 / Math.Sqrt(2);
-					wv.ScaleD = 0;
+					wv.ScaleD = Math.Sqrt(2) / 4;
 					break;
 				case "spline4.2":
 				case "rspline4.2":
-					wv.Seq.Add(new double[] { 0, 0 }, 0);
+					wv.Seq.Add(new double[] { -0.25, -0.25 }, 0);
 					wv.Seq.Add(new double[] { -1, -1 }, 1);
-					wv.Seq.Add(new double[] { 0, 0 }, 0);
+					wv.Seq.Add(new double[] { 0.1875, 0.1875 }, 0);
 					wv.ScaleS = 4 / Math.Sqrt(2);
-					wv.ScaleD = 0;
+					wv.ScaleD = Math.Sqrt(2) / 4;
 					break;
 				case "spline4.4":
 				case "rspline4.4":
-					wv.Seq.Add(new double[] { 0, 0 }, 0);
+					wv.Seq.Add(new double[] { -0.25, -0.25 }, 0);
 					wv.Seq.Add(new double[] { -1, -1 }, 1);
-					wv.Seq.Add(new double[] { 0, 0, 0, 0 }, 1);
+					wv.Seq.Add(new double[] { -0.0390625, 0.2265625, 0.2265625, -0.0390625 }, 1);
 					wv.ScaleS = 4 / Math.Sqrt(2);
-					wv.ScaleD = 0;
+					wv.ScaleD = Math.Sqrt(2) / 4;
 					break;
 				case "spline4.6":
 				case "rspline4.6":
-					wv.Seq.Add(new double[] { 0, 0 }, 0);
+					wv.Seq.Add(new double[] { -0.25, -0.25 }, 0);
 					wv.Seq.Add(new double[] { -1, -1 }, 1);
-					wv.Seq.Add(new double[] { 0, 0, 0, 0, 0, 0 }, 2);
+					wv.Seq.Add(new double[] { 0.008544921875, -0.064697265625, 0.24365234375, 0.24365234375, -0.064697265625, 0.008544921875 }, 2);
 					wv.ScaleS = 4 / Math.Sqrt(2);
-					wv.ScaleD = 0;
+					wv.ScaleD = Math.Sqrt(2) / 4;
 					break;
 				case "spline4.8":
 				case "rspline4.8":
-					wv.Seq.Add(new double[] { 0, 0 }, 0);
+					wv.Seq.Add(new double[] { -0.25, -0.25 }, 0);
 					wv.Seq.Add(new double[] { -1, -1 }, 1);
-					wv.Seq.Add(new double[] { 0, 0, 0, 0, 0, 0, 0, 0 }, 3);
+					wv.Seq.Add(new double[] { -0.001922607421875, 0.018157958984375, -0.082000732421875, 0.253265380859375, 0.253265380859375, -0.082000732421875, 0.018157958984375, -0.001922607421875 }, 3);
 					wv.ScaleS = 4 / Math.Sqrt(2);
-					wv.ScaleD = 0;
+					wv.ScaleD = Math.Sqrt(2) / 4;
 					break;
 				case "spline5.0":
 				case "rspline5.0":
 					wv.Seq.Add(0, 0);
-					wv.Seq.Add(new double[] { 0 }, 0);
-					wv.Seq.Add(new double[] { 0, 0 }, 0);
-					wv.Seq.Add(new double[] { 0, -1 }, 1);
+					wv.Seq.Add(new double[] { -0.2 }, 0);
+					wv.Seq.Add(new double[] { -0.20833333333333334, -0.625 }, 0);
+					wv.Seq.Add(new double[] { -0.9, -1.5 }, 1);
 					wv.ScaleS = 3 * Math.Sqrt(2);
 					wv.ScaleD = Math.Sqrt(2) / 6;
 					break;
 				case "spline5.1":
 				case "rspline5.1":
 					wv.Seq.Add(0, 0);
-					wv.Seq.Add(new double[] { 0 }, 0);
-					wv.Seq.Add(new double[] { 0, 0 }, 0);
-					wv.Seq.Add(new double[] { 0, -1 }, 1);
-					wv.Seq.Add(0, 0);
+					wv.Seq.Add(new double[] { -0.2 }, 0);
+					wv.Seq.Add(new double[] { -0.20833333333333334, -0.625 }, 0);
+					wv.Seq.Add(new double[] { -0.9, -1.5 }, 1);
+					wv.Seq.Add(0.3333333333333333, 0);
 					wv.ScaleS = 3 * Math.Sqrt(2);
 					wv.ScaleD = Math.Sqrt(2) / 6;
 					break;
 				case "spline5.3":
 				case "rspline5.3":
 					wv.Seq.Add(0, 0);
-					wv.Seq.Add(new double[] { 0 }, 0);
-					wv.Seq.Add(new double[] { 0, 0 }, 0);
-					wv.Seq.Add(new double[] { 0, -1 }, 1);
-					wv.Seq.Add(new double[] { 0, 0, 0 }, 1);
+					wv.Seq.Add(new double[] { -0.2 }, 0);
+					wv.Seq.Add(new double[] { -0.20833333333333334, -0.625 }, 0);
+					wv.Seq.Add(new double[] { -0.9, -1.5 }, 1);
+					wv.Seq.Add(new double[] { -0.06944444444444445, 0.3333333333333333, 0.06944444444444445 }, 1);
 					wv.ScaleS = 3 * Math.Sqrt(2);
 					wv.ScaleD = Math.Sqrt(2) / 6;
 					break;
 				case "spline5.5":
 				case "rspline5.5":
 					wv.Seq.Add(0, 0);
-					wv.Seq.Add(new double[] { 0 }, 0);
-					wv.Seq.Add(new double[] { 0, 0 }, 0);
-					wv.Seq.Add(new double[] { 0, -1 }, 1);
-					wv.Seq.Add(new double[] { 0, 0, 0, 0, 0 }, 2);
+					wv.Seq.Add(new double[] { -0.2 }, 0);
+					wv.Seq.Add(new double[] { -0.20833333333333334, -0.625 }, 0);
+					wv.Seq.Add(new double[] { -0.9, -1.5 }, 1);
+					wv.Seq.Add(new double[] { 0.015190972222222222, -0.0998263888888889, 0.3333333333333333, 0.0998263888888889, -0.015190972222222222 }, 2);
 					wv.ScaleS = 3 * Math.Sqrt(2);
 					wv.ScaleD = Math.Sqrt(2) / 6;
 					break;
@@ -953,11 +952,17 @@ namespace ValleVik.Model
 					result.SetRow(i - (Z + B1 + 1), xTmp.GetRow(i - 1));
 				}
 			} else {
-				//Do the fir transformation first
-				for (int i = 0; i < X.Rows; i++) {
+				//Do the fir transformation on each column, with zeros outside the signal, and
+				//extract the wanted range as in asym
+				Matrix xZero = new Matrix(B1 + X.Rows + B2,X.Columns);
+				for (int i = 0; i < X.Rows; i++)
+					xZero.SetRow(B1 + i, X.GetRow(i));
+				for (int i = 0; i < X.Columns; i++) {
 					MathNet.SignalProcessing.Filter.FIR.OnlineFirFilter fir = new MathNet.SignalProcessing.Filter.FIR.OnlineFirFilter(B);
-					result.SetRow(i, (Vector)fir.ProcessSamples((double[])X.GetRow(i)));
+					xZero.SetColumn(i, (Vector)fir.ProcessSamples((double[])xZero.GetColumn(i)));
 				}
+				for (int i = 0; i < X.Rows; i++)
+					result.SetRow(i, xZero.GetRow(Z + B1 + i));
 			}
 			return result;
 		}

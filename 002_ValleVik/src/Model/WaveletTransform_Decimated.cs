@@ -708,37 +708,37 @@ namespace ValleVik.Model
                     break;
                 case WaveletName.spline0_2:
                 case WaveletName.rspline0_2:
-                    w.Seq.Add(new double[] {0,0}, 0);
+                    w.Seq.Add(new double[] { 0.5, 0.5 }, 0);
                     w.ScaleD = 1;
                     break;
                 case WaveletName.spline0_3:
                 case WaveletName.rspline0_3:
-                    w.Seq.Add(new double[] { 0,0,0}, 1);
+                    w.Seq.Add(new double[] { -0.125, 0.75, 0.375 }, 1);
                     w.ScaleD = 1;
                     break;
                 case WaveletName.spline0_4:
                 case WaveletName.rspline0_4:
-                    w.Seq.Add(new double[] { 0, 0, 0, 0 }, 1);
+                    w.Seq.Add(new double[] { -0.0625, 0.5625, 0.5625, -0.0625 }, 1);
                     w.ScaleD = 1;
                     break;
                 case WaveletName.spline0_5:
                 case WaveletName.rspline0_5:
-                    w.Seq.Add(new double[] { 0, 0, 0, 0, 0 }, 2);
+                    w.Seq.Add(new double[] { 0.0234375, -0.15625, 0.703125, 0.46875, -0.0390625 }, 2);
                     w.ScaleD = 1;
                     break;
                 case WaveletName.spline0_6:
                 case WaveletName.rspline0_6:
-                    w.Seq.Add(new double[] { 0, 0, 0, 0, 0, 0 }, 2);
+                    w.Seq.Add(new double[] { 0.01171875, -0.09765625, 0.5859375, 0.5859375, -0.09765625, 0.01171875 }, 2);
                     w.ScaleD = 1;
                     break;
                 case WaveletName.spline0_7:
                 case WaveletName.rspline0_7:
-                    w.Seq.Add(new double[] { 0, 0, 0, 0, 0, 0, 0 }, 3);
+                    w.Seq.Add(new double[] { -0.0048828125, 0.041015625, -0.1708984375, 0.68359375, 0.5126953125, -0.068359375, 0.0068359375 }, 3);
                     w.ScaleD = 1;
                     break;
                 case WaveletName.spline0_8:
                 case WaveletName.rspline0_8:
-                    w.Seq.Add(new double[] { 0, 0, 0, 0, 0, 0, 0, 0 }, 3);
+                    w.Seq.Add(new double[] { -0.00244140625, 0.02392578125, -0.11962890625, 0.59814453125, 0.59814453125, -0.11962890625, 0.02392578125, -0.00244140625 }, 3);
                     w.ScaleD = 1;
                     break;
 
@@ -753,7 +753,7 @@ namespace ValleVik.Model
                 case WaveletName.rspline1_3:
                     w.Seq.Add(0, 0);
                     w.Seq.Add(-1, 0);
-                    w.Seq.Add(new double[] { 0, 0, 0 }, 1);
+                    w.Seq.Add(new double[] { -0.0625, 0.5, 0.0625 }, 1);
                     w.ScaleS = Math.Sqrt(2);
                     w.ScaleD = -1 / Math.Sqrt(2);
                     break;
@@ -761,7 +761,7 @@ namespace ValleVik.Model
                 case WaveletName.rspline1_5:
                     w.Seq.Add(0, 0);
                     w.Seq.Add(-1, 0);
-                    w.Seq.Add(new double[] { 0, 0, 0, 0, 0 }, 2);
+                    w.Seq.Add(new double[] { 0.01171875, -0.0859375, 0.5, 0.0859375, -0.01171875 }, 2);
                     w.ScaleS = Math.Sqrt(2);
                     w.ScaleD = -1 / Math.Sqrt(2);
                     break;
@@ -769,7 +769,7 @@ namespace ValleVik.Model
                 case WaveletName.rspline1_7:
                     w.Seq.Add(0, 0);
                     w.Seq.Add(-1, 0);
-                    w.Seq.Add(new double[] { 0, 0, 0, 0, 0, 0, 0 }, 3);
+                    w.Seq.Add(new double[] { -0.00244140625, 0.021484375, -0.09814453125, 0.5, 0.09814453125, -0.021484375, 0.00244140625 }, 3);
                     w.ScaleS = Math.Sqrt(2);
                     w.ScaleD = -1 / Math.Sqrt(2);
                     break;
@@ -777,14 +777,14 @@ namespace ValleVik.Model
                 case WaveletName.spline2_0:
                 case WaveletName.rspline2_0:
                     w.Seq.Add(0, 0);
-                    w.Seq.Add(new double[] { 0, 0 }, 1);
+                    w.Seq.Add(new double[] { -0.5, -0.5 }, 1);
                     w.ScaleS = Math.Sqrt(2);
                     w.ScaleD = 1;
                     break;
                 case WaveletName.spline2_1:
                 case WaveletName.rspline2_1:
                     w.Seq.Add(0, 0);
-                    w.Seq.Add(new double[] { 0, 0 }, 1);
+                    w.Seq.Add(new double[] { -0.5, -0.5 }, 1);
                     w.Seq.Add(0.5, 0);
                     w.ScaleS = Math.Sqrt(2);
                     break;
@@ -830,123 +830,122 @@ namespace ValleVik.Model
                     break;
                 case WaveletName.spline3_1:
                 case WaveletName.rspline3_1:
-                    w.Seq.Add(0, -1);
-                    w.Seq.Add(new double[] { 0, -1 }, 1);
-                    w.Seq.Add(new double[] { 0 }, 0);
+                    w.Seq.Add(-1d / 3, -1);
+                    w.Seq.Add(new double[] { -0.375, -1.125 }, 1);
+                    w.Seq.Add(new double[] { 0.4444444444444444 }, 0);
                     w.ScaleS = 3 / Math.Sqrt(2);
-                    // A zero ScaleD makes the high half of the forward output all zeros. The
-                    // inverse divides by it, which gives infinity or NaN.
-                    w.ScaleD = 0;
+                    // ScaleD is the reciprocal of ScaleS, so the two scales multiply to one.
+                    w.ScaleD = Math.Sqrt(2) / 3;
                     break;
                 case WaveletName.spline3_3:
                 case WaveletName.rspline3_3:
-                    w.Seq.Add(0, -1);
-                    w.Seq.Add(new double[] { 0, -1 }, 1);
-                    w.Seq.Add(new double[] { 0, 0, 0 }, 1);
+                    w.Seq.Add(-1d / 3, -1);
+                    w.Seq.Add(new double[] { -0.375, -1.125 }, 1);
+                    w.Seq.Add(new double[] { -0.08333333333333333, 0.4444444444444444, 0.08333333333333333 }, 1);
                     w.ScaleS = 3 / Math.Sqrt(2);
-                    w.ScaleD = 0;
+                    w.ScaleD = Math.Sqrt(2) / 3;
                     break;
                 case WaveletName.spline3_5:
                 case WaveletName.rspline3_5:
-                    w.Seq.Add(0, -1);
-                    w.Seq.Add(new double[] { 0, -1 }, 1);
-                    w.Seq.Add(new double[] { 0, 0, 0, 0, 0 }, 2);
+                    w.Seq.Add(-1d / 3, -1);
+                    w.Seq.Add(new double[] { -0.375, -1.125 }, 1);
+                    w.Seq.Add(new double[] { 0.017361111111111112, -0.11805555555555555, 0.4444444444444444, 0.11805555555555555, -0.017361111111111112 }, 2);
                     w.ScaleS = 3 / Math.Sqrt(2);
-                    w.ScaleD = 0;
+                    w.ScaleD = Math.Sqrt(2) / 3;
                     break;
                 case WaveletName.spline3_7:
                 case WaveletName.rspline3_7:
-                    w.Seq.Add(0, -1);
-                    w.Seq.Add(new double[] { 0, -1 }, 1);
-                    w.Seq.Add(new double[] { 0, 0, 0, 0, 0, 0, 0 }, 3);
+                    w.Seq.Add(-1d / 3, -1);
+                    w.Seq.Add(new double[] { -0.375, -1.125 }, 1);
+                    w.Seq.Add(new double[] { -0.0037977430555555555, 0.032552083333333336, -0.13704427083333334, 0.4444444444444444, 0.13704427083333334, -0.032552083333333336, 0.0037977430555555555 }, 3);
                     w.ScaleS = 3 / Math.Sqrt(2);
-                    w.ScaleD = 0;
+                    w.ScaleD = Math.Sqrt(2) / 3;
                     break;
 
                 case WaveletName.spline4_0:
                 case WaveletName.rspline4_0:
-                    w.Seq.Add(new double[]{0,0}, 0);
+                    w.Seq.Add(new double[]{-0.25, -0.25}, 0);
                     w.Seq.Add(new double[] { -1, -1 }, 1);
                     w.ScaleS = 4 / Math.Sqrt(2);
                     w.ScaleD = 1 / Math.Sqrt(2);
                     break;
                 case WaveletName.spline4_1:
                 case WaveletName.rspline4_1:
-                    w.Seq.Add(new double[] { 0, 0 }, 0);
+                    w.Seq.Add(new double[] { -0.25, -0.25 }, 0);
                     w.Seq.Add(new double[] { -1, -1 }, 1);
-                    w.Seq.Add(new double[] {0}, 0);
+                    w.Seq.Add(new double[] {0.375}, 0);
                     w.ScaleS = 4 / Math.Sqrt(2);
-                    w.ScaleD = 0;
+                    w.ScaleD = Math.Sqrt(2) / 4;
                     break;
                 case WaveletName.spline4_2:
                 case WaveletName.rspline4_2:
-                    w.Seq.Add(new double[] { 0, 0 }, 0);
+                    w.Seq.Add(new double[] { -0.25, -0.25 }, 0);
                     w.Seq.Add(new double[] { -1, -1 }, 1);
-                    w.Seq.Add(new double[] { 0, 0 }, 0);
+                    w.Seq.Add(new double[] { 0.1875, 0.1875 }, 0);
                     w.ScaleS = 4 / Math.Sqrt(2);
-                    w.ScaleD = 0;
+                    w.ScaleD = Math.Sqrt(2) / 4;
                     break;
                 case WaveletName.spline4_4:
                 case WaveletName.rspline4_4:
-                    w.Seq.Add(new double[] { 0, 0 }, 0);
+                    w.Seq.Add(new double[] { -0.25, -0.25 }, 0);
                     w.Seq.Add(new double[] { -1, -1 }, 1);
-                    w.Seq.Add(new double[] { 0, 0, 0, 0 }, 1);
+                    w.Seq.Add(new double[] { -0.0390625, 0.2265625, 0.2265625, -0.0390625 }, 1);
                     w.ScaleS = 4 / Math.Sqrt(2);
-                    w.ScaleD = 0;
+                    w.ScaleD = Math.Sqrt(2) / 4;
                     break;
                 case WaveletName.spline4_6:
                 case WaveletName.rspline4_6:
-                    w.Seq.Add(new double[] { 0, 0 }, 0);
+                    w.Seq.Add(new double[] { -0.25, -0.25 }, 0);
                     w.Seq.Add(new double[] { -1, -1 }, 1);
-                    w.Seq.Add(new double[] { 0, 0, 0, 0, 0, 0 }, 2);
+                    w.Seq.Add(new double[] { 0.008544921875, -0.064697265625, 0.24365234375, 0.24365234375, -0.064697265625, 0.008544921875 }, 2);
                     w.ScaleS = 4 / Math.Sqrt(2);
-                    w.ScaleD = 0;
+                    w.ScaleD = Math.Sqrt(2) / 4;
                     break;
                 case WaveletName.spline4_8:
                 case WaveletName.rspline4_8:
-                    w.Seq.Add(new double[] { 0, 0 }, 0);
+                    w.Seq.Add(new double[] { -0.25, -0.25 }, 0);
                     w.Seq.Add(new double[] { -1, -1 }, 1);
-                    w.Seq.Add(new double[] { 0, 0, 0, 0, 0, 0, 0, 0 }, 3);
+                    w.Seq.Add(new double[] { -0.001922607421875, 0.018157958984375, -0.082000732421875, 0.253265380859375, 0.253265380859375, -0.082000732421875, 0.018157958984375, -0.001922607421875 }, 3);
                     w.ScaleS = 4 / Math.Sqrt(2);
-                    w.ScaleD = 0;
+                    w.ScaleD = Math.Sqrt(2) / 4;
                     break;
 
                 case WaveletName.spline5_0:
                 case WaveletName.rspline5_0:
                     w.Seq.Add(0, 0);
-                    w.Seq.Add(new double[]{0}, 0);
-                    w.Seq.Add(new double[] { 0, 0 }, 0);
-                    w.Seq.Add(new double[] { 0, -1 }, 1);
+                    w.Seq.Add(new double[]{-0.2}, 0);
+                    w.Seq.Add(new double[] { -0.20833333333333334, -0.625 }, 0);
+                    w.Seq.Add(new double[] { -0.9, -1.5 }, 1);
                     w.ScaleS = 3 * Math.Sqrt(2);
                     w.ScaleD = Math.Sqrt(2) / 6;
                     break;
                 case WaveletName.spline5_1:
                 case WaveletName.rspline5_1:
                     w.Seq.Add(0, 0);
-                    w.Seq.Add(new double[] { 0 }, 0);
-                    w.Seq.Add(new double[] { 0, 0 }, 0);
-                    w.Seq.Add(new double[] { 0, -1 }, 1);
-                    w.Seq.Add(new double[]{0}, 0);
+                    w.Seq.Add(new double[] { -0.2 }, 0);
+                    w.Seq.Add(new double[] { -0.20833333333333334, -0.625 }, 0);
+                    w.Seq.Add(new double[] { -0.9, -1.5 }, 1);
+                    w.Seq.Add(new double[]{0.3333333333333333}, 0);
                     w.ScaleS = 3 * Math.Sqrt(2);
                     w.ScaleD = Math.Sqrt(2) / 6;
                     break;
                 case WaveletName.spline5_3:
                 case WaveletName.rspline5_3:
                     w.Seq.Add(0, 0);
-                    w.Seq.Add(new double[] { 0 }, 0);
-                    w.Seq.Add(new double[] { 0, 0 }, 0);
-                    w.Seq.Add(new double[] { 0, -1 }, 1);
-                    w.Seq.Add(new double[] { 0, 0, 0 }, 1);
+                    w.Seq.Add(new double[] { -0.2 }, 0);
+                    w.Seq.Add(new double[] { -0.20833333333333334, -0.625 }, 0);
+                    w.Seq.Add(new double[] { -0.9, -1.5 }, 1);
+                    w.Seq.Add(new double[] { -0.06944444444444445, 0.3333333333333333, 0.06944444444444445 }, 1);
                     w.ScaleS = 3 * Math.Sqrt(2);
                     w.ScaleD = Math.Sqrt(2) / 6;
                     break;
                 case WaveletName.spline5_5:
                 case WaveletName.rspline5_5:
                     w.Seq.Add(0, 0);
-                    w.Seq.Add(new double[] { 0 }, 0);
-                    w.Seq.Add(new double[] { 0, 0 }, 0);
-                    w.Seq.Add(new double[] { 0, -1 }, 1);
-                    w.Seq.Add(new double[] { 0, 0, 0, 0, 0 }, 2);
+                    w.Seq.Add(new double[] { -0.2 }, 0);
+                    w.Seq.Add(new double[] { -0.20833333333333334, -0.625 }, 0);
+                    w.Seq.Add(new double[] { -0.9, -1.5 }, 1);
+                    w.Seq.Add(new double[] { 0.015190972222222222, -0.0998263888888889, 0.3333333333333333, 0.0998263888888889, -0.015190972222222222 }, 2);
                     w.ScaleS = 3 * Math.Sqrt(2);
                     w.ScaleD = Math.Sqrt(2) / 6;
                     break;

@@ -537,43 +537,47 @@ namespace ValleVik.Model
 						
 			case "spline0.2":
 			case "rspline0.2":
-								WS.Seq.Add (new double[2], 0);
+								WS.Seq.Add (new double[]{ 0.5, 0.5 }, 0);
 								WS.ScaleD = 1;
 								break;
 						
 			case "spline0.3":
 			case "rspline0.3":
-								WS.Seq.Add (new double[3], 1);
+								WS.Seq.Add (new double[]{ -0.125, 0.75, 0.375 }, 1);
 								WS.ScaleD = 1;
 								break;
 						
 			case "spline0.4":
 			case "rspline0.4":
-								WS.Seq.Add (new double[4], 1);
+								WS.Seq.Add (new double[]{ -0.0625, 0.5625, 0.5625, -0.0625 }, 1);
 								WS.ScaleD = 1;
 								break;
 						
 			case "spline0.5":
 			case "rspline0.5":
-								WS.Seq.Add (new double[5], 2);
+								WS.Seq.Add (new double[]{ 0.0234375, -0.15625, 0.703125, 
+										0.46875, -0.0390625 }, 2);
 								WS.ScaleD = 1;
 								break;
 						
 			case "spline0.6":
 			case "rspline0.6":
-								WS.Seq.Add (new double[6], 2);
+								WS.Seq.Add (new double[]{ 0.01171875, -0.09765625, 0.5859375, 
+										0.5859375, -0.09765625, 0.01171875 }, 2);
 								WS.ScaleD = 1;
 								break;
 						
 			case "spline0.7":
 			case "rspline0.7":
-								WS.Seq.Add (new double[7], 3);
+								WS.Seq.Add (new double[]{ -0.0048828125, 0.041015625, -0.1708984375, 0.68359375, 
+										0.5126953125, -0.068359375, 0.0068359375 }, 3);
 								WS.ScaleD = 1;
 								break;
 						
 			case "spline0.8":
 			case "rspline0.8":
-								WS.Seq.Add (new double[8], 3);
+								WS.Seq.Add (new double[]{ -0.00244140625, 0.02392578125, -0.11962890625, 0.59814453125, 
+										0.59814453125, -0.11962890625, 0.02392578125, -0.00244140625 }, 3);
 								WS.ScaleD = 1;
 								break;
 			case "spline1.0":
@@ -588,7 +592,7 @@ namespace ValleVik.Model
 			case "rspline1.3":
 								WS.Seq.Add (0, 0);
 								WS.Seq.Add (-1, 0);
-								WS.Seq.Add (new double[3], 1);
+								WS.Seq.Add (new double[]{ -0.0625, 0.5, 0.0625 }, 1);
 								WS.ScaleS = Math.Sqrt (2);
 								WS.ScaleD = -1.0 / Math.Sqrt (2);
 								break;
@@ -597,7 +601,8 @@ namespace ValleVik.Model
 			case "rspline1.5":
 								WS.Seq.Add (0, 0);
 								WS.Seq.Add (-1, 0);
-								WS.Seq.Add (new double[5], 2);
+								WS.Seq.Add (new double[]{ 0.01171875, -0.0859375, 0.5, 
+										0.0859375, -0.01171875 }, 2);
 								WS.ScaleS = Math.Sqrt (2);
 								WS.ScaleD = -1.0 / Math.Sqrt (2);
 								break;
@@ -606,7 +611,8 @@ namespace ValleVik.Model
 			case "rspline1.7":
 								WS.Seq.Add (0, 0);
 								WS.Seq.Add (-1, 0);
-								WS.Seq.Add (new double[7], 3);
+								WS.Seq.Add (new double[]{ -0.00244140625, 0.021484375, -0.09814453125, 0.5, 
+										0.09814453125, -0.021484375, 0.00244140625 }, 3);
 								WS.ScaleS = Math.Sqrt (2);
 								WS.ScaleD = -1.0 / Math.Sqrt (2);
 								break;
@@ -614,7 +620,7 @@ namespace ValleVik.Model
 			case "spline2.0":
 			case "rspline2.0":
 								WS.Seq.Add (0, 0);
-								WS.Seq.Add (new double[2], 1);
+								WS.Seq.Add (new double[]{ -0.5, -0.5 }, 1);
 								WS.ScaleS = Math.Sqrt (2);
 								WS.ScaleD = 1;
 								break;
@@ -622,7 +628,7 @@ namespace ValleVik.Model
 			case "spline2.1":
 			case "rspline2.1":
 								WS.Seq.Add (0, 0);
-								WS.Seq.Add (new double[2], 1);
+								WS.Seq.Add (new double[]{ -0.5, -0.5 }, 1);
 								WS.Seq.Add (new double[]{ 0.5 }, 0);
 								WS.ScaleS = Math.Sqrt (2);
 								break;
@@ -675,43 +681,45 @@ namespace ValleVik.Model
 						
 			case "spline3.1":
 			case "rspline3.1":
-								WS.Seq.Add (0, -1);
-								WS.Seq.Add (new double[] { 0, -1 }, 1);
-								WS.Seq.Add (new double[] { 0 }, 0);
+								WS.Seq.Add (-0.33333333333333333, -1);
+								WS.Seq.Add (new double[] { -0.375, -1.125 }, 1);
+								WS.Seq.Add (new double[] { 0.4444444444444444 }, 0);
 								WS.ScaleS = 3.0 / (Math.Sqrt (2));
-								WS.ScaleD = 0;
+								WS.ScaleD = Math.Sqrt (2) / 3;
 								break;
 						
 			case "spline3.3":
 			case "rspline3.3":
-								WS.Seq.Add (0, -1);
-								WS.Seq.Add (new double[] { 0, -1 }, 1);
-								WS.Seq.Add (new double[] { 0, 0, 0 }, 1);
+								WS.Seq.Add (-0.33333333333333333, -1);
+								WS.Seq.Add (new double[] { -0.375, -1.125 }, 1);
+								WS.Seq.Add (new double[] { -0.08333333333333333, 0.4444444444444444, 0.08333333333333333 }, 1);
 								WS.ScaleS = 3.0 / (Math.Sqrt (2));
-								WS.ScaleD = 0;
+								WS.ScaleD = Math.Sqrt (2) / 3;
 								break;
 						
 			case "spline3.5":
 			case "rspline3.5":
-								WS.Seq.Add (0, -1);
-								WS.Seq.Add (new double[] { 0, -1 }, 1);
-								WS.Seq.Add (new double[]{ 0, 0, 0, 0, 0 }, 2);
+								WS.Seq.Add (-0.33333333333333333, -1);
+								WS.Seq.Add (new double[] { -0.375, -1.125 }, 1);
+								WS.Seq.Add (new double[]{ 0.017361111111111112, -0.11805555555555555, 
+										0.4444444444444444, 0.11805555555555555, -0.017361111111111112 }, 2);
 								WS.ScaleS = 3.0 / (Math.Sqrt (2));
-								WS.ScaleD = 0;
+								WS.ScaleD = Math.Sqrt (2) / 3;
 								break;
 						
 			case "spline3.7":
 			case "rspline3.7":
-								WS.Seq.Add (0, -1);
-								WS.Seq.Add (new double[] { 0, -1 }, 1);
-								WS.Seq.Add (new double[]{ 0, 0, 0, 0, 0, 0, 0 }, 3);
+								WS.Seq.Add (-0.33333333333333333, -1);
+								WS.Seq.Add (new double[] { -0.375, -1.125 }, 1);
+								WS.Seq.Add (new double[]{ -0.0037977430555555555, 0.032552083333333336, -0.13704427083333334, 
+										0.4444444444444444, 0.13704427083333334, -0.032552083333333336, 0.0037977430555555555 }, 3);
 								WS.ScaleS = 3.0 / (Math.Sqrt (2));
-								WS.ScaleD = 0;
+								WS.ScaleD = Math.Sqrt (2) / 3;
 								break;
 						
 			case "spline4.0":
 			case "rspline4.0":
-								WS.Seq.Add (new double[]{ 0, 0 }, 0);
+								WS.Seq.Add (new double[]{ -0.25, -0.25 }, 0);
 								WS.Seq.Add (new double[]{ -1, -1 }, 1);
 								WS.ScaleS = 4 / (Math.Sqrt (2));
 								WS.ScaleD = 1 / (Math.Sqrt (2));
@@ -719,55 +727,57 @@ namespace ValleVik.Model
 						
 			case "spline4.1":
 			case "rspline4.1":
-								WS.Seq.Add (new double[]{ 0, 0 }, 0);
+								WS.Seq.Add (new double[]{ -0.25, -0.25 }, 0);
 								WS.Seq.Add (new double[]{ -1, -1 }, 1);
-								WS.Seq.Add (new double[] { 0 }, 0);
+								WS.Seq.Add (new double[] { 0.375 }, 0);
 								WS.ScaleS = 4 / (Math.Sqrt (2));
-								WS.ScaleD = 0;
+								WS.ScaleD = Math.Sqrt (2) / 4;
 								break;
 						
 			case "spline4.2":
 			case "rspline4.2":
-								WS.Seq.Add (new double[]{ 0, 0 }, 0);
+								WS.Seq.Add (new double[]{ -0.25, -0.25 }, 0);
 								WS.Seq.Add (new double[]{ -1, -1 }, 1);
-								WS.Seq.Add (new double[]{ 0, 0 }, 0);
+								WS.Seq.Add (new double[]{ 0.1875, 0.1875 }, 0);
 								WS.ScaleS = 4 / (Math.Sqrt (2));
-								WS.ScaleD = 0;
+								WS.ScaleD = Math.Sqrt (2) / 4;
 								break;
 						
 			case "spline4.4":
 			case "rspline4.4":
-								WS.Seq.Add (new double[]{ 0, 0 }, 0);
+								WS.Seq.Add (new double[]{ -0.25, -0.25 }, 0);
 								WS.Seq.Add (new double[]{ -1, -1 }, 1);
-								WS.Seq.Add (new double[]{ 0, 0, 0, 0 }, 1);
+								WS.Seq.Add (new double[]{ -0.0390625, 0.2265625, 0.2265625, -0.0390625 }, 1);
 								WS.ScaleS = 4 / (Math.Sqrt (2));
-								WS.ScaleD = 0;
+								WS.ScaleD = Math.Sqrt (2) / 4;
 								break;
 						
 			case "spline4.6":
 			case "rspline4.6":
-								WS.Seq.Add (new double[]{ 0, 0 }, 0);
+								WS.Seq.Add (new double[]{ -0.25, -0.25 }, 0);
 								WS.Seq.Add (new double[]{ -1, -1 }, 1);
-								WS.Seq.Add (new double[]{ 0, 0, 0, 0, 0, 0 }, 2);
+								WS.Seq.Add (new double[]{ 0.008544921875, -0.064697265625, 0.24365234375, 
+										0.24365234375, -0.064697265625, 0.008544921875 }, 2);
 								WS.ScaleS = 4 / (Math.Sqrt (2));
-								WS.ScaleD = 0;
+								WS.ScaleD = Math.Sqrt (2) / 4;
 								break;
 						
 			case "spline4.8":
 			case "rspline4.8":
-								WS.Seq.Add (new double[]{ 0, 0 }, 0);
+								WS.Seq.Add (new double[]{ -0.25, -0.25 }, 0);
 								WS.Seq.Add (new double[]{ -1, -1 }, 1);
-								WS.Seq.Add (new double[]{ 0, 0, 0, 0, 0, 0, 0, 0 }, 3);
+								WS.Seq.Add (new double[]{ -0.001922607421875, 0.018157958984375, -0.082000732421875, 0.253265380859375, 
+										0.253265380859375, -0.082000732421875, 0.018157958984375, -0.001922607421875 }, 3);
 								WS.ScaleS = 4 / (Math.Sqrt (2));
-								WS.ScaleD = 0;
+								WS.ScaleD = Math.Sqrt (2) / 4;
 								break;
 						
 			case "spline5.0":
 			case "rspline5.0":
 								WS.Seq.Add (0, 0);
-								WS.Seq.Add (new double[1], 0);
-								WS.Seq.Add (new double[2], 0);
-								WS.Seq.Add (new double[] { 0, -1 }, 1);
+								WS.Seq.Add (new double[]{ -0.2 }, 0);
+								WS.Seq.Add (new double[]{ -0.20833333333333334, -0.625 }, 0);
+								WS.Seq.Add (new double[] { -0.9, -1.5 }, 1);
 								WS.ScaleS = 3 * Math.Sqrt (2);
 								WS.ScaleD = Math.Sqrt (2) / 6;
 								break;
@@ -775,10 +785,10 @@ namespace ValleVik.Model
 			case "spline5.1":
 			case "rspline5.1":
 								WS.Seq.Add (0, 0);
-								WS.Seq.Add (new double[1], 0);
-								WS.Seq.Add (new double[2], 0);
-								WS.Seq.Add (new double[] { 0, -1 }, 1);
-								WS.Seq.Add (0, 0);
+								WS.Seq.Add (new double[]{ -0.2 }, 0);
+								WS.Seq.Add (new double[]{ -0.20833333333333334, -0.625 }, 0);
+								WS.Seq.Add (new double[] { -0.9, -1.5 }, 1);
+								WS.Seq.Add (0.3333333333333333, 0);
 								WS.ScaleS = 3 * Math.Sqrt (2);
 								WS.ScaleD = Math.Sqrt (2) / 6;
 								break;
@@ -786,10 +796,10 @@ namespace ValleVik.Model
 			case "spline5.3":
 			case "rspline5.3":
 								WS.Seq.Add (0, 0);
-								WS.Seq.Add (new double[1], 0);
-								WS.Seq.Add (new double[2], 0);
-								WS.Seq.Add (new double[] { 0, -1 }, 1);
-								WS.Seq.Add (new double[3], 1);
+								WS.Seq.Add (new double[]{ -0.2 }, 0);
+								WS.Seq.Add (new double[]{ -0.20833333333333334, -0.625 }, 0);
+								WS.Seq.Add (new double[] { -0.9, -1.5 }, 1);
+								WS.Seq.Add (new double[]{ -0.06944444444444445, 0.3333333333333333, 0.06944444444444445 }, 1);
 								WS.ScaleS = 3 * Math.Sqrt (2);
 								WS.ScaleD = Math.Sqrt (2) / 6;
 								break;
@@ -797,10 +807,11 @@ namespace ValleVik.Model
 			case "spline5.5":
 			case "rspline5.5":
 								WS.Seq.Add (0, 0);
-								WS.Seq.Add (new double[1], 0);
-								WS.Seq.Add (new double[2], 0);
-								WS.Seq.Add (new double[] { 0, -1 }, 1);
-								WS.Seq.Add (new double[5], 2);
+								WS.Seq.Add (new double[]{ -0.2 }, 0);
+								WS.Seq.Add (new double[]{ -0.20833333333333334, -0.625 }, 0);
+								WS.Seq.Add (new double[] { -0.9, -1.5 }, 1);
+								WS.Seq.Add (new double[]{ 0.015190972222222222, -0.0998263888888889, 0.3333333333333333, 
+										0.0998263888888889, -0.015190972222222222 }, 2);
 								WS.ScaleS = 3 * Math.Sqrt (2);
 								WS.ScaleD = Math.Sqrt (2) / 6;
 								break;

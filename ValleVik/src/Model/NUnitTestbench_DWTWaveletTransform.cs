@@ -1010,6 +1010,38 @@ namespace ValleVik.Model
             AssertClose(a, a2);
         }
 
+        [Test]
+        public void Test_SplineTables()
+        {
+            // Lifting inverts itself for any coefficients, so the bands are checked too. For
+            // splineN.M, away from the edges a polynomial of degree N-1 has no detail, and one of
+            // degree M-1 with alternating sign has no approximation (the signal is zero for 0).
+            double[] x = { 3, 1, 4, 1, 5, 9, 2, 6, 5, 3, 5, 8, 9, 7, 9, 3 };
+            foreach (string name in new[] { "spline3.3", "spline4.4", "spline4.0", "spline2.0", "spline1.3", "spline5.5", "spline0.4" }) {
+                int n = name[6] - '0', m = name[8] - '0';
+                double[] a = WaveletTransform_Decimated.Wavelet1D(name, 1, (double[])x.Clone());
+                double[] a2 = DWTWaveletTransform.Wavelet1D(name, 1, (double[])x.Clone(), DWTWaveletTransform.BoundaryHandling.asym, 1);
+                Assert.Greater(Math.Abs(a[12]), 1e-3, name);
+                AssertClose(x, WaveletTransform_Decimated.Wavelet1D(name, -1, a));
+                AssertClose(x, DWTWaveletTransform.Wavelet1D(name, -1, a2, DWTWaveletTransform.BoundaryHandling.asym, 1));
+                double[] p = new double[32], q = new double[32];
+                for (int i = 0; i < 32; i++) {
+                    p[i] = n > 0 ? Math.Pow(i / 8.0, n - 1) : 0;
+                    q[i] = m > 0 ? (i % 2 == 0 ? 1 : -1) * Math.Pow(i / 8.0, m - 1) : 0;
+                }
+                double[] d = WaveletTransform_Decimated.Wavelet1D(name, 1, (double[])p.Clone());
+                double[] d2 = DWTWaveletTransform.Wavelet1D(name, 1, p, DWTWaveletTransform.BoundaryHandling.asym, 1);
+                double[] s = WaveletTransform_Decimated.Wavelet1D(name, 1, (double[])q.Clone());
+                double[] s2 = DWTWaveletTransform.Wavelet1D(name, 1, q, DWTWaveletTransform.BoundaryHandling.asym, 1);
+                for (int i = 6; i <= 9; i++) {
+                    Assert.AreEqual(0, d[16 + i], 1e-9, name);
+                    Assert.AreEqual(0, d2[16 + i], 1e-9, name);
+                    Assert.AreEqual(0, s[i], 1e-9, name);
+                    Assert.AreEqual(0, s2[i], 1e-9, name);
+                }
+            }
+        }
+
         private static void AssertClose(double[] expected, double[] actual)
         {
             Assert.AreEqual(expected.Length, actual.Length);

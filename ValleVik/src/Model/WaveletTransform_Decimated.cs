@@ -789,37 +789,53 @@ namespace ValleVik.Model
                     break;
                 case WaveletName.spline0_2:
                 case WaveletName.rspline0_2:
-                    wave.Seq.Add(new[] {0d, 0d}, new[] {0d});
+                    wave.Seq.Add(new[] {0.5, 0.5}, new[] {0d});
                     wave.ScaleD = 1d;
                     break;
                 case WaveletName.spline0_3:
                 case WaveletName.rspline0_3:
-                    wave.Seq.Add(new[] {0d, 0d, 0d}, new[] {1d});
+                    wave.Seq.Add(new[] {-0.125, 0.75, 0.375}, new[] {1d});
                     wave.ScaleD = 1d;
                     break;
                 case WaveletName.spline0_4:
                 case WaveletName.rspline0_4:
-                    wave.Seq.Add(new[] {0d, 0d, 0d, 0d}, new[] {1d});
+                    wave.Seq.Add(new[] {-0.0625, 0.5625, 0.5625, -0.0625}, new[] {1d});
                     wave.ScaleD = 1d;
                     break;
                 case WaveletName.spline0_5:
                 case WaveletName.rspline0_5:
-                    wave.Seq.Add(new[] {0d, 0d, 0d, 0d, 0d}, new[] {2d});
+                    wave.Seq.Add(new[]
+                    {
+                        0.0234375, -0.15625, 0.703125,
+                        0.46875, -0.0390625
+                    }, new[] {2d});
                     wave.ScaleD = 1d;
                     break;
                 case WaveletName.spline0_6:
                 case WaveletName.rspline0_6:
-                    wave.Seq.Add(new[] {0d, 0d, 0d, 0d, 0d, 0d}, new[] {2d});
+                    wave.Seq.Add(new[]
+                    {
+                        0.01171875, -0.09765625, 0.5859375,
+                        0.5859375, -0.09765625, 0.01171875
+                    }, new[] {2d});
                     wave.ScaleD = 1d;
                     break;
                 case WaveletName.spline0_7:
                 case WaveletName.rspline0_7:
-                    wave.Seq.Add(new[] {0d, 0d, 0d, 0d, 0d, 0d, 0d}, new[] {3d});
+                    wave.Seq.Add(new[]
+                    {
+                        -0.0048828125, 0.041015625, -0.1708984375, 0.68359375,
+                        0.5126953125, -0.068359375, 0.0068359375
+                    }, new[] {3d});
                     wave.ScaleD = 1d;
                     break;
                 case WaveletName.spline0_8:
                 case WaveletName.rspline0_8:
-                    wave.Seq.Add(new[] {0d, 0d, 0d, 0d, 0d, 0d, 0d, 0d}, new[] {3d});
+                    wave.Seq.Add(new[]
+                    {
+                        -0.00244140625, 0.02392578125, -0.11962890625, 0.59814453125,
+                        0.59814453125, -0.11962890625, 0.02392578125, -0.00244140625
+                    }, new[] {3d});
                     wave.ScaleD = 1d;
                     break;
                 case WaveletName.spline1_0:
@@ -833,7 +849,7 @@ namespace ValleVik.Model
                 case WaveletName.rspline1_3:
                     wave.Seq.Add(new[] {0d}, new[] {0d});
                     wave.Seq.Add(new[] {-1d}, new[] {0d});
-                    wave.Seq.Add(new[] {0d, 0d, 0d}, new[] {1d});
+                    wave.Seq.Add(new[] {-0.0625, 0.5, 0.0625}, new[] {1d});
                     wave.ScaleS = Math.Sqrt(2);
                     wave.ScaleD = -1/Math.Sqrt(2);
                     break;
@@ -841,7 +857,11 @@ namespace ValleVik.Model
                 case WaveletName.rspline1_5:
                     wave.Seq.Add(new[] {0d}, new[] {0d});
                     wave.Seq.Add(new[] {-1d}, new[] {0d});
-                    wave.Seq.Add(new[] {0d, 0d, 0d, 0d, 0d}, new[] {2d});
+                    wave.Seq.Add(new[]
+                    {
+                        0.01171875, -0.0859375, 0.5,
+                        0.0859375, -0.01171875
+                    }, new[] {2d});
                     wave.ScaleS = Math.Sqrt(2);
                     wave.ScaleD = -1/Math.Sqrt(2);
                     break;
@@ -849,21 +869,25 @@ namespace ValleVik.Model
                 case WaveletName.rspline1_7:
                     wave.Seq.Add(new[] {0d}, new[] {0d});
                     wave.Seq.Add(new[] {-1d}, new[] {0d});
-                    wave.Seq.Add(new[] {0d, 0d, 0d, 0d, 0d, 0d, 0d}, new[] {3d});
+                    wave.Seq.Add(new[]
+                    {
+                        -0.00244140625, 0.021484375, -0.09814453125, 0.5,
+                        0.09814453125, -0.021484375, 0.00244140625
+                    }, new[] {3d});
                     wave.ScaleS = Math.Sqrt(2);
                     wave.ScaleD = -1/Math.Sqrt(2);
                     break;
                 case WaveletName.spline2_0:
                 case WaveletName.rspline2_0:
                     wave.Seq.Add(new[] {0d}, new[] {0d});
-                    wave.Seq.Add(new[] {0d, 0d}, new[] {1d});
+                    wave.Seq.Add(new[] {-0.5, -0.5}, new[] {1d});
                     wave.ScaleS = Math.Sqrt(2);
                     wave.ScaleD = 1;
                     break;
                 case WaveletName.spline2_1:
                 case WaveletName.rspline2_1:
                     wave.Seq.Add(new[] {0d}, new[] {0d});
-                    wave.Seq.Add(new[] {0d, 0d}, new[] {1d});
+                    wave.Seq.Add(new[] {-0.5, -0.5}, new[] {1d});
                     wave.Seq.Add(new[] {0.5}, new[] {0d});
                     wave.ScaleS = Math.Sqrt(2);
                     break;
@@ -918,119 +942,140 @@ namespace ValleVik.Model
                     break;
                 case WaveletName.spline3_1:
                 case WaveletName.rspline3_1:
-                    wave.Seq.Add(new[] {0d}, new[] {-1d});
-                    wave.Seq.Add(new[] {0d, -1d}, new[] {1d});
-                    wave.Seq.Add(new[] {0d}, new[] {0d});
+                    wave.Seq.Add(new[] {-1/3d}, new[] {-1d});
+                    wave.Seq.Add(new[] {-0.375, -1.125}, new[] {1d});
+                    wave.Seq.Add(new[] {0.4444444444444444}, new[] {0d});
                     wave.ScaleS = 3/Math.Sqrt(2);
-                    wave.ScaleD = 0;
+                    wave.ScaleD = Math.Sqrt(2)/3;
                     break;
                 case WaveletName.spline3_3:
                 case WaveletName.rspline3_3:
-                    wave.Seq.Add(new[] {0d}, new[] {-1d});
-                    wave.Seq.Add(new[] {0d, -1d}, new[] {1d});
-                    wave.Seq.Add(new[] {0d, 0d, 0d}, new[] {1d});
+                    wave.Seq.Add(new[] {-1/3d}, new[] {-1d});
+                    wave.Seq.Add(new[] {-0.375, -1.125}, new[] {1d});
+                    wave.Seq.Add(new[] {-0.08333333333333333, 0.4444444444444444, 0.08333333333333333},
+                        new[] {1d});
                     wave.ScaleS = 3/Math.Sqrt(2);
-                    wave.ScaleD = 0;
+                    wave.ScaleD = Math.Sqrt(2)/3;
                     break;
                 case WaveletName.spline3_5:
                 case WaveletName.rspline3_5:
-                    wave.Seq.Add(new[] {0d}, new[] {-1d});
-                    wave.Seq.Add(new[] {0d, -1d}, new[] {1d});
-                    wave.Seq.Add(new[] {0d, 0d, 0d, 0d, 0d}, new[] {2d});
+                    wave.Seq.Add(new[] {-1/3d}, new[] {-1d});
+                    wave.Seq.Add(new[] {-0.375, -1.125}, new[] {1d});
+                    wave.Seq.Add(new[]
+                    {
+                        0.017361111111111112, -0.11805555555555555, 0.4444444444444444,
+                        0.11805555555555555, -0.017361111111111112
+                    }, new[] {2d});
                     wave.ScaleS = 3/Math.Sqrt(2);
-                    wave.ScaleD = 0;
+                    wave.ScaleD = Math.Sqrt(2)/3;
                     break;
                 case WaveletName.spline3_7:
                 case WaveletName.rspline3_7:
-                    wave.Seq.Add(new[] {0d}, new[] {-1d});
-                    wave.Seq.Add(new[] {0d, -1d}, new[] {1d});
-                    wave.Seq.Add(new[] {0d, 0d, 0d, 0d, 0d, 0d, 0d}, new[] {3d});
+                    wave.Seq.Add(new[] {-1/3d}, new[] {-1d});
+                    wave.Seq.Add(new[] {-0.375, -1.125}, new[] {1d});
+                    wave.Seq.Add(new[]
+                    {
+                        -0.0037977430555555555, 0.032552083333333336, -0.13704427083333334, 0.4444444444444444,
+                        0.13704427083333334, -0.032552083333333336, 0.0037977430555555555
+                    }, new[] {3d});
                     wave.ScaleS = 3/Math.Sqrt(2);
-                    wave.ScaleD = 0;
+                    wave.ScaleD = Math.Sqrt(2)/3;
                     break;
                 case WaveletName.spline4_0:
                 case WaveletName.rspline4_0:
-                    wave.Seq.Add(new[] {0d, 0d}, new[] {0d});
+                    wave.Seq.Add(new[] {-0.25, -0.25}, new[] {0d});
                     wave.Seq.Add(new[] {-1d, -1d}, new[] {1d});
                     wave.ScaleS = 4/Math.Sqrt(2);
                     wave.ScaleD = 1/Math.Sqrt(2);
                     break;
                 case WaveletName.spline4_1:
                 case WaveletName.rspline4_1:
-                    wave.Seq.Add(new[] {0d, 0d}, new[] {0d});
+                    wave.Seq.Add(new[] {-0.25, -0.25}, new[] {0d});
                     wave.Seq.Add(new[] {-1d, -1d}, new[] {1d});
-                    wave.Seq.Add(new[] {0d}, new[] {0d});
+                    wave.Seq.Add(new[] {0.375}, new[] {0d});
                     wave.ScaleS = 4/Math.Sqrt(2);
-                    wave.ScaleD = 0;
+                    wave.ScaleD = Math.Sqrt(2)/4;
                     break;
                 case WaveletName.spline4_2:
                 case WaveletName.rspline4_2:
-                    wave.Seq.Add(new[] {0d, 0d}, new[] {0d});
+                    wave.Seq.Add(new[] {-0.25, -0.25}, new[] {0d});
                     wave.Seq.Add(new[] {-1d, -1d}, new[] {1d});
-                    wave.Seq.Add(new[] {0d, 0d}, new[] {0d});
+                    wave.Seq.Add(new[] {0.1875, 0.1875}, new[] {0d});
                     wave.ScaleS = 4/Math.Sqrt(2);
-                    wave.ScaleD = 0;
+                    wave.ScaleD = Math.Sqrt(2)/4;
                     break;
                 case WaveletName.spline4_4:
                 case WaveletName.rspline4_4:
-                    wave.Seq.Add(new[] {0d, 0d}, new[] {0d});
+                    wave.Seq.Add(new[] {-0.25, -0.25}, new[] {0d});
                     wave.Seq.Add(new[] {-1d, -1d}, new[] {1d});
-                    wave.Seq.Add(new[] {0d, 0d, 0d, 0d}, new[] {1d});
+                    wave.Seq.Add(new[] {-0.0390625, 0.2265625, 0.2265625, -0.0390625}, new[] {1d});
                     wave.ScaleS = 4/Math.Sqrt(2);
-                    wave.ScaleD = 0;
+                    wave.ScaleD = Math.Sqrt(2)/4;
                     break;
                 case WaveletName.spline4_6:
                 case WaveletName.rspline4_6:
-                    wave.Seq.Add(new[] {0d, 0d}, new[] {0d});
+                    wave.Seq.Add(new[] {-0.25, -0.25}, new[] {0d});
                     wave.Seq.Add(new[] {-1d, -1d}, new[] {1d});
-                    wave.Seq.Add(new[] {0d, 0d, 0d, 0d, 0d, 0d}, new[] {2d});
+                    wave.Seq.Add(new[]
+                    {
+                        0.008544921875, -0.064697265625, 0.24365234375,
+                        0.24365234375, -0.064697265625, 0.008544921875
+                    }, new[] {2d});
                     wave.ScaleS = 4/Math.Sqrt(2);
-                    wave.ScaleD = 0;
+                    wave.ScaleD = Math.Sqrt(2)/4;
                     break;
                 case WaveletName.spline4_8:
                 case WaveletName.rspline4_8:
-                    wave.Seq.Add(new[] {0d, 0d}, new[] {0d});
+                    wave.Seq.Add(new[] {-0.25, -0.25}, new[] {0d});
                     wave.Seq.Add(new[] {-1d, -1d}, new[] {1d});
-                    wave.Seq.Add(new[] {0d, 0d, 0d, 0d, 0d, 0d, 0d, 0d}, new[] {3d});
+                    wave.Seq.Add(new[]
+                    {
+                        -0.001922607421875, 0.018157958984375, -0.082000732421875, 0.253265380859375,
+                        0.253265380859375, -0.082000732421875, 0.018157958984375, -0.001922607421875
+                    }, new[] {3d});
                     wave.ScaleS = 4/Math.Sqrt(2);
-                    wave.ScaleD = 0;
+                    wave.ScaleD = Math.Sqrt(2)/4;
                     break;
                 case WaveletName.spline5_0:
                 case WaveletName.rspline5_0:
                     wave.Seq.Add(new[] {0d}, new[] {0d});
-                    wave.Seq.Add(new[] {0d}, new[] {0d});
-                    wave.Seq.Add(new[] {0d, 0d}, new[] {0d});
-                    wave.Seq.Add(new[] {0d, -1d}, new[] {1d});
+                    wave.Seq.Add(new[] {-0.2}, new[] {0d});
+                    wave.Seq.Add(new[] {-0.20833333333333334, -0.625}, new[] {0d});
+                    wave.Seq.Add(new[] {-0.9, -1.5}, new[] {1d});
                     wave.ScaleS = 3*Math.Sqrt(2);
                     wave.ScaleD = Math.Sqrt(2)/6;
                     break;
                 case WaveletName.spline5_1:
                 case WaveletName.rspline5_1:
                     wave.Seq.Add(new[] {0d}, new[] {0d});
-                    wave.Seq.Add(new[] {0d}, new[] {0d});
-                    wave.Seq.Add(new[] {0d, 0d}, new[] {0d});
-                    wave.Seq.Add(new[] {0d, -1d}, new[] {1d});
-                    wave.Seq.Add(new[] {0d}, new[] {0d});
+                    wave.Seq.Add(new[] {-0.2}, new[] {0d});
+                    wave.Seq.Add(new[] {-0.20833333333333334, -0.625}, new[] {0d});
+                    wave.Seq.Add(new[] {-0.9, -1.5}, new[] {1d});
+                    wave.Seq.Add(new[] {0.3333333333333333}, new[] {0d});
                     wave.ScaleS = 3*Math.Sqrt(2);
                     wave.ScaleD = Math.Sqrt(2)/6;
                     break;
                 case WaveletName.spline5_3:
                 case WaveletName.rspline5_3:
                     wave.Seq.Add(new[] {0d}, new[] {0d});
-                    wave.Seq.Add(new[] {0d}, new[] {0d});
-                    wave.Seq.Add(new[] {0d, 0d}, new[] {0d});
-                    wave.Seq.Add(new[] {0d, -1d}, new[] {1d});
-                    wave.Seq.Add(new[] {0d, 0d, 0d}, new[] {1d});
+                    wave.Seq.Add(new[] {-0.2}, new[] {0d});
+                    wave.Seq.Add(new[] {-0.20833333333333334, -0.625}, new[] {0d});
+                    wave.Seq.Add(new[] {-0.9, -1.5}, new[] {1d});
+                    wave.Seq.Add(new[] {-0.06944444444444445, 0.3333333333333333, 0.06944444444444445}, new[] {1d});
                     wave.ScaleS = 3*Math.Sqrt(2);
                     wave.ScaleD = Math.Sqrt(2)/6;
                     break;
                 case WaveletName.spline5_5:
                 case WaveletName.rspline5_5:
                     wave.Seq.Add(new[] {0d}, new[] {0d});
-                    wave.Seq.Add(new[] {0d}, new[] {0d});
-                    wave.Seq.Add(new[] {0d, 0d}, new[] {0d});
-                    wave.Seq.Add(new[] {0d, -1d}, new[] {1d});
-                    wave.Seq.Add(new[] {0d, 0d, 0d, 0d, 0d}, new[] {2d});
+                    wave.Seq.Add(new[] {-0.2}, new[] {0d});
+                    wave.Seq.Add(new[] {-0.20833333333333334, -0.625}, new[] {0d});
+                    wave.Seq.Add(new[] {-0.9, -1.5}, new[] {1d});
+                    wave.Seq.Add(new[]
+                    {
+                        0.015190972222222222, -0.0998263888888889, 0.3333333333333333,
+                        0.0998263888888889, -0.015190972222222222
+                    }, new[] {2d});
                     wave.ScaleS = 3*Math.Sqrt(2);
                     wave.ScaleD = Math.Sqrt(2)/6;
                     break;
