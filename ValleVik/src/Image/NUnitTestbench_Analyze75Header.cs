@@ -75,6 +75,11 @@ namespace ValleVik.Image
 			string filename = Path.Combine(Path.GetTempPath(), "vallevik_analyze_written.hdr");
 			analyze.Write(filename, hdr);
 			Assert.AreEqual(bytes, File.ReadAllBytes(filename));
+			// a shorter description leaves none of the read one behind
+			hdr.description = "hi";
+			analyze.Write(filename, hdr);
+			new Analyze75Header().Read(filename, ref hdr);
+			Assert.AreEqual("hi", hdr.description);
 		}
 
 		[Test]
